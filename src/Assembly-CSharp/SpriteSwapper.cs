@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.Serialization;
+
+public class SpriteSwapper : MonoBehaviour
+{
+    [FormerlySerializedAs("BossSprite")]
+    [SerializeField]
+    private Sprite bossSprite;
+    [FormerlySerializedAs("CommonSprite")]
+    [SerializeField]
+    private Sprite commonSprite;
+    [FormerlySerializedAs("EliteSprite")]
+    [SerializeField]
+    private Sprite eliteSprite;
+
+    private SpriteRenderer renderer;
+
+    void Start()
+    {
+        renderer = GetComponent<SpriteRenderer>();
+
+        switch (CombatManager.GetInstance().Difficulty)
+        {
+            case CombatDifficulties.Normal1:
+            case CombatDifficulties.Normal3:
+                renderer.sprite = commonSprite;
+                break;
+            case CombatDifficulties.Elite:
+                renderer.sprite = eliteSprite;
+                break;
+            case CombatDifficulties.Boss:
+                renderer.sprite = bossSprite;
+                break;
+        }
+    }
+}

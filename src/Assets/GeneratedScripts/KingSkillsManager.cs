@@ -1,0 +1,20 @@
+using System;
+using Newtonsoft.Json;
+using UnityEngine;
+
+public class KingSkillsManager : MonoBehaviour
+{
+	public static KingSkillsManager Instance;
+
+	private void Awake()
+	{
+		if ((bool)Instance && Instance != this)
+		{
+			UnityEngine.Object.Destroy(base.gameObject);
+		}
+		else
+		{
+			Instance = this;
+		}
+	}
+}

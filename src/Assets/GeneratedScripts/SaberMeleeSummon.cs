@@ -1,0 +1,78 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json;
+using UnityEngine;
+
+public class SaberMeleeSummon : BaseSkill
+{
+	[SerializeField]
+	private FadeAndDie spawnFX;
+
+	[SerializeField]
+	private Color spawnFXColor;
+
+	[SerializeField]
+	private int summonCount = 3;
+
+	[SerializeField]
+	private InvokeAtTargetEffect inokeEffect;
+
+	private int index;
+
+	private EntityController entityController;
+
+	private AttributeController attributeController;
+
+	private void Awake()
+	{
+		entityController = base.gameObject.GetComponentPlugged<EntityController>();
+		attributeController = base.gameObject.GetComponentPlugged<AttributeController>();
+	}
+
+	public override bool TrySkill(out float cooldown)
+	{
+		cooldown = 0f;
+		StartCoroutine(SummonRoutine());
+		return true;
+	}
+
+	private IEnumerator SummonRoutine()
+	{
+		List<EntityController> alreadyPicked = new List<EntityController>();
+		for (index = 0; index < summonCount; index++)
+		{
+			yield return new WaitForSeconds(0.1f);
+			if (!TargetSelectionHelper.GetAllUnitsInRadius(base.transform.position, 30f, out var entityControllerList, entityController.Team))
+			{
+				yield break;
+			}
+			EntityController target = entityControllerList.Where((EntityController x) => !alreadyPicked.Contains(x)).Random();
+			if (!target)
+			{
+				target = alreadyPicked.Random();
+			}
+			if (!target)
+			{
+				yield break;
+			}
+			alreadyPicked.Add(target);
+			StartCoroutine(SummonDelay(target));
+		}
+	}
+
+	private IEnumerator SummonDelay(EntityController target)
+	{
+		float num = 6.28f * ((float)index / (float)summonCount);
+		Vector3 summonPosOffset = new Vector3(Mathf.Sin(num), Mathf.Cos(num));
+		summonPosOffset *= 1.25f;
+		FadeAndDie fadeAndDie = UnityEngine.Object.Instantiate(spawnFX, target.transform.position + summonPosOffset, Quaternion.identity);
+		fadeAndDie.SetUp(spawnFXColor, false);
+		fadeAndDie.Activate(0.35f, 1f);
+		yield return new WaitForSeconds(0.35f + UnityEngine.Random.value * 0.1f);
+		inokeEffect.SummonOffset = summonPosOffset;
+		inokeEffect.LoadAttributes(attributeController);
+		inokeEffect.Activate(target, entityController, base.gameObject);
+	}
+}

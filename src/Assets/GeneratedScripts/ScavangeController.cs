@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+
+public class ScavangeController : MonoBehaviour
+{
+	public static ScavangeController Instance;
+
+	private void Awake()
+	{
+		if ((bool)Instance)
+		{
+			UnityEngine.Object.Destroy(base.gameObject);
+			return;
+		}
+		Instance = this;
+		base.transform.SetParent(null);
+	}
+}

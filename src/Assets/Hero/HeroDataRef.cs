@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class HeroDataRef : MonoBehaviour {
+    public HeroDataRework HeroData;
+    public bool CanSaveData;
+    public EntityController ShadowHeroEntity;
+}

@@ -1,0 +1,21 @@
+using UI;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+
+public class HeroPedestal : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler {
+    [SerializeField] private Image heroImage;
+    private HeroDataRework data;
+
+    public void OnPointerEnter(PointerEventData eventData) {
+    }
+
+    public void OnPointerExit(PointerEventData eventData) {
+        TooltipManager.Instance.End();
+    }
+
+    public void DisplayHero(HeroDataRework heroData) {
+        heroImage.sprite = heroData.Sprite;
+        data = heroData;
+    }
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+using Utility;
+
+namespace ELNEDOR {
+    [RequireComponent(typeof(ParticleSystem))]
+    public class ParticleEffect : MonoBehaviour {
+        private ParticleSystem particlesSystem;
+
+        private void Awake() {
+            particlesSystem = GetComponent<ParticleSystem>();
+        }
+
+        void OnEnable() {
+            gameObject.AddComponent<DestroyAfterSeconds>().Seconds = particlesSystem.main.duration;
+        }
+
+        public void SetColor(Color color) {
+            var main = particlesSystem.main;
+            main.startColor = color;
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class DreekBlueTeleportDecider : BaseSkill
+{
+	[SerializeField]
+	private InvokeAtTargetEffect invokeAtTarget;
+
+	[SerializeField]
+	private EdgeMovement edgeMovement;
+
+	[SerializeField]
+	private EffectBase effectBase;
+
+	private EntityController entityController;
+
+	private void Awake()
+	{
+		entityController = base.gameObject.GetComponentPlugged<EntityController>();
+	}
+
+	public override bool TrySkill(out float cooldown)
+	{
+		invokeAtTarget.DirectInvoke(edgeMovement.GetOppositePoint(), entityController, base.gameObject);
+		if ((bool)effectBase)
+		{
+			effectBase.Activate(null, entityController, base.gameObject);
+		}
+		cooldown = 0f;
+		return true;
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MenuInputState : PointerStateBase
+{
+    public MenuInputState(GameObject gameObject) : base(gameObject) { }
+}

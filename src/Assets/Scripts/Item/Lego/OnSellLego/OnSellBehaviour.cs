@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class OnSellBehaviour : MonoBehaviour
+{
+    public abstract void Sell(ItemData itemData);
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ResetSave : MonoBehaviour
+{
+    public void Reset()
+    {
+    }
+
+    public void UnlockAll()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RemoveParent : MonoBehaviour
+{
+    private void Awake()
+    {
+        transform.SetParent(null);
+    }
+}

@@ -1,0 +1,4 @@
+public class TooltipPresetBasic : TooltipPreset
+{
+    public string TooltipKey;
+}

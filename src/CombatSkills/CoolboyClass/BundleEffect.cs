@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class BundleEffect : EffectBase
+{
+    [SerializeField] private List<EffectBase> effects = new List<EffectBase>();
+    public override void Activate(EntityController target, EntityController owner, GameObject activator = null)
+    {
+        effects.ForEach(x => x.Activate(target, owner, activator));
+    }
+
+    public override void LoadAttributes(AttributeController attributeController)
+    {
+        effects.ForEach(x => x.LoadAttributes(attributeController));
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class TargetAllFrostbitten : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public abstract class DeathTrigger : MonoBehaviour {
+    public abstract void Activate(Health dyingHealth);
+}

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class MythicSkillsSpawner : MonoBehaviour
+{
+    [SerializeField] List<GameObject> godSkills = new List<GameObject>();
+    [SerializeField] bool debug;
+
+    private void Start()
+    {
+        if (debug || MapGlobalInfo.actualLayer == 0)
+            return;
+        MythicData.GetActiveDeities().ForEach(x => { godSkills[x].SetActive(true); });
+        CombatSpawner.Instance.OnCombatEnd += Achiev;
+    }
+
+    private void OnDisable()
+    {
+        CombatSpawner.Instance.OnCombatEnd -= Achiev;
+	}
+
+    void Achiev()
+    {
+        foreach (int i in MythicData.GetActiveDeities())
+        {
+            AchievementManager.Instance?.MythicCombinations(i);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CompendiumInterfaceTrigger : MonoBehaviour
+{
+    public void Show()
+    {
+        PauseMenu.Instance.StartedCompendiumScreen();
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LoadSceneOnTrigger : MonoBehaviour
+{
+    [SerializeField] public string sceneTarget;
+
+    public void GoToScene(){
+        LevelLoader.Instance.GoToScene(sceneTarget);
+    }
+}

@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Utility;
+
+public class OnHitRegisterer : MonoBehaviour
+{
+    [SerializeField] private List<EffectBase> effectList = new List<EffectBase>();
+    
+    private OnHitController onHitController;
+
+    private void Start()
+    {
+        onHitController = gameObject.GetComponentPlugged<OnHitController>();
+        
+        foreach (var effect in effectList)
+        {
+            onHitController.AddEffect(effect);
+        }
+    }
+}

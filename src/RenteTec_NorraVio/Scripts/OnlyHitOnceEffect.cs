@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Utility;
+
+public class OnlyHitOnceEffect : EffectBase
+{
+    [SerializeField] private List<EffectBase> effects = new List<EffectBase>();
+    private List<EntityController> knownEnities = new List<EntityController>();
+
+    public override void Activate(EntityController target, EntityController owner, GameObject activator = null)
+    {
+        if (!target || knownEnities.Contains(target))
+            return;
+        
+        knownEnities.Add(target);
+        effects.ForEach(x=> x.Activate(target, owner, activator));
+    }
+
+    public override void LoadAttributes(AttributeController attributeController)
+    {
+        effects.ForEach(x=>x.LoadAttributes(attributeController));
+    }
+
+    private void OnEnable()
+    {
+        CombatSpawner.Instance.OnEndWave += ClearList;
+    }
+    
+    private void OnDisable()
+    {
+        CombatSpawner.Instance.OnEndWave -= ClearList;
+
+    }
+
+    private void ClearList() => knownEnities.Clear();
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class TimeReseter : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

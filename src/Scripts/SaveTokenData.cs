@@ -1,0 +1,5 @@
+[System.Serializable]
+public class SaveTokenData{
+    public string SynergyName;
+    public int Quantity;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LanguageMenu : MonoBehaviour
+{
+    public void Show()
+    {
+        
+    }
+}

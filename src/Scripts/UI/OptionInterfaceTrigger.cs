@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class OptionInterfaceTrigger : MonoBehaviour
+{
+    public void Show()
+    {
+        PauseMenu.Instance.StartedPauseScreen();
+    }
+}

@@ -1,0 +1,22 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class DebugSpash : MonoBehaviour
+{
+
+    IEnumerator Start()
+    {
+        bool debugFlag = false;
+        if (debugFlag) print("SplashScreen Start");
+        yield return null;
+        if (debugFlag) print("SplashScreen 1");
+        yield return null;
+        if (debugFlag) print("SplashScreen 2");
+        yield return null;
+        if (debugFlag) print("SplashScreen 3");
+        yield return null;
+        if (debugFlag) print("SplashScreen Final");
+        SceneManager.LoadScene("Shop Test");
+    }
+}

@@ -1,0 +1,10 @@
+using BRAVETOR.Levels;
+using UnityEngine;
+
+public class CompleteMapProgress : MonoBehaviour
+{
+    public void CompleteProgress()
+    {
+        MapProgress.Instance.CompleteNode();
+    }
+}

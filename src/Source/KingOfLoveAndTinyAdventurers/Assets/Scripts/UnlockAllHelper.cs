@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UnlockAllHelper : MonoBehaviour
+{
+    public void UnlockAll()
+    {
+        AchievementManager.Instance.UnlockAll();
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TooltipPresetPet: TooltipPreset
+{
+    [SerializeField] public string PetName;
+    public int UnlocksAtLevel;
+}

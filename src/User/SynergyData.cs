@@ -1,0 +1,18 @@
+using UnityEngine;
+using Lean.Localization;
+
+public class SynergyData : MonoBehaviour
+{
+    public Sprite Sprite;
+    public string Name;
+    public Color Color;
+
+    [TextArea(5, 20)] public string EffectDescription;
+    [TextArea(5, 20)] public string EffectDescriptionExtended;
+    [TextArea(5, 20)] public string FlavorText;
+
+    public string GetTranslatedName()
+    {
+        return LeanLocalization.GetTranslationText("synergyName_" + Name);
+    }
+}

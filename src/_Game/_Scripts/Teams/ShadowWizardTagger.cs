@@ -1,0 +1,10 @@
+using Infohazard.HyperCasual;
+using UnityEngine;
+
+public class ShadowWizardTagger : MonoBehaviour
+{
+    private void Awake()
+    {
+        gameObject.GetComponentPlugged<EntityController>().Tags.Add(Random.value > 0.5f ? "left" : "back");
+    }
+}

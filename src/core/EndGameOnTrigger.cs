@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class EndGameOnTrigger : MonoBehaviour
+{
+    public void EndGame()
+    {
+        Application.Quit();
+    }
+}
