@@ -1,6 +1,5 @@
 using BRAVETOR.Levels;
 using Newtonsoft.Json.Linq;
-using StructData;
 using UnityEngine;
 
 public static class MapGlobalInfo

@@ -154,7 +154,7 @@ public class PartyItemOptionsInputState : InputStateBase
 
         if (partyItem.ItemDataL.IsConsumable || selected.heroItems.GetEmptyItemCell())
         {
-            selected.FilterDragInteraction(partyItem.gameObject, isTransferInteraction: false);
+            selected.FilterDragInteraction(partyItem.gameObject, false);
 
             InputManager.RemoveState(this);
             if (Cursor)

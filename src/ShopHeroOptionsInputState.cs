@@ -84,7 +84,7 @@ public class ShopHeroOptionsInputState : InputStateBase
             if (!selected)
                 return;
 
-            selected.FilterDragInteraction(shopHero.gameObject, isTransferInteraction: false);
+            selected.FilterDragInteraction(shopHero.gameObject, false);
 
             InputManager.RemoveState(this);
 

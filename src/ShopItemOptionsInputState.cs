@@ -141,7 +141,7 @@ public class ShopItemOptionsInputState : InputStateBase
 
         if (selected.heroItems.GetEmptyItemCell())
         {
-            selected.FilterDragInteraction(ShopItem.gameObject, isTransferInteraction: false);
+            selected.FilterDragInteraction(ShopItem.gameObject, false);
             InputManager.RemoveState(this);
         }
         else

@@ -1,7 +1,6 @@
 using Lean.Localization;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Assertions.Must;
 using UnityEngine.UI;
 
 public class WaveCounter : MonoBehaviour

@@ -32,7 +32,7 @@ public class EntityController : MonoBehaviour
     {
         return ownerRef;
     }
-    public void DefinePartyDataPosition(int _index)
+    public void DefinePartyDataPosition(int _index = -1)
     {
         partyDataPosition = _index;
     }

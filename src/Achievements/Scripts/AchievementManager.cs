@@ -257,7 +257,7 @@ public class AchievementManager : MonoBehaviour, IWickedSaveable
         ApplyProgress("Sharknado", 1);
     }
 
-    public void TriggerUnityKilled(GameObject _target, int _heroIndex)
+    public void TriggerUnityKilled(GameObject _target, int _heroIndex = -1)
     {
         if (_heroIndex == 4)
         {

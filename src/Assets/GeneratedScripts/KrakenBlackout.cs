@@ -78,7 +78,7 @@ public class KrakenBlackout : MonoBehaviour
 			OxygenMeter.Instance?.StopOxygen("Danger!");
 			bossHealth.OnChangedEvent -= TriggerBlackout;
 			Fade(2f, 0f);
-			KrakenBlackoutMap.Instance?.Fade(2f, fade: true);
+			KrakenBlackoutMap.Instance?.Fade(2f, true);
 			StartCoroutine(EyeSpawner(2f));
 			if (DifficultyManager.Instance.Difficulty >= 2)
 			{
@@ -93,17 +93,17 @@ public class KrakenBlackout : MonoBehaviour
 		SpawnEyes();
 		yield return new WaitForSeconds(5f);
 		specialControls.Advance();
-		buffController.ClearDebuffs(keepRemovable: false);
+		buffController.ClearDebuffs(false);
 		Fade(2f, 1f);
-		KrakenBlackoutMap.Instance?.Fade(2f, fade: false);
+		KrakenBlackoutMap.Instance?.Fade(2f, false);
 		yield return new WaitForSeconds(1.5f);
 		specialControls.EndImmortality();
-		OxygenMeter.Instance?.GainOxygen(0, fromEvent: true);
+		OxygenMeter.Instance?.GainOxygen(0, true);
 		SkillController[] array = skillController;
 		foreach (SkillController skillController in array)
 		{
 			skillController.Locked = false;
-			skillController.Refresh(ignoreCondition: true);
+			skillController.Refresh(true);
 		}
 		centerEye.SetActive(value: true);
 		yield return new WaitForSeconds(1.5f);

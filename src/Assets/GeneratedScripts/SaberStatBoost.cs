@@ -74,7 +74,7 @@ public class SaberStatBoost : MonoBehaviour
 		while (true)
 		{
 			yield return new WaitForSeconds(0.2f);
-			if (TargetSelectionHelper.GetAllUnitsInRadius(base.transform.position, 30f, out var entityControllerList, entityController.Team, forceIgnoreStealth: true))
+			if (TargetSelectionHelper.GetAllUnitsInRadius(base.transform.position, 30f, out var entityControllerList, entityController.Team, isGlobal: true))
 			{
 				int num = entityControllerList.Where((EntityController x) => !x.IsOfTag("hero") && !x.IsOfTag("saberpet")).Sum((EntityController x) => 1);
 				num += sumBases;

@@ -94,7 +94,7 @@ public class ScavangerConverter : MonoBehaviour
 		AttributeValue attribute = attributeController.GetAttribute(scavangeKey);
 		if (attribute.Flat < conversionRate)
 		{
-			counterRef.SetValue((int)attribute.Flat, animate: false);
+			counterRef.SetValue((int)attribute.Flat, false);
 			return;
 		}
 		attribute.Flat -= conversionRate;

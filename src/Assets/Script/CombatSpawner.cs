@@ -5,7 +5,6 @@ using Audio;
 using Data;
 using BRAVETOR.Levels;
 using Lean.Localization;
-using MenteBacata.ScivoloCharacterController;
 using UnityEngine;
 using UnityEngine.Serialization;
 

@@ -77,6 +77,8 @@ public class DraggerContainer : MonoBehaviour {
         FollowMouse();
     }
 
+    public void SetUp(Sprite sprite) => SetUp(sprite, Color.white);
+
     public void SetUp(Sprite sprite, Color color) {
         if (!InputManager.IsMouseActive) {
             return;

@@ -25,7 +25,7 @@ public class TargetDruidHealSkill : BaseSkill
         cooldown = 0.0f;
         List<EntityController> playerList;
         if (!TargetSelectionHelper.GetAllUnitsInRadius(transform.position, range, out playerList, 
-                entityController.Team,friendly: true)) return false;
+                entityController.Team,matchTeam: true)) return false;
         playerList = playerList
             .Where(a => !a.GetComponent<BuffController>().TryGetBuff(buffIdNew, out _))
             .Where(a => !a.IsOfTag("noheal")).ToList();

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using RotaryHeart.Lib.SerializableDictionary;
 using UnityEngine;
 
 public class IndependentAttackAnimEffect : EffectBase

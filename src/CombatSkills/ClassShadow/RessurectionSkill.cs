@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using RotaryHeart.Lib.SerializableDictionary;
 using FM.FloatingText;
 using Lean.Localization;
 

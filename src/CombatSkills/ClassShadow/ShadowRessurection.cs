@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using RotaryHeart.Lib.SerializableDictionary;
 
 public class ShadowRessurection : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Data;
-using TFXLootLabels;
 using UnityEngine.Events;
 using Random = UnityEngine.Random;
 

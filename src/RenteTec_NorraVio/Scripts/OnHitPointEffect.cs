@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using NaughtyAttributes;
 using UnityEngine;
 using UnityEngine.Serialization;
-using static Utility.Operations;
 
 public class OnHitPointEffect : EffectBase
 {

@@ -465,10 +465,10 @@ public class CombatManager : MonoBehaviour
 		Synergies.SynergyManager.Instance.Clear();
 		MapProgress.Instance.Clear();
 		ShopData.Instance.SetUp();
-		BagData.Instance.SetUp(trueReset: true);
+		BagData.Instance.SetUp(true);
 		PartyData.Instance.SetUp();
 		ItemManager.Instance.Clear();
-		DreekProgressController.SetInitialized(initialized: false);
+		DreekProgressController.SetInitialized(false);
 	}
 
 	public void ForceBuildEnemyDictionary()

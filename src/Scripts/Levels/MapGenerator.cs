@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 using DG.Tweening;
 
-using BRAVETOR.Places;
-using BRAVETOR.PlayerData;
 
 using Newtonsoft.Json;
 

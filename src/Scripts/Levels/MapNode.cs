@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using DG.Tweening;
 
-using BRAVETOR.PlayerData;
 
 using Lean.Localization;
 

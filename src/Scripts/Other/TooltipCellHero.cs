@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Heroes;
-using Items;
 using Lean.Localization;
 using TMPro;
 using UnityEngine;

@@ -83,7 +83,7 @@ public class ShopSellPoint : MonoBehaviour, IDropHandler, IPointerEnterHandler, 
         var entity = heroData.GetComponent<EntityController>();
         foreach (ItemData item in heroData.Items)
         {
-            if (item) item.EquipItem(entity, updateSynergies: true);
+            if (item) item.EquipItem(entity, true);
         }
 
         AchievementManager.Instance.TriggerSellHeroToMaw();

@@ -22,7 +22,7 @@ public class InternalCooldownSkill : BaseSkill
         if (timer > Time.time) return false;
         if (!skill.TrySkill(out cooldown)) return false;
 
-        timer = Time.time + attributeController.CalculateCooldown(new(interCooldown));
+        timer = Time.time + attributeController.CalculateCooldown(new AttributeValue(interCooldown));
         return true;
     }
 }

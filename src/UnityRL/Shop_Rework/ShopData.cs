@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using WickedSave.Models;
 
 public class ShopData : MonoBehaviour, IWickedSaveable
 {

@@ -1,3 +1,4 @@
+using Data;
 using UnityEngine;
 
 namespace ELNEDOR {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Utility;
+using Data;
 
 namespace ELNEDOR {
     public class SoundManager : MonoSingleton<SoundManager> {

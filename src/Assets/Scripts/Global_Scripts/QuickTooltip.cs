@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Utility.Tutorial;
 
 public class QuickTooltip : MonoBehaviour, IPointerEnterHandler, IPointerDownHandler, IPointerExitHandler
 {

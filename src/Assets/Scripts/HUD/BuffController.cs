@@ -29,7 +29,7 @@ public class BuffController : MonoBehaviour
     public Action<BuffBase> OnBuffStack;
     public Action<BuffBase> OnBuffRemove;
 
-    public void ReceiveBuff(BuffBase buff, EntityController _owner)
+    public void ReceiveBuff(BuffBase buff, EntityController _owner = null)
     {
         if (buffs.TryGetValue(buff.Id, out BuffBase existentBuff))
         {

@@ -1,5 +1,4 @@
 using Synergies;
-using TacoPhysics;
 using UnityEngine;
 using UnityEngine.Serialization;
 

@@ -1,9 +1,7 @@
-using Sirenix.Serialization;
 using Sirenix.OdinInspector;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Jobs;
 using DG.Tweening;
 
 public class GlobalBlizzardAnim : MonoBehaviour, IDelayedActivation

@@ -1,5 +1,4 @@
 using System.Collections;
-using FloatingText;
 using UnityEngine;
 
 public class MoveSpeedModifierBuff : BuffBase

@@ -174,7 +174,7 @@ public class TentacleSmack : MonoBehaviour
         {
             if (fadeAndDie)
             {
-                fadeAndDie.Activate(fadeAway: 0.2f, multiply: 0.5f);
+                fadeAndDie.Activate(0.2f, 0.5f);
             }
             else
             {

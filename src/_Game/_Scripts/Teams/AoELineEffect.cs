@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Infohazard.HyperCasual;
 using UnityEngine;
-using WelsaZo.Rework;
 
 public class AoELineEffect : EffectBase
 {

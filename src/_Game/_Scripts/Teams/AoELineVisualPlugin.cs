@@ -1,9 +1,7 @@
 using System.Linq;
 using DG.Tweening;
-using Infohazard.HyperCasual;
 using UnityEngine;
 using UnityEngine.UI;
-using WelsaZo.Rework;
 
 public class AoELineVisualPlugin : MonoBehaviour
 {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Infohazard.HyperCasual;
 using UnityEngine;
-using WelsaZo.Rework;
 
 public class IgnoreTagEffect : EffectBase
 {

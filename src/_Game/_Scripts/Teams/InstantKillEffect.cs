@@ -1,5 +1,4 @@
 using UnityEngine;
-using Infohazard.HyperCasual;
 
 public class InstantKillEffect : EffectBase
 {

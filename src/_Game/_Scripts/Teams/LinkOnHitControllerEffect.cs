@@ -1,4 +1,3 @@
-using Infohazard.HyperCasual;
 using UnityEngine;
 
 public class LinkOnHitControllerEffect : EffectBase

@@ -46,7 +46,7 @@ public class SwapWeaponOnCooldown : MonoBehaviour {
         if (!setFlag) return;
         
         if(graphicsContainer)
-            graphicsContainer.SetWeaponSprite(sprite: handSprite);
+            graphicsContainer.SetWeaponSprite(handSprite);
         else
             weaponSpriteRenderer.sprite = handSprite;
     }

@@ -1,5 +1,4 @@
 using System.Collections;
-using Controllers;
 using UnityEngine;
 
 public class SirenTauntBuff : BuffBase

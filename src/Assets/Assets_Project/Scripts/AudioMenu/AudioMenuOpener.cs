@@ -7,6 +7,7 @@ using BRAVETOR.Utilities;
 using Steamworks;
 using UnityEngine;
 using Random = UnityEngine.Random;
+using SFXData = ELNEDOR.SFXData;
 
 public class AudioMenuOpener : MonoBehaviour
 {
@@ -81,7 +82,7 @@ public class AudioMenuOpener : MonoBehaviour
         heroPanel.SetActive(false);
     }
 
-    public static void Play(Data.SoundType soundType)
+    public static void Play(Data.SoundType soundType = Data.SoundType.Hover)
     {
         if (SoundTypeToAudioClips.TryGetValue(soundType, out AudioClip[] audioClips))
         {

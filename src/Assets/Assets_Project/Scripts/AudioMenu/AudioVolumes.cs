@@ -1,5 +1,4 @@
 using System;
-using System.ArrayExtensions;
 using System.Collections;
 using System.Collections.Generic;
 using Audio;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.ListExtensions;
 using UI;
 using UnityEngine;
 using UnityEngine.UI;

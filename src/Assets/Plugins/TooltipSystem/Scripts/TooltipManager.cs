@@ -189,7 +189,7 @@ public class TooltipManager : MonoBehaviour
         ClearTexts();
     }
 
-    public void SetUp(string title, string synergy, string description, string small, float extraSize = 0)
+    public void SetUp(string title, string synergy, string description = "", string small = "", float extraSize = 0)
     {
         BasicSetup();
         TooltipColumnController column = Instantiate(listContainerPrefab, listBase.transform.position, Quaternion.identity, listBase.transform);
@@ -602,6 +602,7 @@ public class TooltipManager : MonoBehaviour
                 return tooltipPresetBase;
         }
     }
+    public void SetUpSynergy(SynergyData synergy) => SetUpSynergy(synergy, Synergies.SynergyManager.Instance.GetSynergyAmount(synergy));
     public void SetUpSynergy(SynergyData synergy, int amount)
     {
         BasicSetup();

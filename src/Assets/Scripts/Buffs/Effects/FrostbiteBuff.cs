@@ -2,12 +2,8 @@ using System;
 using System.Collections;
 using UnityEngine;
 using Audio;
-using Health;
-using Other;
 using Buffs;
 using Buffs.Effect;
-using Systems.EntityControllerSystem;
-using Systems.Global_Events;
 
 public class FrostbiteBuff : BuffBase
 {
@@ -33,7 +29,7 @@ public class FrostbiteBuff : BuffBase
     private readonly float activeDuration = 5;
     private Coroutine decayCoroutineRef;
     private Coroutine activeCoroutineRef;
-    private Health.Health health;
+    private Health health;
     private float breakDamageFactor = 0.15f;
     private float shateredDamageMult = 1.15f;
     private Color stunColor = new Color(.2392157f, .1568628f, .3254902f);
@@ -78,7 +74,7 @@ public class FrostbiteBuff : BuffBase
             return false;
         
         icon = buffController.RequestBuffIcon(Id);
-        health = controller.GetComponent<Health.Health>();
+        health = controller.GetComponent<Health>();
         if (StackAddition >= stackCap)
             ActivateFrostbite();
         else

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Other;
 
 public class FrostbiteConditionalEffect : EffectBase
 {

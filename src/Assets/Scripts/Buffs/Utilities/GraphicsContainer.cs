@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using BRAVETOR.Tweens;
-using Health;
-using Other;
 using UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -32,7 +30,7 @@ public class GraphicsContainer : MonoBehaviour
     private List<SpriteRenderer> allRenderers = new List<SpriteRenderer>();
     private List<Color> originalColors = new List<Color>();
     private AttributeController attributeController;
-    private Health.Health health;
+    private Health health;
     private bool stareFlag;
     private Coroutine lookAtCoroutine;
     private Vector3 bodyOriginalScale;
@@ -93,7 +91,7 @@ public class GraphicsContainer : MonoBehaviour
     private void OnEnable()
     {
         //update damage sprite accordingly
-        health = GetComponent<Health.Health>();
+        health = GetComponent<Health>();
         if (health)
             health.OnChangedEvent += Flash;
     }

@@ -1,4 +1,3 @@
-using DormeNia;
 using System.Collections.Generic;
 using UnityEngine;
 using Utility;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Audio;
-using ExtraLinq;
 using UnityEngine;
 
 public class HealSkill : BaseSkill, IHeal

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Serialization;
 
 [CreateAssetMenu(fileName = "New Wave Data", menuName = "Waves/Wave Data")]
 public class WaveData : ScriptableObject

@@ -45,6 +45,8 @@ public static class WickedExtensions
         return component;
     }
 
+    public static T GetComponentPlugged<T>(this Component component) where T : Component => component.gameObject.GetComponentPlugged<T>();
+
     public static IEnumerator Wait1Frame(Action action, int frames = 1)
     {
         for(var i = 0; i < frames; i++)

@@ -1,6 +1,5 @@
 using Steamworks;
 using UnityEngine;
-using RelicHero.Gameplay;
 
 public class PauseMenu : MonoBehaviour
 {

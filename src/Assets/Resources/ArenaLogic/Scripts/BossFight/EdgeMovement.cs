@@ -1,4 +1,3 @@
-using FM.MyCustomAttributes;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -117,7 +117,7 @@ public abstract class IDreekBossController : MonoBehaviour
 		attributeController.AddAttributeValue("armor", new AttributeValue(value2));
 		earlyUltDamageTakenTrigger = num / 4f;
 		yield return new WaitForSeconds(duration * 0.25f);
-		healthBarBoss.Replace(secondPhaseName, replacementName: false, duration * 0.75f);
+		healthBarBoss.Replace(secondPhaseName, false, duration * 0.75f);
 		yield return new WaitForSeconds(duration * 0.75f);
 		firstPhaseStuff.ForEach(delegate(GameObject x)
 		{

@@ -1,7 +1,6 @@
 using System;
 using Audio;
 using UnityEngine;
-using Weapons;
 using Random = System.Random;
 
 public class FXEffect : EffectBase
@@ -15,6 +14,8 @@ public class FXEffect : EffectBase
     [SerializeField] private AudioClip sfx;
     [SerializeField] private AudioClip sfx2;
     [SerializeField] protected GameObject vfx;
+
+    public void Activate() => Activate(null, null);
 
     public override void Activate(EntityController target, EntityController owner, GameObject activator = null)
     {

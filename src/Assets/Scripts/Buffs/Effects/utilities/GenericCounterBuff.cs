@@ -1,6 +1,4 @@
 using System;
-using Health;
-using Other;
 using UnityEngine;
 
 namespace Buffs.Effect

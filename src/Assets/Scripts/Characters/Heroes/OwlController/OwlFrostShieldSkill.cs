@@ -116,7 +116,7 @@ public class OwlFrostShieldSkill : BaseSkill
         });
 
         if (!TargetSelectionHelper.GetAllUnitsInRadius(transform.position, pulseRadius, out List<EntityController> targets,
-                                                        entityController.Team, overTile: false, overBlocker: false))
+                                                        entityController.Team))
         {
             return;
         }

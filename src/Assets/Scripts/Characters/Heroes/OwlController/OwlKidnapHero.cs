@@ -29,7 +29,7 @@ public class OwlKidnapHero : MonoBehaviour
     public void Activate()
     {
         if(!TargetSelectionHelper.GetAllUnitsInRadius(transform.position, radius, out List<EntityController> units,
-                                                        entityController.Team, overTile: false, overBlocker: false))
+                                                        entityController.Team))
         {
             return;
         }

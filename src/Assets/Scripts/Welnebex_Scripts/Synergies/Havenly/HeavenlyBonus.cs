@@ -1,4 +1,3 @@
-using FloatingText;
 using UnityEngine;
 
 

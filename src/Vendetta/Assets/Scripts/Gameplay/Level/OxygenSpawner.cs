@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using RelicHero.Gameplay;
 
 public class OxygenSpawner : MonoBehaviour
 {

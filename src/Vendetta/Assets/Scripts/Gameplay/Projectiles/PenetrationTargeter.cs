@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using RelicHero.Gameplay;
 using UnityEngine;
 
 public class PenetrationTargeter : ProjectileTargeter

@@ -1,0 +1,7 @@
+public enum TweenFloatyManipulatorType
+{
+    Activate,
+    Stop,
+    Pause,
+    Play
+}

@@ -1,0 +1,10 @@
+public enum TooltipType
+{
+    basic,
+    buff,
+    hero,
+    item,
+    pet,
+    skill,
+    skillLocked
+}

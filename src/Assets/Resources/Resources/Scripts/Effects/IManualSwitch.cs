@@ -1,0 +1,4 @@
+public interface IManualSwitch
+{
+    void SetState(bool active = false);
+}

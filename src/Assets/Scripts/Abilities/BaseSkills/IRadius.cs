@@ -1,0 +1,4 @@
+public interface IRadius
+{
+    void MultiplyRadius(float modifier);
+}

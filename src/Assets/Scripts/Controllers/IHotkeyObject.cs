@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IHotkeyObject
+{
+    bool HotkeyCanReceive(GameObject selectedObject);
+}

@@ -1,0 +1,7 @@
+public enum ZoneStates
+{
+    Locked,
+    Unlocked,
+    Beaten,
+    Disabled
+}

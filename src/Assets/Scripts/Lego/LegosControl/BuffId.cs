@@ -1,0 +1,8 @@
+public enum BuffId
+{
+    AtkSpeedBerserk,
+    Barkskin,
+    DmgUp,
+    HeroSpecific1,
+    SynergyBarrier
+}

@@ -1,0 +1,4 @@
+public interface IDelayedActivation
+{
+    void SetTimer(float newDelay);
+}

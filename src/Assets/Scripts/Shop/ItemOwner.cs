@@ -1,0 +1,4 @@
+public interface ItemOwner
+{
+    void SetItemInIndex(ItemData itemData, int index);
+}

@@ -1,0 +1,5 @@
+public interface IInjectorReceiver
+{
+    void ChangeMovement(ProjectileMoveInjector projectileMove);
+    void ChangeTargeter(ProjectileTargeterInjector projectileTargeter);
+}

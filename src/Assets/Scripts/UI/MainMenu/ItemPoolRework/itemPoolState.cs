@@ -1,0 +1,7 @@
+public enum itemPoolState
+{
+    neutral,
+    favorite,
+    banned,
+    favored = favorite
+}

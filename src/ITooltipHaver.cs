@@ -1,0 +1,5 @@
+public interface ITooltipHaver
+{
+    void ShowTooltip();
+    void HideTooltip();
+}

@@ -1,0 +1,6 @@
+public enum Interaction
+{
+    Noone,
+    Default,
+    Treasure
+}

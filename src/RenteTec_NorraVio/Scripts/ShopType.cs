@@ -1,0 +1,7 @@
+public enum ShopType
+{
+    None,
+    ShopHero,
+    ShopItem,
+    PartyHero
+}

@@ -1,0 +1,8 @@
+public enum TargetType
+{
+    All,
+    Ally,
+    Enemy,
+    FakePet,
+    Nearest
+}

@@ -1,0 +1,6 @@
+public enum SpawnX
+{
+    Left,
+    Mid,
+    Right
+}

@@ -1,0 +1,6 @@
+public enum SpawnY
+{
+    Top,
+    Mid,
+    Bot
+}

@@ -1,0 +1,4 @@
+public interface IHeal
+{
+    void MultiplyHeal(float modifier);
+}

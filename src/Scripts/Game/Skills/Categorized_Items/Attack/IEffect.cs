@@ -1,0 +1,4 @@
+public interface IEffect
+{
+    void ReceiveEffect(EffectBase newEffect);
+}

@@ -1,0 +1,7 @@
+using Newtonsoft.Json.Linq;
+
+public interface IWickedSaveable
+{
+    string GetKey();
+    JObject GetSavableData();
+}

@@ -1,0 +1,5 @@
+public enum ItemGroupType
+{
+    Solo,
+    Party
+}

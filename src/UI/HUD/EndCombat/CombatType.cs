@@ -1,0 +1,5 @@
+// Compared with the value of CombatManager.GetCombatNodeType().
+public enum CombatType
+{
+    Boss = 2
+}

@@ -1,0 +1,4 @@
+public interface IEnterParty
+{
+    void EnterParty(bool isLoad = false);
+}

@@ -1,0 +1,7 @@
+public enum MenuState
+{
+    closed,
+    main,
+    achievements,
+    compendiumItems
+}

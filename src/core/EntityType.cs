@@ -1,0 +1,10 @@
+public enum EntityType
+{
+    NoType,
+    Unit,
+    HiddenUnit,
+    Enemy,
+    Projectile,
+    Skill,
+    character
+}

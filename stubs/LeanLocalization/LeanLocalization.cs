@@ -1,0 +1,49 @@
+// Stand-in for Lean.Localization (Lean Localization): phrases per language, read from the data files that ship
+// with the game (<Resources>/Localization/<Language>.txt, one `Name = text` a line).
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+namespace Lean.Localization
+{
+    public static class LeanLocalization
+    {
+        private static readonly Dictionary<string, Dictionary<string, string>> s_Phrases = new Dictionary<string, Dictionary<string, string>>();
+
+        internal static string CurrentLanguage = "English";
+
+        // The phrase `name` in the current language; when it has none, the fallback, or defaultText when the fallback is empty.
+        // Tokens ({{TokenName}}) stay as they are: no token is set.
+        public static string GetTranslationText(string name, string fallback = null, string defaultText = null, bool replaceTokens = true)
+        {
+            if (name != null && Phrases(CurrentLanguage).TryGetValue(name, out string text)) return text;
+            return string.IsNullOrEmpty(fallback) && defaultText != null ? defaultText : fallback;
+        }
+
+        public static void SetCurrentLanguageAll(string newLanguage) => CurrentLanguage = newLanguage;
+
+        private static Dictionary<string, string> Phrases(string language)
+        {
+            if (s_Phrases.TryGetValue(language, out Dictionary<string, string> phrases)) return phrases;
+            phrases = new Dictionary<string, string>();
+            string file = Path.Combine(Resources.Root, "Localization", language + ".txt");
+            if (File.Exists(file))
+            {
+                foreach (string line in File.ReadAllLines(file))
+                {
+                    if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
+                    int equals = line.IndexOf('=');
+                    if (equals < 0) continue;
+                    phrases[line.Substring(0, equals).Trim()] = line.Substring(equals + 1).Trim().Replace("\\n", "\n");
+                }
+            }
+            return s_Phrases[language] = phrases;
+        }
+
+        internal static void Clear()
+        {
+            s_Phrases.Clear();
+            CurrentLanguage = "English";
+        }
+    }
+}
