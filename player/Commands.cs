@@ -67,6 +67,10 @@ namespace Player
                         Engine.Broadcast("OnApplicationFocus", bool.Parse(Arg(args, 1)));
                         Frames.Run(1);
                         return true;
+                    case "overlay":
+                        Steamworks.Callback<Steamworks.GameOverlayActivated_t>.Fire(new Steamworks.GameOverlayActivated_t { m_bActive = (byte)(bool.Parse(Arg(args, 1)) ? 1 : 0) });
+                        Frames.Run(1);
+                        return true;
                     case "menu":
                         ContextMenu(Find(Arg(args, 1)), Arg(args, 2));
                         Frames.Run(1);
@@ -191,7 +195,7 @@ namespace Player
             switch (c)
             {
                 case TMP_Text text when text.enabled:
-                    return $" \"{text.text.Replace("\n", "\\n")}\"";
+                    return $" \"{text.text?.Replace("\n", "\\n")}\"";
                 case Image image when image.enabled:
                     return (image.sprite ? $" [{image.sprite.name}]" : "") + (image.fillAmount < 1f ? $" fill={image.fillAmount:0.##}" : "");
                 case Slider slider:

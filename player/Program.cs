@@ -24,6 +24,7 @@ namespace Player
         internal static void Boot()
         {
             Application.version = Version;
+            Content.Load();
             Scenes.Register();
             SceneManager.LoadScene(0);
             Engine.EndOfFrame();

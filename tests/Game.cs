@@ -1,8 +1,11 @@
 // Test helper: a fresh game in this process, as a new start of the player would have it.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -12,6 +15,9 @@ namespace Tests
 {
     internal static class Game
     {
+        // The game's static fields as a new process has them, read once before any game code runs.
+        private static Dictionary<FieldInfo, object> s_Initial;
+
         // Forgets the engine's objects and the game's static state, and points the data folder at a new empty one.
         internal static string Fresh()
         {
@@ -25,15 +31,28 @@ namespace Tests
         internal static void Restart()
         {
             Engine.Reset();
-            foreach (Type type in typeof(CombatManager).Assembly.GetTypes())
+            if (s_Initial == null)
             {
-                FieldInfo[] statics = type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                // A type with static readonly fields keeps them: the runtime doesn't let them be set again.
-                if (type.IsGenericTypeDefinition || statics.Any(f => f.IsInitOnly)) continue;
-                foreach (FieldInfo f in statics)
-                    if (!f.IsLiteral) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                type.TypeInitializer?.Invoke(null, null);
+                s_Initial = new Dictionary<FieldInfo, object>();
+                foreach (Type type in typeof(CombatManager).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+                {
+                    RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                    foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsLiteral && !f.IsInitOnly) s_Initial[f] = f.GetValue(null);
+                }
             }
+            foreach (KeyValuePair<FieldInfo, object> pair in s_Initial) pair.Key.SetValue(null, Copy(pair.Value));
+        }
+
+        // A collection is copied so that what one run adds to it is not seen by the next.
+        private static object Copy(object value)
+        {
+            if (value is Array array) return array.Clone();
+            if (!(value is ICollection) && !(value?.GetType().GetInterface("ICollection`1") != null)) return value;
+            ConstructorInfo copy = value.GetType().GetConstructors()
+                .FirstOrDefault(c => c.GetParameters().Length == 1 && c.GetParameters()[0].ParameterType.IsInstanceOfType(value)
+                                     && c.GetParameters()[0].ParameterType != typeof(int));
+            return copy != null ? copy.Invoke(new[] { value }) : value;
         }
     }
 }

@@ -108,6 +108,35 @@ namespace UnityEngine
             return s_Fields[type] = list.ToArray();
         }
 
+        // What Unity's deserialization guarantees for a scene's or prefab's objects: a serialized string, list,
+        // array or [Serializable] class of the game's scripts is never null.
+        internal static void FillDefaults(object target, int depth = 0)
+        {
+            if (target.GetType().Assembly == typeof(Object).Assembly || depth > 7) return;
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
+            {
+                Type type = f.FieldType;
+                object value = f.GetValue(target);
+                if (value == null)
+                {
+                    if (type == typeof(string)) value = "";
+                    else if (type.IsArray) value = Array.CreateInstance(type.GetElementType(), 0);
+                    else if (type.IsGenericType) value = Activator.CreateInstance(type);
+                    else if (!typeof(Object).IsAssignableFrom(type) && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                        value = Activator.CreateInstance(type, true);
+                    f.SetValue(target, value);
+                }
+                if (value != null && !type.IsValueType && !(value is Object) && !(value is string) && !(value is IEnumerable))
+                    FillDefaults(value, depth + 1);
+            }
+        }
+
+        internal static void FillDefaults(GameObject go)
+        {
+            foreach (Component c in go.m_Components)
+                if (c is MonoBehaviour) FillDefaults(c);
+        }
+
         private static bool Serializable(Type t)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;

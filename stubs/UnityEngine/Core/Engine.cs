@@ -63,6 +63,7 @@ namespace UnityEngine
                 GameObject[] created = s_Deferred.ToArray();
                 var waiting = new HashSet<GameObject>(created);
                 s_Deferred.Clear();
+                foreach (GameObject go in created) Cloner.FillDefaults(go);
                 foreach (GameObject go in created)
                     if ((go.transform.parent == null || !waiting.Contains(go.transform.parent.gameObject)) && go.activeInHierarchy && !go.IsAsset)
                         Activate(go);
@@ -81,7 +82,13 @@ namespace UnityEngine
         internal static T MakeAsset<T>(T obj) where T : Object
         {
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
+            if (go == null)
+            {
+                Cloner.FillDefaults(obj);
+                return obj;
+            }
             go.m_IsAsset = true;
+            foreach (Transform t in go.GetComponentsInChildren<Transform>(true)) Cloner.FillDefaults(t.gameObject);
             return obj;
         }
 
@@ -260,7 +267,7 @@ namespace UnityEngine
         {
             while (true)
             {
-                MonoBehaviour[] ready = s_PendingStart.Where(mb => !mb.m_Destroyed && mb.isActiveAndEnabled).ToArray();
+                MonoBehaviour[] ready = s_PendingStart.Where(mb => !mb.m_Destroyed && mb.isActiveAndEnabled && !PendingDestroy(mb)).ToArray();
                 if (ready.Length == 0) return;
                 foreach (MonoBehaviour mb in ready)
                 {
@@ -270,6 +277,15 @@ namespace UnityEngine
                     Send(mb, "Start");
                 }
             }
+        }
+
+        // Destroyed this frame (itself or its object, or a parent): Unity never starts it.
+        private static bool PendingDestroy(MonoBehaviour mb)
+        {
+            if (mb.m_PendingDestroy) return true;
+            for (Transform t = mb.transform; t != null; t = t.parent)
+                if (t.gameObject.m_PendingDestroy) return true;
+            return false;
         }
 
         // One frame of the player loop.
@@ -308,6 +324,7 @@ namespace UnityEngine
                 string next = SceneManager.s_Pending;
                 SceneManager.s_Pending = null;
                 SceneManager.LoadNow(next);
+                EndOfFrame();
             }
         }
 

@@ -1,0 +1,44 @@
+// The scenes of the build, made in code as the editor's scene files would hold them: the game's own
+// components, wired as the scene wires them. Each scene is a [Scene] method of this class (one file a scene).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine.SceneManagement;
+
+namespace Player
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    internal sealed class SceneAttribute : Attribute
+    {
+        internal readonly string Name;
+
+        internal SceneAttribute(string name) => Name = name;
+    }
+
+    internal static partial class Scenes
+    {
+        // The build settings' scene list: build index 0 is the splash, 1 the core managers, 2 the menu.
+        internal static readonly string[] BuildOrder = { "Splash", "Core", "Menu" };
+
+        internal static void Register()
+        {
+            Dictionary<string, MethodInfo> builders = typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.NonPublic)
+                .Where(m => m.GetCustomAttribute<SceneAttribute>() != null)
+                .ToDictionary(m => m.GetCustomAttribute<SceneAttribute>().Name);
+            SceneManager.BuildScenes = BuildOrder;
+            SceneManager.Builder = name =>
+            {
+                if (!builders.TryGetValue(name, out MethodInfo build)) return false;
+                build.Invoke(null, null);
+                return true;
+            };
+        }
+
+        [Scene("Splash")]
+        private static void Splash()
+        {
+            Build.Obj("Splash", null, typeof(UI.SplashScreen));
+        }
+    }
+}
