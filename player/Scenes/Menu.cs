@@ -35,7 +35,8 @@ namespace Player
             Button quit = MenuButton("Quit", main.transform, "Quit", main.GetComponent<EndGameOnTrigger>(), nameof(EndGameOnTrigger.EndGame));
             disabler.Set("text", cont.GetComponentInChildren<TMPro.TMP_Text>())
                 .Set("newGameButton", newRun.GetComponent<SimpleButtonSelector>()).Set("finalButton", quit);
-
+            MenuPools(canvas.transform);
+            MenuWorld(canvas.transform);
         }
 
         // A main-menu button: its label, the bounce when hovered or selected, and the call its click makes.
