@@ -16,7 +16,7 @@ namespace Player
     internal static class Commands
     {
         internal const string Help = "commands: wait SECONDS | key KEYCODE | hold KEYCODE | release KEYCODE | click PATH [right] | "
-            + "hover PATH | drag FROM TO [right] | move X Y | focus true|false | menu PATH \"Context Menu Item\" | show [PATH] | quit";
+            + "hover PATH | drag FROM TO [right] | slide PATH VALUE | move X Y | focus true|false | overlay true|false | menu PATH \"Context Menu Item\" | show [PATH] | quit";
 
         // Applies one command; false when the game should end.
         internal static bool Execute(string line)
@@ -40,11 +40,13 @@ namespace Player
                         Frames.Run(1);
                         return true;
                     case "hold":
-                        Key(Arg(args, 1), true);
+                        if (MouseButton(Arg(args, 1)) is PointerEventData.InputButton down) Pointer.Down(down);
+                        else Key(Arg(args, 1), true);
                         Frames.Run(1);
                         return true;
                     case "release":
-                        Key(Arg(args, 1), false);
+                        if (MouseButton(Arg(args, 1)) != null) Pointer.Up();
+                        else Key(Arg(args, 1), false);
                         Frames.Run(1);
                         return true;
                     case "click":
@@ -57,6 +59,10 @@ namespace Player
                         return true;
                     case "drag":
                         Pointer.Drag(Find(Arg(args, 1)), Find(Arg(args, 2)), Button(args, 3));
+                        Frames.Run(1);
+                        return true;
+                    case "slide":
+                        Slide(Find(Arg(args, 1)), float.Parse(Arg(args, 2), CultureInfo.InvariantCulture));
                         Frames.Run(1);
                         return true;
                     case "move":
@@ -100,10 +106,23 @@ namespace Player
         private static PointerEventData.InputButton Button(List<string> args, int i)
             => i < args.Count && args[i].ToLowerInvariant() == "right" ? PointerEventData.InputButton.Right : PointerEventData.InputButton.Left;
 
+        // Mouse0-2 held or released press or release the pointer on the hovered object.
+        private static PointerEventData.InputButton? MouseButton(string name)
+            => Enum.TryParse(name, true, out KeyCode key) && key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2
+                ? (PointerEventData.InputButton)(key - KeyCode.Mouse0) : (PointerEventData.InputButton?)null;
+
         private static void Key(string name, bool down)
         {
             if (!Enum.TryParse(name, true, out KeyCode key)) throw new CommandException($"no key '{name}'");
             Input.Queue(key, down);
+        }
+
+        // Drags a slider's handle to a value: its onValueChanged fires as with the mouse.
+        private static void Slide(GameObject target, float value)
+        {
+            Slider slider = target.GetComponent<Slider>() ?? throw new CommandException($"'{target.name}' is no slider");
+            if (!slider.interactable) throw new CommandException($"'{target.name}' is disabled");
+            slider.value = value;
         }
 
         private static List<string> Split(string line)
@@ -196,12 +215,14 @@ namespace Player
             {
                 case TMP_Text text when text.enabled:
                     return $" \"{text.text?.Replace("\n", "\\n")}\"";
-                case Image image when image.enabled:
+                case Image image when image.enabled && image.color.a > 0f:
                     return (image.sprite ? $" [{image.sprite.name}]" : "") + (image.fillAmount < 1f ? $" fill={image.fillAmount:0.##}" : "");
                 case Slider slider:
                     return $" value={slider.value:0.##}" + (slider.interactable ? "" : " (disabled)");
                 case Selectable selectable when !selectable.interactable:
                     return " (disabled)";
+                case AudioSource source when source.enabled:
+                    return (source.clip ? $" [{source.clip.name}]" : "") + $" volume={source.volume:0.##}" + (source.isPlaying ? " playing" : "");
                 case SpriteRenderer sprite when sprite.enabled && sprite.sprite:
                     return $" [{sprite.sprite.name}]";
                 default:

@@ -32,6 +32,7 @@ namespace Player
             Enemies = new List<EnemyKeyPair>();
             LoadSynergies();
             LoadUnits();
+            LoadBosses();
             LoadItems();
         }
     }

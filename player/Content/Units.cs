@@ -1,8 +1,8 @@
 // The unit prefabs: the heroes (a HeroDataRework prefab with its combat prefab and its shadow, the enemy copy the
 // hero-themed waves spawn with '@'), the King, the enemies by their wave-file keys, the summons, and the shared
 // buff icon and projectile. Each unit is built as the game's unit prefabs are: EntityController, AttributeController,
-// GraphicsContainer, Health, BuffController, SkillController, a body that moves, and its skills as Lego pieces
-// (a BaseSkill with its EffectBase effects) on child objects.
+// GraphicsContainer, Health with its HealthBar, BuffController, SkillController, a body that moves, and its skills as
+// Lego pieces (a BaseSkill with its EffectBase effects) on child objects.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -218,6 +218,9 @@ namespace Player
             }
 
             go.AddComponent<Health>().Set("max", hp).Set("hpPerLevel", hpPerLevel);
+            GameObject bar = Build.UI("HealthBar", ui.transform, typeof(CanvasGroup));
+            go.AddComponent<HealthBar>().Set("barGroup", bar.GetComponent<CanvasGroup>()).Set("fadeDelay", 2f)
+                .Set("hpBar", Build.UI<Image>("Fill", bar.transform));
             go.AddComponent<BuffController>().Set("buffIconPrefab", buffIconPrefab).Set("rectTransform", buffs.GetComponent<RectTransform>());
             go.AddComponent<SkillController>();
             go.AddComponent<Rigidbody2D>();

@@ -1,7 +1,8 @@
 // The world, as the editor's asset files would hold it: the zones (ZoneData) in their unlock order, each with its
 // stage slots (StageData) and their wave files (TextAssets in the game's wave-file format: `key: N enemy & M enemy`
 // lines, a blank line, then one `a/b/c` row a spawn row), and the hero-themed waves of the elite nodes and boss
-// fights (EliteHeroInfo, held by the CombatManager). Enemy keys are those of Content.Enemies: sk ar br sh fr bs.
+// fights (EliteHeroInfo, held by the CombatManager). Enemy keys are those of Content.Enemies: sk ar br sh fr bs, and
+// the bosses' (Bosses.cs): each zone's boss wave names its boss.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -23,11 +24,11 @@ namespace Player
         {
             Zones = new List<ZoneData>
             {
-                NewZone("Forest", ZoneId.Forest, "sk", "ar", "br", "A quiet wood where the kingdom's trouble starts."),
-                NewZone("Frost", ZoneId.Frost, "sk", "fr", "sh", "Frozen peaks ruled by the cold."),
-                NewZone("Deep", ZoneId.Deep, "sh", "br", "ar", "A sunken shore that calls from below."),
-                NewZone("Koiland", ZoneId.Koiland, "ar", "fr", "sh", "Islands of ponds, lanterns and koi."),
-                NewZone("Dreek", ZoneId.Dreek, "br", "sh", "fr", "The trial of the Red and Blue gods."),
+                NewZone("Forest", ZoneId.Forest, "sk", "ar", "br", "dr", "A quiet wood where the kingdom's trouble starts."),
+                NewZone("Frost", ZoneId.Frost, "sk", "fr", "sh", "fk", "Frozen peaks ruled by the cold."),
+                NewZone("Deep", ZoneId.Deep, "sh", "br", "ar", "kr", "A sunken shore that calls from below."),
+                NewZone("Koiland", ZoneId.Koiland, "ar", "fr", "sh", "sb", "Islands of ponds, lanterns and koi."),
+                NewZone("Dreek", ZoneId.Dreek, "br", "sh", "fr", "dgr & 1 dgb", "The trial of the Red and Blue gods."),
             };
             for (int i = 0; i < Zones.Count; i++)
                 Zones[i].LockedZones = i + 1 < Zones.Count ? new List<ZoneData> { Zones[i + 1] } : new List<ZoneData>();
@@ -36,7 +37,7 @@ namespace Player
             EliteHeroes = Heroes.Where(h => h != King).Select(Themed).ToList();
         }
 
-        private static ZoneData NewZone(string name, ZoneId id, string x, string y, string z, string flavor)
+        private static ZoneData NewZone(string name, ZoneId id, string x, string y, string z, string boss, string flavor)
         {
             string n = name + "_";
             return new ZoneData
@@ -78,12 +79,12 @@ namespace Player
                 StageElite3 = Stage(n + "Elite3", 1,
                     new[] { Wave(n + "Elite3_Start", $"a: 5 {x} & 2 {z}\nb: 4 {y}\n\na/b/a\n") },
                     new[] { Wave(n + "Elite3_A", $"a: 4 {z}\nb: 5 {x}\n\nb/a/b\n") }),
-                // The boss fight: one wave themed on a hero of the run (CombatManager.LoadBossSpawn), then the boss.
+                // The boss fight: one wave themed on a hero of the run (CombatManager.LoadBossSpawn), then the zone's boss.
                 StageBoss = new StageData
                 {
                     name = n + "Boss",
                     RandomWavesCount = 1,
-                    ForcedWavesEnd = new List<TextAsset> { Wave(n + "Boss", $"a: 1 bs\nb: 2 {x}\n\nb/a/b\n") },
+                    ForcedWavesEnd = new List<TextAsset> { Wave(n + "Boss", $"a: 1 {boss}\nb: 2 {x}\n\nb/a/b\n") },
                 },
                 // Event nodes read the event zone's two event stages (ZonesManager.EventZone).
                 StageEvent = Stage(n + "Event", 1,

@@ -57,14 +57,15 @@ namespace Player
             Manager(core, "ColorManager", typeof(ColorManager)).GetComponent<ColorManager>()
                 .Set("key", ColorKeys().Select(c => c.key).ToList()).Set("color", ColorKeys().Select(c => c.color).ToList());
             Manager(core, "LeanLocalization", typeof(LeanLocalizationGlobal));
-            Manager(core, "GlobalOptions", typeof(GlobalOptions));
+            Manager(core, "GlobalOptions", typeof(GlobalOptions)).GetComponent<GlobalOptions>().Set("damageNumbers", true);
             Zones(core);
             Heroes(core);
             Items(core);
             PauseMenu pause = Manager(core, "PauseMenu", typeof(PauseMenu)).GetComponent<PauseMenu>();
             Achievements(core, pause);
             Manager(core, "ProgressManager", typeof(ProgressManager));
-            Manager(core, "DreekProgressController", typeof(DreekProgressController));
+            Manager(core, "DreekProgressController", typeof(DreekProgressController)).GetComponent<DreekProgressController>()
+                .Set("redSkills", Content.RedBlesses).Set("blueSkills", Content.BlueBlesses);
 
             // Run state.
             Manager(core, "ShopData", typeof(ShopData)).GetComponent<ShopData>()
@@ -89,7 +90,7 @@ namespace Player
                 .Set("instanceControllerSprites", Enumerable.Range(0, 11).Select(i => Blank("controller" + i)).ToList());
             ControllerCursor(core);
             Tooltips(core);
-            Options(core);
+            Options(core, pause);
             Compendium(core, pause);
             Manager(core, "WickedAudio", typeof(WickedAudio)).GetComponent<WickedAudio>()
                 .Set("audioKeyClips", new List<WickedAudioAux> { new WickedAudioAux { key = "consume", clips = new List<AudioClip> { Clip("consume") } } });
@@ -120,6 +121,8 @@ namespace Player
             ("gold", new Color(1f, 0.84f, 0f)), ("hp", new Color(0.9f, 0.2f, 0.2f)), ("armor", new Color(0.6f, 0.6f, 0.65f)),
             ("ad", new Color(1f, 0.5f, 0.2f)), ("ap", new Color(0.5f, 0.4f, 1f)), ("cdr", new Color(1f, 0.9f, 0.3f)),
             ("mSpeed", new Color(0.3f, 0.9f, 0.9f)), ("heal", new Color(0.3f, 0.9f, 0.4f)), ("dmg", new Color(0.95f, 0.3f, 0.25f)),
+            ("easy", new Color(0.4f, 0.85f, 0.4f)), ("normal", new Color(1f, 0.84f, 0f)), ("hard", new Color(0.95f, 0.25f, 0.3f)),
+            ("transparent", Color.clear),
         };
 
         private static List<(string key, Color color)> ColorKeys()
@@ -134,7 +137,7 @@ namespace Player
         }
 
         // The shop's default heroes have no zone; a zone's heroes unlock while playing that zone, for good once its
-        // boss is beaten, and its third hero only then.
+        // boss is beaten, and its third hero only then. The hero pool keeps at least 4 heroes (of the 6 defaults here).
         private static void Heroes(Transform core)
         {
             List<HeroDataRework> defaults = Content.Heroes.Where(h => h != Content.King && h.Zone == ZoneId.Noone).ToList();
@@ -148,7 +151,8 @@ namespace Player
                 .Set("allHeroPool", Content.Heroes.ToList())
                 .Set("heroes", defaults.ToList())
                 .Set("defaultHeroes", defaults)
-                .Set("unlockableHeroes", unlockable);
+                .Set("unlockableHeroes", unlockable)
+                .Set("minimumHeroesInThePool", 4);
         }
 
         private static void Items(Transform core)
@@ -211,7 +215,9 @@ namespace Player
         private static GameObject AchievementNotification()
         {
             GameObject popup = Engine.MakeAsset(Build.UI("AchievementNotification", null, typeof(Canvas), typeof(AchievementNotification)));
-            Transform panel = Build.UI("Panel", popup.transform).transform;
+            // A click on the popup dismisses it early.
+            Transform panel = Build.Button("Panel", popup.transform, popup.GetComponent<AchievementNotification>(),
+                nameof(global::AchievementNotification.TryDismiss)).transform;
             popup.GetComponent<AchievementNotification>()
                 .Set("canvas", popup.GetComponent<Canvas>())
                 .Set("iconL", Build.UI<Image>("IconL", panel)).Set("iconR", Build.UI<Image>("IconR", panel))
@@ -250,10 +256,10 @@ namespace Player
             GameObject cursor = Engine.MakeAsset(Build.UI("Cursor", null, typeof(CursorController)));
             Build.UI<Image>("Pointer", cursor.transform).sprite = Blank("cursor");
             Transform options = Build.UI("Options", cursor.transform).transform;
-            GameObject option = Build.UI("Option", cursor.transform);
+            // An option entry is a prefab of its own: CursorController clones it and reads its (active) icon and text.
+            GameObject option = Engine.MakeAsset(Build.UI("Option", null));
             Build.UI<Image>("Icon", option.transform);
             Build.Text("Text", option.transform);
-            option.SetActive(false);
             cursor.GetComponent<CursorController>().Set("optionEntryRef", option).Set("optionEntryParent", options);
             Manager(core, "ControllerCursorSelector", typeof(ControllerCursorSelector)).GetComponent<ControllerCursorSelector>()
                 .Set("pointerRef", cursor.GetComponent<CursorController>());
@@ -297,11 +303,13 @@ namespace Player
             return cell;
         }
 
-        // The options and pause canvas (AudioMenuOpener, with the screen and vsync options on it) and its four panels,
-        // switched off until AudioMenuOpener.Open; the input scheme manager shows its choice in the input panel.
-        private static void Options(Transform core)
+        // The options and pause canvas (AudioMenuOpener, with the screen and vsync options on it, and the saved volumes)
+        // and its four panels, switched off until AudioMenuOpener.Open; the input scheme manager shows its choice in the
+        // input panel.
+        private static void Options(Transform core, PauseMenu pause)
         {
-            GameObject go = Manager(core, "Options", typeof(Canvas), typeof(AudioMenuOpener), typeof(ScreenResolution), typeof(VsyncFpsType));
+            GameObject go = Manager(core, "Options", typeof(Canvas), typeof(AudioMenuOpener), typeof(ScreenResolution), typeof(VsyncFpsType),
+                typeof(AudioVolumes));
             GameObject audio = Build.UI("AudioMenu", go.transform);
             GameObject input = Build.UI("InputMenu", go.transform);
             GameObject buttons = Build.UI("Buttons", go.transform);
@@ -309,12 +317,92 @@ namespace Player
             go.GetComponent<ScreenResolution>().Set("display", Build.Text("Resolution", audio.transform));
             go.GetComponent<VsyncFpsType>().Set("display", Build.Text("Vsync", audio.transform));
             TMP_Text inputType = Build.Text("InputType", input.transform);
+            OptionsPanel(go, audio.transform);
+            PauseButtons(pause, buttons.transform);
+            PauseHeroes(heroes);
             foreach (GameObject panel in new[] { audio, input, buttons, heroes }) panel.SetActive(false);
             go.GetComponent<AudioMenuOpener>().Set("audioMenu", audio).Set("inputMenu", input).Set("buttonsPanel", buttons)
                 .Set("heroPanel", heroes)
                 .Set("sounds", Enum.GetValues(typeof(Data.SoundType)).Cast<Data.SoundType>()
                     .Select(t => new ELNEDOR.SFXData { name = t.ToString(), Type = t, AudioClips = new[] { Clip(t.ToString()) } }).ToArray());
             Manager(core, "InputTypeManager", typeof(InputTypeManager)).GetComponent<InputTypeManager>().Set("inputDisplay", inputType);
+        }
+
+        // The options: vsync choice, the four volume sliders and the comfort toggles.
+        private static void OptionsPanel(GameObject options, Transform audio)
+        {
+            VsyncFpsType vsync = options.GetComponent<VsyncFpsType>();
+            LabelButton("VsyncPrev", audio, "<", vsync, nameof(VsyncFpsType.PrevVsyncOption));
+            LabelButton("VsyncNext", audio, ">", vsync, nameof(VsyncFpsType.NextVsyncOption));
+            audio.gameObject.AddComponent<AudioPanelUI>()
+                .Set("musicSlider", VolumeSlider("Music", audio, "MusicVolume")).Set("effectSlider", VolumeSlider("Effects", audio, "EffectVolume"))
+                .Set("shopSlider", VolumeSlider("Shop", audio, "ShopVolume")).Set("bardSlider", VolumeSlider("Bard", audio, "BardVolume"));
+
+            Button tooltipSize = LabelButton("TooltipSize", audio, "TooltipSizeExtra", null, null);
+            GameObject marker = Build.UI<Image>("Marker", tooltipSize.transform).gameObject;
+            marker.GetComponent<Image>().sprite = Blank("check");
+            tooltipSize.onClick.AddPersistentListener(tooltipSize.gameObject.AddComponent<TooltipSizeExtra>().Set("marker", marker), nameof(TooltipSizeExtra.Toggle));
+            OptionToggle<PositivityMode>("PauseOutFocus", audio, nameof(PositivityMode.Toggle));
+            OptionToggle<RestoreSteamAchievementsMenuToogle>("SteamRestore", audio, nameof(RestoreSteamAchievementsMenuToogle.Toggle));
+        }
+
+        // A button with a label in the current language, calling the method on the target when clicked.
+        private static Button LabelButton(string name, Transform parent, string phrase, UnityEngine.Object target, string method)
+        {
+            Button button = Build.Button(name, parent, target, method);
+            Phrase("Text", button.transform, phrase);
+            return button;
+        }
+
+        private static Slider VolumeSlider(string name, Transform parent, string phrase)
+        {
+            Slider slider = Build.UI<Slider>(name, parent);
+            Phrase("Label", slider.transform, phrase);
+            return slider;
+        }
+
+        // A toggle option: a button whose click flips the option, with the ToggleController that marks it on; on until
+        // the player turns it off, as GlobalOptions and the readers of its PlayerPrefs key have it.
+        private static void OptionToggle<T>(string name, Transform parent, string method) where T : MonoBehaviour
+        {
+            Button button = LabelButton(name, parent, name, null, null);
+            Image marker = Build.UI<Image>("Marker", button.transform);
+            marker.sprite = Blank("check");
+            ToggleController toggle = button.gameObject.AddComponent<ToggleController>().Set("marker", marker);
+            button.onClick.AddPersistentListener(button.gameObject.AddComponent<T>().Set("toggle", toggle).Set("state", true), method);
+        }
+
+        // The pause panel's buttons: back to the game, save, and save and go back to the menu (build index 2).
+        private static void PauseButtons(PauseMenu pause, Transform buttons)
+        {
+            LabelButton("Resume", buttons, "Resume", pause, nameof(PauseMenu.ClosedMenuScreen));
+            Button save = LabelButton("Save", buttons, "Save", null, null);
+            save.onClick.AddPersistentListener(save.gameObject.AddComponent<JustSaveButton>(), nameof(JustSaveButton.Save));
+            Button menu = LabelButton("Menu", buttons, "SaveAndMenu", null, null);
+            menu.onClick.AddPersistentListener(menu.gameObject.AddComponent<JustSaveButton>(), nameof(JustSaveButton.Save));
+            menu.onClick.AddPersistentListener(pause, nameof(PauseMenu.ClosedMenuScreen));
+            menu.onClick.AddPersistentListener(menu.gameObject.AddComponent<GoToMenuButton>(), nameof(GoToMenuButton.GoToMenu));
+        }
+
+        // The party in the pause menu: the four heroes' portraits with their three item slots, then the King.
+        private static void PauseHeroes(GameObject panel)
+        {
+            var heroes = new List<GameObject>();
+            for (int i = 0; i < 5; i++)
+            {
+                GameObject hero = Build.UI("Hero" + i, panel.transform, typeof(Image), typeof(SimpleTooltipTriggerHeroRuntime));
+                hero.GetComponent<SimpleTooltipTriggerHeroRuntime>().Set("index", i);
+                Transform items = Build.UI("Items", hero.transform).transform;
+                for (int n = 0; n < 3; n++)
+                {
+                    GameObject item = Build.UI("Item" + n, items, typeof(EndCombatHudHeroItem));
+                    item.GetComponent<EndCombatHudHeroItem>().Set("itemImageBg", Build.UI<Image>("Background", item.transform))
+                        .Set("itemImage", Build.UI<Image>("Icon", item.transform)).Set("refine", Build.Text("Refine", item.transform))
+                        .Set("defaultItemSprite", Blank("itemSlotLocked")).Set("index", n);
+                }
+                heroes.Add(hero);
+            }
+            panel.AddComponent<PauseMenuHeroPanel>().Set("heroList", heroes);
         }
 
         // The item compendium: a canvas switched off until CompendiumController.Show, with a grid of item cells.

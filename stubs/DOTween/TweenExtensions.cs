@@ -18,7 +18,8 @@ namespace DG.Tweening
             internal override bool KeepWaiting => m_Tween.m_Active && !m_Tween.m_Complete;
         }
 
-        public static void Kill(this Tween t, bool complete = false) => t.KillTween(complete);
+        // As DOTween: killing a null tween does nothing.
+        public static void Kill(this Tween t, bool complete = false) => t?.KillTween(complete);
 
         public static T Play<T>(this T t) where T : Tween
         {

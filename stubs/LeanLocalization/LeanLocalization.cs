@@ -1,5 +1,7 @@
 // Stand-in for Lean.Localization (Lean Localization): phrases per language, read from the data files that ship
-// with the game (<Resources>/Localization/<Language>.txt, one `Name = text` a line).
+// with the game (<Resources>/Localization/<Language>.txt, one `Name = text` a line). The chosen language is kept in
+// PlayerPrefs as the LeanLocalization component keeps it (Save Load: When Changed).
+using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -10,7 +12,14 @@ namespace Lean.Localization
     {
         private static readonly Dictionary<string, Dictionary<string, string>> s_Phrases = new Dictionary<string, Dictionary<string, string>>();
 
-        internal static string CurrentLanguage = "English";
+        private const string SaveKey = "LeanLocalization.CurrentLanguage";
+
+        private static string s_CurrentLanguage;
+
+        internal static string CurrentLanguage => s_CurrentLanguage ??= PlayerPrefs.GetString(SaveKey, "English");
+
+        // Raised when the language changes: the localized components translate themselves again.
+        internal static event Action OnLocalizationChanged;
 
         // The phrase `name` in the current language; when it has none, the fallback, or defaultText when the fallback is empty.
         // Tokens ({{TokenName}}) stay as they are: no token is set.
@@ -20,7 +29,13 @@ namespace Lean.Localization
             return string.IsNullOrEmpty(fallback) && defaultText != null ? defaultText : fallback;
         }
 
-        public static void SetCurrentLanguageAll(string newLanguage) => CurrentLanguage = newLanguage;
+        public static void SetCurrentLanguageAll(string newLanguage)
+        {
+            if (newLanguage == CurrentLanguage) return;
+            s_CurrentLanguage = newLanguage;
+            PlayerPrefs.SetString(SaveKey, newLanguage);
+            OnLocalizationChanged?.Invoke();
+        }
 
         private static Dictionary<string, string> Phrases(string language)
         {
@@ -43,7 +58,8 @@ namespace Lean.Localization
         internal static void Clear()
         {
             s_Phrases.Clear();
-            CurrentLanguage = "English";
+            s_CurrentLanguage = null;
+            OnLocalizationChanged = null;
         }
     }
 }

@@ -13,7 +13,8 @@ namespace Steamworks
 
     public static class SteamUtils
     {
-        public static bool IsSteamRunningOnSteamDeck() => false;
+        // The Steam client on a Steam Deck starts games with SteamDeck=1 in their environment.
+        public static bool IsSteamRunningOnSteamDeck() => Environment.GetEnvironmentVariable("SteamDeck") == "1";
     }
 
     public struct GameOverlayActivated_t

@@ -91,8 +91,27 @@ namespace UnityEngine.EventSystems
             Release(to, eventData);
         }
 
+        // A button held down on the hovered object (the start's `hold Mouse0`), until Up.
+        private static PointerEventData s_Held;
+
+        internal static void Down(PointerEventData.InputButton button)
+        {
+            if (s_PointerEnter == null || s_Held != null) return;
+            s_Held = NewEventData(button);
+            Press(s_PointerEnter, s_Held);
+        }
+
+        internal static void Up()
+        {
+            if (s_Held == null) return;
+            PointerEventData eventData = s_Held;
+            s_Held = null;
+            Release(s_PointerEnter, eventData);
+        }
+
         private static void Press(GameObject target, PointerEventData eventData)
         {
+            Input.SetButton(KeyCode.Mouse0 + (int)eventData.button, true);
             eventData.eligibleForClick = true;
             eventData.dragging = false;
             EventSystem eventSystem = EventSystem.current;
@@ -106,6 +125,7 @@ namespace UnityEngine.EventSystems
 
         private static void Release(GameObject target, PointerEventData eventData)
         {
+            Input.SetButton(KeyCode.Mouse0 + (int)eventData.button, false);
             ExecuteEvents.Execute<IPointerUpHandler>(eventData.pointerPress, h => h.OnPointerUp(eventData));
             GameObject click = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
             if (eventData.pointerClick != null && eventData.pointerClick == click && eventData.eligibleForClick)
@@ -125,6 +145,7 @@ namespace UnityEngine.EventSystems
         internal static void Reset()
         {
             s_PointerEnter = null;
+            s_Held = null;
             s_Hovered.Clear();
             EventSystem.Reset();
         }

@@ -272,6 +272,8 @@ public class CombatSpawner : MonoBehaviour
 
         ShopData.Instance.ChangeGold(gold, true);
         CombatManager.GetInstance().CombatVictory = true;
+        AchievementManager.Instance?.TriggerLevelComplete(true);
+        if (CombatManager.GetInstance().BossFight) AchievementManager.Instance?.TriggerDefeatBoss();
         OnCombatEnd?.Invoke();
 
         if (!stageDisplay) return;

@@ -359,6 +359,7 @@ namespace UnityEngine
             Coroutines.Clear();
             InputSystem.InputActionManager.Clear();
             Time.Reset();
+            Random.InitState(0);
             Input.Reset();
             PlayerPrefs.Reload();
             Resources.Clear();

@@ -87,13 +87,14 @@ namespace UnityEngine
             return component != null;
         }
 
+        // The object searched is always included, whether active or not; below it, only active children unless asked.
         internal IEnumerable<GameObject> SelfAndDescendants(bool includeInactive)
         {
-            if (!includeInactive && !activeInHierarchy) yield break;
             yield return this;
             foreach (Transform child in m_Transform.m_Children.ToArray())
-                foreach (GameObject go in child.gameObject.SelfAndDescendants(includeInactive))
-                    yield return go;
+                if (includeInactive || child.gameObject.activeSelf)
+                    foreach (GameObject go in child.gameObject.SelfAndDescendants(includeInactive))
+                        yield return go;
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();

@@ -40,6 +40,13 @@ namespace UnityEngine
             s_Queue.AddRange(later);
         }
 
+        // A mouse button the pointer presses or releases now: the input module's events come in the frame the button changes.
+        internal static void SetButton(KeyCode key, bool down)
+        {
+            if (down && s_Held.Add(key)) s_Down.Add(key);
+            else if (!down && s_Held.Remove(key)) s_Up.Add(key);
+        }
+
         public static bool GetKey(KeyCode key) => s_Held.Contains(key);
 
         public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);

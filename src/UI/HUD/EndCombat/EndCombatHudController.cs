@@ -1,9 +1,11 @@
 using UnityEngine;
 using Lean.Localization;
+using BRAVETOR.Levels;
 
 /*
     The screen shown when a combat ends: its title (victory, defeat or end of the run),
-    the rewards given to the player, one per pivot of the income control, and the continue.
+    the rewards given to the player, one per pivot of the income control, and the continue
+    (or, when the run is won, going on to the next loop).
 */
 
 public class EndCombatHudController : MonoBehaviour
@@ -127,6 +129,14 @@ public class EndCombatHudController : MonoBehaviour
     public void Continue()
     {
         CombatManager.Instance.LevelComplete(CombatManager.Instance.CombatVictory);
+    }
+
+    // Going on once the run is won (the end game title): the next zone's second act, one loop further, from the shop
+    public void Loop()
+    {
+        MapProgress.Instance.mapStructure = null;
+        MapGlobalInfo.PrepareLoop(MapGlobalInfo.currentLoop + 1);
+        CombatManager.Instance.LevelLoop();
     }
 
     private GameObject AddIncome(GameObject _incomePrefab)

@@ -29,6 +29,7 @@ public class EndGameDisplay : MonoBehaviour
         controller.Setup();
         controller.SetTitleAsDefeat();
         CombatManager.GetInstance().CombatDefeat = true;
+        AchievementManager.Instance?.TriggerLevelComplete(false);
         MapProgress.Instance.Clear();
         WickedSaveManager.Instance?.SaveAll();
 

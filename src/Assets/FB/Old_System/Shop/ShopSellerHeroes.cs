@@ -117,16 +117,16 @@ public class ShopSellerHeroes : ShopBaseCellOwner
     private void StartingShopMethod()
     {
         List<HeroDataRework> possibleHeroes = HeroDataManager.Instance.possibleHeroes;
+        foreach (ShopHero cell in cells)
+        {
+            Destroy(cell.gameObject);
+        }
+        cells.Clear();
+        ShopData.Instance.ClearData(true);
 
         if (showAllHeroes)
         {
             if (grid) grid.constraintCount = 2;
-            foreach (ShopHero cell in cells)
-            {
-                Destroy(cell.gameObject);
-            }
-            cells.Clear();
-            ShopData.Instance.ClearData(true);
             for (int i = 0; i < possibleHeroes.Count; i++)
             {
                 HeroDataRework hero = Instantiate(possibleHeroes[i], ShopData.Instance.transform);

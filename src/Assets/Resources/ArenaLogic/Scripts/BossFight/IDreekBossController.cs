@@ -113,7 +113,7 @@ public abstract class IDreekBossController : MonoBehaviour
 		float num = value + health.GetCurrent();
 		float num2 = value + health.GetMax();
 		health.SetHealth(num2);
-		health.SetCurrent(num);
+		health.SetCurrent(num, false);
 		attributeController.AddAttributeValue("armor", new AttributeValue(value2));
 		earlyUltDamageTakenTrigger = num / 4f;
 		yield return new WaitForSeconds(duration * 0.25f);
