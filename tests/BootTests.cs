@@ -13,7 +13,7 @@ namespace Tests
         // J1, J2: the splash hands over to the core managers, which hand over to the menu once loaded; a new run
         // from the menu goes to the first shop.
         [Fact]
-        public void BootReachesTheMenuWithTheCoreManagersAndANewRunGoesToTheFirstShop()
+        public void BootReachesTheMenuWithTheCoreManagersAndANewRunGoesThroughTheZonesToTheFirstShop()
         {
             Game.Fresh();
             Program.Boot();
@@ -34,6 +34,10 @@ namespace Tests
             Assert.Equal(ZoneStates.Unlocked, ZonesManager.Instance.ZonesData[0].Status);
 
             Commands.Execute("click Canvas/MainMenu/NewRun");
+            Frames.Run(30);
+            Assert.Equal("World", SceneManager.GetActiveScene().name);
+            Commands.Execute("click Canvas/World/Zones/Forest");
+            Commands.Execute("click Canvas/World/Play");
             Frames.Run(30);
 
             Assert.Equal("Shop Rework First", SceneManager.GetActiveScene().name);

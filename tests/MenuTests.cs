@@ -45,7 +45,7 @@ namespace Tests
         // From the menu: a new run in the Forest with a random first hero, the map, and one of its first nodes: a fight.
         private static void IntoTheFirstFight()
         {
-            Play("click Canvas/World/Zones/Forest", "click Canvas/World/Play", "wait 0.5");
+            Play("click Canvas/MainMenu/NewRun", "wait 0.5", "click Canvas/World/Zones/Forest", "click Canvas/World/Play", "wait 0.5");
             Assert.Equal("Shop Rework First", Scene);
             Play("click Canvas/Shop/PickRandom", "click Canvas/Go", "wait 0.5");
             MapNode node = Commands.Find("Canvas/Map/Nodes").GetComponentsInChildren<MapNode>().First(n => n.CanEnter && n.Type == NodeTypes.Combat);
@@ -138,7 +138,7 @@ namespace Tests
 
             Game.Fresh();
             Boot();
-            Play("click Canvas/World/Zones/Forest", "click Canvas/World/Play", "wait 0.5", "key Escape", "click CoreManagers/Options/Buttons/Menu", "wait 0.5");
+            Play("click Canvas/MainMenu/NewRun", "wait 0.5", "click Canvas/World/Zones/Forest", "click Canvas/World/Play", "wait 0.5", "key Escape", "click CoreManagers/Options/Buttons/Menu", "wait 0.5");
             Game.Restart();
             Boot();
             Assert.Equal(0, MapGlobalInfo.actualLayer);
@@ -164,6 +164,8 @@ namespace Tests
             Assert.Equal(2, DreekProgressController.NodesMoved);
 
             Play("click Canvas/MainMenu/NewRun", "wait 0.5");
+            Assert.Equal("World", Scene);
+            Play("click Canvas/World/Zones/Forest", "click Canvas/World/Play", "wait 0.5");
 
             Assert.Equal("Shop Rework First", Scene);
             Assert.Equal(3, ShopData.Instance.Gold);
@@ -230,7 +232,7 @@ namespace Tests
             Game.Fresh();
             Boot();
             Play("click Canvas/MainMenu/Difficulty", "click Canvas/Difficulty/Panel/JustKingRun", "click Canvas/Difficulty/Panel/Close",
-                "click Canvas/World/Zones/Forest", "click Canvas/World/Play", "wait 0.5");
+                "click Canvas/MainMenu/NewRun", "wait 0.5", "click Canvas/World/Zones/Forest", "click Canvas/World/Play", "wait 0.5");
 
             Assert.Equal("Shop Rework First", Scene);
             Assert.True(Commands.Find("Canvas/Go").GetComponent<Button>().interactable);

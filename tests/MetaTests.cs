@@ -44,6 +44,14 @@ namespace Tests
             return data;
         }
 
+        // From the menu: a new run in the Forest, up to its first shop.
+        private static void NewRun()
+        {
+            Run("click Canvas/MainMenu/NewRun");
+            Run("click Canvas/World/Zones/Forest");
+            Run("click Canvas/World/Play");
+        }
+
         private static void Run(string command)
         {
             Commands.Execute(command);
@@ -80,26 +88,28 @@ namespace Tests
         public void BannedHeroesLeaveTheFirstShopAndTheNextRunButTheMinimumStays()
         {
             Boot();
-            Run("click Canvas/MainMenu/NewRun");
+            NewRun();
             Assert.Equal("Shop Rework First", SceneManager.GetActiveScene().name);
             Run("click Canvas/HeroPoolButton");
-            Assert.Equal("Shop Heroes (6/4)", Shown("Canvas/HeroPool/Title").Split('"')[1]);
+            Assert.Equal("Shop Heroes (8/4)", Shown("Canvas/HeroPool/Title").Split('"')[1]);
 
             Run("click " + HeroCell("knight"));
             Run("click " + HeroCell("rogue"));
             Run("click " + HeroCell("cleric"));
+            Run("click " + HeroCell("berserker"));
+            Run("click " + HeroCell("archer"));
 
             Assert.Equal("Shop Heroes (4/4)", Shown("Canvas/HeroPool/Title").Split('"')[1]);
             Assert.DoesNotContain("Pointer [selected]", Shown(HeroCell("knight")));
-            Assert.Contains("Pointer [selected]", Shown(HeroCell("cleric")));
+            Assert.Contains("Pointer [selected]", Shown(HeroCell("archer")));
             Run("click Canvas/HeroPool/Continue");
             Assert.Equal(3, Offered().Count);
             Assert.DoesNotContain("knight", Offered());
             Assert.DoesNotContain("rogue", Offered());
 
             Reboot();
-            Run("click Canvas/MainMenu/NewRun");
-            Assert.Equal(new[] { "archer", "berserker", "cleric", "mage" }, HeroDataManager.Instance.possibleHeroes.Select(h => h.ID).OrderBy(i => i));
+            NewRun();
+            Assert.Equal(new[] { "archer", "druid", "mage", "ranger" }, HeroDataManager.Instance.possibleHeroes.Select(h => h.ID).OrderBy(i => i));
             Assert.Equal(3, Offered().Count);
             Assert.DoesNotContain("knight", Offered());
             Assert.DoesNotContain("rogue", Offered());
@@ -119,7 +129,7 @@ namespace Tests
             Assert.Equal(4, HeroDataManager.Instance.possibleHeroes.Count);
             Assert.Equal(new[] { "Cleric", "Berserker" }, HeroDataManager.Instance.removedHeroesPool.Select(h => h.Name));
 
-            Run("click Canvas/MainMenu/NewRun");
+            NewRun();
             Run("click Canvas/HeroPoolButton");
             HeroPool pool = HeroPool();
             Run("click Canvas/HeroPool/Randomize");
@@ -136,7 +146,7 @@ namespace Tests
         public void FavouriteItemsAreTheStartingItemsOfTheNextRuns()
         {
             BootWithSteamAchievements(Boss1);
-            Run("click Canvas/MainMenu/NewRun");
+            NewRun();
             Assert.Equal(2, Bag().Count);
             Run("click Canvas/ItemPoolButton");
             Assert.Equal("Item Pool", Shown("Canvas/ItemPool/Title").Split('"')[1]);
@@ -153,7 +163,7 @@ namespace Tests
             Assert.Contains("Art [54]", Shown("Canvas/Bag"));
 
             Reboot();
-            Run("click Canvas/MainMenu/NewRun");
+            NewRun();
             Assert.Equal(new[] { "54", "30" }, Bag());
             Assert.Equal(new[] { "Slingshot" }, ItemManager.Instance.removedItems.Select(i => i.Name));
             Assert.Empty(Engine.Exceptions);
@@ -177,7 +187,7 @@ namespace Tests
                 Assert.DoesNotContain(items.GetRandomOfTier("rare", new List<ItemData>()), items.removedItems);
             }
 
-            Run("click Canvas/MainMenu/NewRun");
+            NewRun();
             Run("click Canvas/ItemPoolButton");
             Run("click Canvas/ItemPool/BanAll");
             Assert.All(ItemPool().cells, c => Assert.Equal(c.data.IsBasic ? itemPoolState.neutral : itemPoolState.banned, c.state));
@@ -197,6 +207,8 @@ namespace Tests
             List<string> onShow = Commands.Find("Canvas/MenuHeroes").GetComponentsInChildren<UnityEngine.UI.Image>().Select(i => i.sprite.name).ToList();
             Assert.Equal(3, onShow.Distinct().Count());
             Assert.All(onShow, s => Assert.Contains(s, HeroDataManager.Instance.possibleHeroes.Select(h => h.Sprite.name)));
+            Run("click Canvas/MainMenu/NewRun");
+            Frames.Run(30);
             Run("click Canvas/World/Zones/Forest");
             Assert.Equal(new[] { "druid", "ranger", "treant" }, Commands.Find("Canvas/World/ZoneTooltip/Heroes").GetComponentsInChildren<HeroPedestal>()
                 .Select(p => p.GetComponentInChildren<UnityEngine.UI.Image>().sprite.name).OrderBy(n => n));
@@ -275,6 +287,8 @@ namespace Tests
             Assert.Equal("Challenges [0/97]", Shown("CoreManagers/AchievementManager/AchievementList/Title").Split('"')[1]);
             Run("click CoreManagers/AchievementManager/AchievementList/Continue");
 
+            Run("click Canvas/MainMenu/NewRun");
+            Frames.Run(30);
             Run("click Canvas/World/Zones/Forest");
             Run("click Canvas/World/Play");
             Run("click Canvas/Shop/PickRandom");

@@ -82,6 +82,7 @@ namespace Tests
         {
             string data = Game.Fresh();
             Boot();
+            Run("click Canvas/MainMenu/NewRun", 30);
             Run("click Canvas/World/Zones/Forest", 30);
             Run("click Canvas/World/Play");
             Run("click Canvas/Shop/PickRandom");

@@ -47,6 +47,8 @@ namespace Tests
             Game.Fresh();
             Program.Boot();
             Frames.Run(120);
+            Run("click Canvas/MainMenu/NewRun");
+            Frames.Run(30);
             Run("click Canvas/World/Zones/Forest");
             Run("click Canvas/World/Play");
             Frames.Run(60);

@@ -29,6 +29,8 @@ namespace Tests
         // From the menu: a new run in the Forest, its first hero picked in the first shop, and the map opened.
         private static void NewRunToTheMap()
         {
+            Run("click Canvas/MainMenu/NewRun");
+            Frames.Run(30);
             Run("click Canvas/World/Zones/Forest");
             Run("click Canvas/World/Play");
             Assert.Equal("Shop Rework First", SceneManager.GetActiveScene().name);
@@ -84,6 +86,8 @@ namespace Tests
         {
             Game.Fresh();
             Boot();
+            Run("click Canvas/MainMenu/NewRun");
+            Frames.Run(30);
             Assert.False(Commands.Find("Canvas/World/Play").GetComponent<Button>().interactable);
 
             Run("click Canvas/World/Zones/Frost");
@@ -111,6 +115,8 @@ namespace Tests
         {
             Game.Fresh();
             Boot();
+            Run("click Canvas/MainMenu/NewRun");
+            Frames.Run(30);
             Run("click Canvas/World/Zones/Forest");
             HeroDataManager.Instance.GenerateRunHeroPool();
             CombatManager.Instance.LoadBossSpawn();
@@ -125,6 +131,8 @@ namespace Tests
 
             Game.Restart();
             Boot();
+            Run("click Canvas/MainMenu/NewRun");
+            Frames.Run(30);
             Assert.Equal(new[] { ZoneStates.Beaten, ZoneStates.Unlocked, ZoneStates.Beaten, ZoneStates.Unlocked, ZoneStates.Locked },
                 ZonesManager.Instance.ZonesData.Select(z => z.Status));
             Assert.Equal(new[] { ZoneStates.Beaten, ZoneStates.Unlocked, ZoneStates.Beaten, ZoneStates.Unlocked, ZoneStates.Locked },

@@ -73,7 +73,7 @@ namespace Player
                     {
                         GameObject s = Child(u, "Barkskin");
                         Every(s, 2, 9, 1, OnSelf(s, Area(s, 4, TargetType.Ally, false, Barkskin(s, 2, 8))));
-                        Melee(Child(u, "Attack"), 1, 1.8f, 2, 1, 1.5f);
+                        Melee(Child(u, "Attack"), 1, 1.6f, 3, 1, 1.5f);
                     }));
                 Heroes.Add(Hero("ranger", "Ranger", ZoneId.Forest, "Woodlander", "Rusher", 20, 2.8f, 4f, Atts(("ad", 1, 0)),
                     "Calls a wolf to fight at her side and shoots for (2/3/4) damage.", u =>
@@ -127,8 +127,8 @@ namespace Player
                 King = KingHero();
                 Heroes.Add(King);
 
-                Enemies.Add(Enemy("Skeleton", new[] { "sk", "mn" }, 12, 2f, 1f, Atts(), new[] { "skeleton" }, u =>
-                    Melee(Child(u, "Attack"), 1, 1.6f, 2, 1, 1.5f)));
+                Enemies.Add(Enemy("Skeleton", new[] { "sk", "mn" }, 8, 2f, 1f, Atts(), new[] { "skeleton" }, u =>
+                    Melee(Child(u, "Attack"), 1, 1.6f, 1, 1, 1.5f)));
                 Enemies.Add(Enemy("SkeletonArcher", new[] { "ar", "rn" }, 9, 2f, 4f, Atts(), new[] { "skeleton" }, u =>
                 {
                     GameObject s = Child(u, "Shoot");
@@ -275,7 +275,7 @@ namespace Player
         {
             string[] tags = { "king" };
             List<AttKeyValue> attributes = Atts();
-            GameObject king = Body("King", Team.Player, tags, 40, 5, 3f, attributes, new Color(1f, 0.85f, 0.2f));
+            GameObject king = Body("King", Team.Player, tags, 60, 5, 3f, attributes, new Color(1f, 0.85f, 0.2f));
             king.AddComponent<KingController>();
             king.AddComponent<HeroDataRef>();
             king.AddComponent<SynergyItemGetter>();

@@ -51,7 +51,7 @@ namespace Player
                 Heroes = Heroes.Where(h => h != King && h.Zone == id).ToList(),
                 Stage1 = Stage(n + "Stage1", 1,
                     new[] { Wave(n + "Stage1_Start", $"a: 2 {x}\n\n-/a/-\n") },
-                    new[] { Wave(n + "Stage1_A", $"a: 3 {x}\n\na/-/a\n"), Wave(n + "Stage1_B", $"a: 2 {x} & 1 {y}\n\n-/a/-\n") }),
+                    new[] { Wave(n + "Stage1_A", $"a: 2 {x}\n\na/-/a\n"), Wave(n + "Stage1_B", $"a: 1 {x} & 1 {y}\n\n-/a/-\n") }),
                 Stage2 = Stage(n + "Stage2", 1,
                     new[] { Wave(n + "Stage2_Start", $"a: 2 {x}\nb: 1 {y}\n\na/-/b\n") },
                     new[] { Wave(n + "Stage2_A", $"a: 3 {x}\nb: 1 {z}\n\n-/b/-\na/-/a\n"), Wave(n + "Stage2_B", $"a: 2 {y}\n\na/-/a\n") }),

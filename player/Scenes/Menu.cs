@@ -1,5 +1,5 @@
 // Build index 2, the main menu (opened by the core scene's intro; GoToMenuButton loads index 2 to come back).
-// The main buttons: New Run (ContinueGame.NewGame resets the run; MenuWindow's play button goes to the first shop),
+// The main buttons: New Run (ContinueGame.NewGame resets the run; MenuWindow's play button goes to the zone selection),
 // Continue (enabled by ContinueDisabler when CanContinueController.CanContinue; restores the run, then the shop),
 // the difficulty and run modifiers (DifficultyPanel), the options (OptionInterfaceTrigger opens the core scene's
 // options canvas), the language (LanguageManager), the store page (URLOpener) and Quit (EndGameOnTrigger).
@@ -32,7 +32,7 @@ namespace Player
 
             Button newRun = MenuButton("NewRun", main.transform, "NewGame", main.GetComponent<ContinueGame>(), nameof(ContinueGame.NewGame));
             newRun.gameObject.AddComponent<SimpleButtonSelector>();
-            main.GetComponent<UI.MenuWindow>().Set("playButton", newRun).Set("sceneName", "Shop Rework First");
+            main.GetComponent<UI.MenuWindow>().Set("playButton", newRun).Set("sceneName", "World");
 
             Button cont = MenuButton("Continue", main.transform, "Continue", null, null);
             GameObject marker = Build.UI("Selected", cont.transform);
@@ -54,7 +54,6 @@ namespace Player
             disabler.Set("text", cont.GetComponentInChildren<TMP_Text>())
                 .Set("newGameButton", newRun.GetComponent<SimpleButtonSelector>()).Set("finalButton", quit);
             MenuPools(canvas.transform);
-            MenuWorld(canvas.transform);
         }
 
         // A main-menu button: its label, the bounce and sound when hovered or selected, and the call its click makes.

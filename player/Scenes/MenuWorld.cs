@@ -1,8 +1,8 @@
-// The menu's zone selection (WorldManager): a ZoneBehaviour a zone of ZonesManager's list, each showing its lock,
+// The zone selection (WorldManager), the scene New Run's MenuWindow opens: a ZoneBehaviour a zone of ZonesManager's list, each showing its lock,
 // its crown once beaten and an arrow when selected; its click (SelectZone) selects it, which makes it the current zone
 // (ZonesManager.SetCurrentZone, so CombatManager loads its stages) and shows its tooltip (ZoneTooltip: banner, texts and
-// heroes). Play, enabled once a zone is selected, starts a new run there: ContinueGame.NewGame resets the run, then
-// WorldManager.AdvanceToShop checks the heroes the zone unlocks and opens the first shop.
+// heroes). Play, enabled once a zone is selected, starts the new run there: WorldManager.AdvanceToShop checks the heroes
+// the zone unlocks and opens the first shop.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,17 +11,18 @@ namespace Player
 {
     internal static partial class Scenes
     {
-        static partial void MenuWorld(Transform canvas)
+        [Scene("World")]
+        private static void World()
         {
+            Build.Obj("Main Camera", null, typeof(Camera)).tag = "MainCamera";
+            Transform canvas = Build.Canvas().transform;
             GameObject world = Build.UI("World", canvas, typeof(WorldManager));
             TMPro.TMP_Text title = Build.Text("Title", world.transform);
             Transform zones = Build.UI("Zones", world.transform).transform;
             ZoneBehaviour[] zoneButtons = Content.Zones.Select((zone, i) => WorldZone(zone, i >= Content.Zones.Count / 2, zones)).ToArray();
 
-            ContinueGame newGame = canvas.Cast<Transform>().First(t => t.name == "MainMenu").GetComponent<ContinueGame>();
             WorldManager manager = world.GetComponent<WorldManager>();
-            Button play = Build.Button("Play", world.transform, newGame, nameof(ContinueGame.NewGame));
-            play.onClick.AddPersistentListener(manager, nameof(WorldManager.AdvanceToShop));
+            Button play = Build.Button("Play", world.transform, manager, nameof(WorldManager.AdvanceToShop));
             play.interactable = false;
             play.gameObject.AddComponent<BounceOnHover>().enabled = false;
             TMPro.TMP_Text playText = Phrase("Text", play.transform, "Play");

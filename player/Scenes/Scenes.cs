@@ -37,7 +37,6 @@ namespace Player
 
         // Parts of a scene that another file builds: one job's objects in a scene that another job's file owns.
         static partial void MenuPools(UnityEngine.Transform canvas);   // hero and item pools, compendium, achievements
-        static partial void MenuWorld(UnityEngine.Transform canvas);   // zone selection
         static partial void FirstShopPools(UnityEngine.Transform canvas); // hero and item pools, in the first shop (after its bag and party)
         static partial void ShopMap(UnityEngine.Transform canvas);     // the map of nodes, in both shop scenes
         static partial void CombatBoss(UnityEngine.Transform root);    // the bosses' scene parts, in the combat scene
