@@ -16,7 +16,7 @@ namespace Player
     internal static class Commands
     {
         internal const string Help = "commands: wait SECONDS | key KEYCODE | hold KEYCODE | release KEYCODE | click PATH [right] | "
-            + "hover PATH | drag FROM TO [right] | slide PATH VALUE | move X Y | focus true|false | overlay true|false | menu PATH \"Context Menu Item\" | show [PATH] | quit";
+            + "hover PATH | drag FROM TO [right] | slide PATH VALUE | move X Y | focus true|false | overlay true|false | menu PATH \"Context Menu Item\"|Method | show [PATH] | quit";
 
         // Applies one command; false when the game should end.
         internal static bool Execute(string line)
@@ -171,13 +171,14 @@ namespace Player
 
         private static IEnumerable<Transform> Roots() => Engine.LiveObjects().Where(go => go.transform.parent == null).Select(go => go.transform);
 
+        // Calls a [ContextMenu] item of the object's scripts, or else a public method of theirs without parameters (as a
+        // button wired to it in the inspector would: the debug helpers).
         private static void ContextMenu(GameObject target, string item)
         {
-            foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
+            foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>().OrderBy(mb => ContextMenuItem(mb, item) == null))
             {
-                MethodInfo method = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .FirstOrDefault(m => m.GetCustomAttributes<UnityEngine.ContextMenu>().Any(a => a.m_ItemName == item));
-                if (method == null) continue;
+                MethodInfo method = ContextMenuItem(mb, item) ?? mb.GetType().GetMethod(item, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
+                if (method == null || method.DeclaringType.Assembly != typeof(CombatManager).Assembly) continue;
                 try
                 {
                     method.Invoke(mb, null);
@@ -188,8 +189,12 @@ namespace Player
                 }
                 return;
             }
-            throw new CommandException($"'{target.name}' has no context menu item '{item}'");
+            throw new CommandException($"'{target.name}' has no context menu item or public method '{item}'");
         }
+
+        private static MethodInfo ContextMenuItem(MonoBehaviour mb, string item)
+            => mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .FirstOrDefault(m => m.GetCustomAttributes<UnityEngine.ContextMenu>().Any(a => a.m_ItemName == item));
 
         // The stand-in for looking at the screen: the active objects under a path with what they show.
         internal static string Show(GameObject root)
@@ -223,7 +228,7 @@ namespace Player
                     return " (disabled)";
                 case AudioSource source when source.enabled:
                     return (source.clip ? $" [{source.clip.name}]" : "") + $" volume={source.volume:0.##}" + (source.isPlaying ? " playing" : "");
-                case SpriteRenderer sprite when sprite.enabled && sprite.sprite:
+                case SpriteRenderer sprite when sprite.enabled && sprite.sprite && sprite.color.a > 0f:
                     return $" [{sprite.sprite.name}]";
                 default:
                     return "";

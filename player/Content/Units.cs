@@ -281,6 +281,8 @@ namespace Player
             king.AddComponent<SynergyItemGetter>();
             king.AddComponent<KingSpriteChanger>().Set("xmasSkin", Art("kingXmas")).Set("jkjkSkin", Art("kingJustKing"))
                 .Set("jkjkWeaponSkin", Art("kingJustKingWeapon"));
+            // Not limited to the JustKing mode (JKJKBuff's object is, and has no heroes to count): the heroes shield the King.
+            king.AddComponent<KingDamageReduction>();
 
             GameObject formation = Child(king, "Formation");
             Transform[] points = Enumerable.Range(0, 5).Select(i =>

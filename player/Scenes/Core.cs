@@ -74,10 +74,12 @@ namespace Player
             party.GetComponent<PartyData>().Set("kingPrefab", Content.King)
                 .Set("HeroHolder", Build.Obj("Heroes", party.transform).transform)
                 .Set("ItemHolder", Build.Obj("HeroItems", party.transform).transform);
-            party.GetComponent<BagData>().Set("ItemHolder", Build.Obj("BagItems", party.transform).transform);
+            party.GetComponent<BagData>().Set("ItemHolder", Build.Obj("BagItems", party.transform).transform)
+                .Set("debugGiveItem", Content.Items.First(i => i.IsDecoration));
             Manager(core, "SynergyManager", typeof(SynergyManager)).GetComponent<SynergyManager>()
                 .Set("synergies", Content.Synergies.ToArray());
-            Manager(core, "InteractionNodeData", typeof(InteractionNodeData));
+            Manager(core, "InteractionNodeData", typeof(InteractionNodeData)).GetComponent<InteractionNodeData>()
+                .Set("eventOverlaysActive", true).Set("eventOverlaySprite", Engine.MakeAsset(Build.Obj("Snow", null, typeof(ParticleSystem))));
             Manager(core, "MapProgress", typeof(MapProgress)).GetComponent<MapProgress>().Set("interactionSceneName", "Interaction");
             Manager(core, "CombatManager", typeof(CombatManager)).GetComponent<CombatManager>()
                 .Set("heroThemedLevels", Content.EliteHeroes);
@@ -94,6 +96,9 @@ namespace Player
             Compendium(core, pause);
             Manager(core, "WickedAudio", typeof(WickedAudio)).GetComponent<WickedAudio>()
                 .Set("audioKeyClips", new List<WickedAudioAux> { new WickedAudioAux { key = "consume", clips = new List<AudioClip> { Clip("consume") } } });
+            // The debug helpers, whose code reaches only these managers: called on their objects by a caller (the start's `menu`).
+            Manager(core, "Cheats", typeof(Cheat));
+            Manager(core, "UnlockAllHelper", typeof(UnlockAllHelper));
 
 
             var intro = Build.Obj("Intro", null, typeof(LoadSceneOnTrigger), typeof(IntroAnimation));
@@ -317,6 +322,7 @@ namespace Player
             go.GetComponent<ScreenResolution>().Set("display", Build.Text("Resolution", audio.transform));
             go.GetComponent<VsyncFpsType>().Set("display", Build.Text("Vsync", audio.transform));
             TMP_Text inputType = Build.Text("InputType", input.transform);
+            inputType.gameObject.AddComponent<Button>();
             OptionsPanel(go, audio.transform);
             PauseButtons(pause, buttons.transform);
             PauseHeroes(heroes);
@@ -325,7 +331,11 @@ namespace Player
                 .Set("heroPanel", heroes)
                 .Set("sounds", Enum.GetValues(typeof(Data.SoundType)).Cast<Data.SoundType>()
                     .Select(t => new ELNEDOR.SFXData { name = t.ToString(), Type = t, AudioClips = new[] { Clip(t.ToString()) } }).ToArray());
-            Manager(core, "InputTypeManager", typeof(InputTypeManager)).GetComponent<InputTypeManager>().Set("inputDisplay", inputType);
+            InputTypeManager inputTypes = Manager(core, "InputTypeManager", typeof(InputTypeManager)).GetComponent<InputTypeManager>().Set("inputDisplay", inputType);
+            // The input scheme's row: its arrows, or left and right while the row is selected (ButtonOptionSelector).
+            inputType.gameObject.AddComponent<ButtonOptionSelector>()
+                .Set("leftButton", LabelButton("InputPrev", input.transform, "<", inputTypes, nameof(InputTypeManager.PrevInput)))
+                .Set("rightButton", LabelButton("InputNext", input.transform, ">", inputTypes, nameof(InputTypeManager.NextInput)));
         }
 
         // The options: vsync choice, the four volume sliders and the comfort toggles.
@@ -357,6 +367,7 @@ namespace Player
         private static Slider VolumeSlider(string name, Transform parent, string phrase)
         {
             Slider slider = Build.UI<Slider>(name, parent);
+            slider.gameObject.AddComponent<SliderSelector>().Set("slider", slider);
             Phrase("Label", slider.transform, phrase);
             return slider;
         }

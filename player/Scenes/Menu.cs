@@ -4,6 +4,7 @@
 // the difficulty and run modifiers (DifficultyPanel), the options (OptionInterfaceTrigger opens the core scene's
 // options canvas), the language (LanguageManager), the store page (URLOpener) and Quit (EndGameOnTrigger).
 // The menu's music plays on its MusicManager. Every label is a phrase in the current language.
+using System.Linq;
 using Lean.Localization;
 using TMPro;
 using UnityEngine;
@@ -14,7 +15,7 @@ namespace Player
     internal static partial class Scenes
     {
         // The run modifiers of the difficulty panel: the PlayerPrefs key each toggle keeps.
-        private static readonly string[] RunModifiers = { "PermaDeath", "CreativeMode", "JustKingRun", "RemoveRollButton", "RollAlwaysCosts1" };
+        private static readonly string[] RunModifiers = { "PermaDeath", "CreativeMode", "JustKingRun", "RemoveRollButton", "RollAlwaysCosts1", "XmasEvent", "HalloweenEvent" };
 
         private static readonly string[] Languages = { "English", "Spanish" };
 
@@ -51,9 +52,45 @@ namespace Player
             MenuButton("Language", main.transform, "Language", language, nameof(LanguageManager.Open));
             MenuButton("Store", main.transform, "Wishlist", main.GetComponent<URLOpener>(), nameof(URLOpener.OpenUrl));
             Button quit = MenuButton("Quit", main.transform, "Quit", main.GetComponent<EndGameOnTrigger>(), nameof(EndGameOnTrigger.EndGame));
+            // Keys and controllers go down the column and back up (explicit navigation: ContinueDisabler joins its ends); the
+            // selected button shows the controller cursor (SimpleButtonSelector).
+            Button[] column = main.GetComponentsInChildren<Button>();
+            foreach (Button button in column.Where(b => !b.GetComponent<SimpleButtonSelector>())) button.gameObject.AddComponent<SimpleButtonSelector>();
+            for (int i = 0; i < column.Length; i++)
+                column[i].navigation = new Navigation
+                {
+                    mode = Navigation.Mode.Explicit, selectOnUp = i > 0 ? column[i - 1] : null, selectOnDown = i + 1 < column.Length ? column[i + 1] : null,
+                };
             disabler.Set("text", cont.GetComponentInChildren<TMP_Text>())
                 .Set("newGameButton", newRun.GetComponent<SimpleButtonSelector>()).Set("finalButton", quit);
             MenuPools(canvas.transform);
+            MenuExtras(canvas.transform);
+        }
+
+        // The menu's decorations (RandomMenuExtras), each shown by the game's state: the crown once the Forest's boss is
+        // beaten, the campfire while a run is under way, the act II banner while it is past node 10, the chest once runs
+        // start with items, the snowman during the Christmas event, which also snows in the foreground (EventOverlay); the
+        // King wears a random party hat (BirthdayHatController).
+        private static void MenuExtras(Transform canvas)
+        {
+            Transform extras = Build.UI("Extras", canvas).transform;
+            MenuExtra("Crown", extras).AddComponent<HideIfAchievement>().Set("achievementTarget", "Boss1").Set("stateTarget", false);
+            MenuExtra("Campfire", extras).AddComponent<HideIfFirstNode>();
+            MenuExtra("Banner", extras).AddComponent<HideBeforeNodeX>().Set("level", 10);
+            MenuExtra("Chest", extras).AddComponent<HideIfFirstRun>();
+            MenuExtra("Snowman", extras).AddComponent<HideIfPlayerPref>().Set("keyTarget", "XmasEvent").Set("stateTarget", false);
+            GameObject hat = MenuExtra("Hat", MenuExtra("King", extras).transform);
+            hat.AddComponent<BirthdayHatController>().Set("hats", new[] { "partyHatRed", "partyHatBlue", "partyHatStars" }.Select(h => new Sprite { name = h }).ToList());
+            SpriteRenderer foreground = Build.Obj("Foreground", null, typeof(SpriteRenderer), typeof(EventOverlay)).GetComponent<SpriteRenderer>();
+            foreground.sprite = new Sprite { name = "menuForeground" };
+            foreground.GetComponent<EventOverlay>().foreground = foreground;
+        }
+
+        private static GameObject MenuExtra(string name, Transform parent)
+        {
+            Image image = Build.UI<Image>(name, parent);
+            image.sprite = new Sprite { name = char.ToLower(name[0]) + name.Substring(1) };
+            return image.gameObject;
         }
 
         // A main-menu button: its label, the bounce and sound when hovered or selected, and the call its click makes.

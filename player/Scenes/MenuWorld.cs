@@ -26,6 +26,17 @@ namespace Player
             play.interactable = false;
             play.gameObject.AddComponent<BounceOnHover>().enabled = false;
             TMPro.TMP_Text playText = Phrase("Text", play.transform, "Play");
+            // Keys and controllers go along the zones and down to Play (explicit navigation); the selected button shows the
+            // controller cursor (SimpleButtonSelector).
+            Button[] row = zoneButtons.Select(z => z.GetComponent<Button>()).ToArray();
+            foreach (Button button in row.Append(play)) button.gameObject.AddComponent<SimpleButtonSelector>();
+            for (int i = 0; i < row.Length; i++)
+                row[i].navigation = new Navigation
+                {
+                    mode = Navigation.Mode.Explicit, selectOnLeft = i > 0 ? row[i - 1] : null, selectOnRight = i + 1 < row.Length ? row[i + 1] : null,
+                    selectOnDown = play,
+                };
+            play.navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnUp = row[0] };
 
             manager.Set("zones", zoneButtons.ToList()).Set("button", play).Set("buttonText", playText)
                 .Set("colorOff", new Color(0.5f, 0.5f, 0.5f)).Set("colorOn", Color.white)

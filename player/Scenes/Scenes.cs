@@ -18,7 +18,7 @@ namespace Player
 
     internal static partial class Scenes
     {
-        // The build settings' scene list: build index 0 is the splash, 1 the core managers, 2 the menu.
+        // The build settings' scene list: build index 0 is the splash, 1 the core managers, 2 the menu; the other scenes follow.
         internal static readonly string[] BuildOrder = { "Splash", "Core", "Menu" };
 
         internal static void Register()
@@ -26,7 +26,7 @@ namespace Player
             Dictionary<string, MethodInfo> builders = typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.NonPublic)
                 .Where(m => m.GetCustomAttribute<SceneAttribute>() != null)
                 .ToDictionary(m => m.GetCustomAttribute<SceneAttribute>().Name);
-            SceneManager.BuildScenes = BuildOrder;
+            SceneManager.BuildScenes = BuildOrder.Concat(builders.Keys.Except(BuildOrder)).ToArray();
             SceneManager.Builder = name =>
             {
                 if (!builders.TryGetValue(name, out MethodInfo build)) return false;
@@ -46,6 +46,8 @@ namespace Player
         private static void Splash()
         {
             Build.Obj("Splash", null, typeof(UI.SplashScreen));
+            // This build's event: none (the normal game); on the first start of each version it sets the events' keys.
+            Build.Obj("EventSetter", null, typeof(EventSetter));
         }
     }
 }

@@ -9,7 +9,8 @@
 // Canvas/Maw, Canvas/Bag/Slot[0-9], Canvas/Tokens/List/Token(Clone)[i], Canvas/Shopkeepers (Previous, Next;
 // Cooker/Keeper, Cooker/Keeper/Plate, Smith/Keeper, Smith/Keeper/Entry, Smith/Keeper/Exit, Smith/Keeper/Forge,
 // Merchant/Keeper, Merchant/Keeper/Output/Item), Canvas/Shrine, Canvas/ShrineOverlay/Panel (Deity[0-4], Continue, Back),
-// Canvas/Go.
+// Canvas/Go, Canvas/Synergies/List/Synergy(Clone)[i], Canvas/Maw/MawTutorial, Canvas/Xmas (Tree, Tree/Gifts/Gift[0-2], Sleep);
+// in the first shop also ItemsSpeech/Panel/Balloon.
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;
@@ -47,6 +48,7 @@ namespace Player
             PartyHero[] party = Party(c);
             ShopBag bag = Bag(c);
             Button go = Build.Button("Go", c, null, null);
+            go.gameObject.AddComponent<SimpleButtonSelector>();
             ShopTokenPanel tokens = Tokens(c, go);
             Maw(c, bag, tokens);
             if (first) FirstShop(c, seller, party, go);
@@ -57,8 +59,12 @@ namespace Player
                 Shrine(c);
                 ShopDreek(c);
                 Build.Text("Text", go.transform, "Go");
+                XmasTree(c, go);
             }
             if (first) FirstShopPools(c);
+            SynergyHud(c);
+            gold.AddComponent<QuickTooltip>().Set("textTitle", "Gold").Set("textDescription", "Buys heroes, items and rerolls.")
+                .Set("textSmall", "Won in fights.");
             Dragger(c);
             ShopMap(c);
         }
@@ -70,6 +76,7 @@ namespace Player
             GameObject heroes = Build.UI("Heroes", shop, typeof(GridLayoutGroup), typeof(ShopSellerHeroes));
             heroes.GetComponent<ShopSellerHeroes>().Set("cells", Enumerable.Range(0, ShopHeroCount).Select(i => ShopHeroCell(heroes.transform)).ToList())
                 .Set("grid", heroes.GetComponent<GridLayoutGroup>());
+            heroes.transform.Cast<Transform>().First().gameObject.AddComponent<FirstSelect>();
             GameObject items = Build.UI("Items", shop, typeof(ShopSellerItems));
             items.GetComponent<ShopSellerItems>().Set("cells", Enumerable.Range(0, ShopItemCount).Select(i => ShopItemCell("ShopItem", items.transform)).ToArray());
 
@@ -101,6 +108,9 @@ namespace Player
             Transform shop = seller.transform;
             GameObject heroes = Build.UI("Heroes", shop, typeof(GridLayoutGroup), typeof(ShopSellerHeroes), typeof(ShopSellerHeroesOrderSellector));
             ShopHero prefab = Engine.MakeAsset(ShopHeroCell(null));
+            // The offered heroes are linked to each other and to the random pick (ShopSellerHeroesOrderSellector), which is
+            // selected first for keys and controllers.
+            prefab.GetComponent<Button>().navigation = new Navigation { mode = Navigation.Mode.Explicit };
             ShopItemCellImage art = prefab.GetComponent<ShopItemCellImage>();
             prefab.gameObject.AddComponent<FirstShopHeroLocker>().Set("shopHero", prefab)
                 .Set("heroImage", art.Get("itemImage")).Set("petImage", art.Get("petImage"));
@@ -109,6 +119,10 @@ namespace Player
 
             var picker = Build.UI("PickRandom", shop, typeof(RandomHeroPicker)).GetComponent<RandomHeroPicker>();
             Button pick = picker.gameObject.AddComponent<Button>();
+            pick.navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnDown = go };
+            go.navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnUp = pick };
+            pick.gameObject.AddComponent<FirstSelect>();
+            pick.gameObject.AddComponent<SimpleButtonSelector>();
             pick.onClick.AddPersistentListener(picker, nameof(RandomHeroPicker.PickRandomHeroToParty));
             Build.Text("Text", pick.transform, "Random hero");
             picker.HeroList = heroes.GetComponent<ShopSellerHeroes>();
@@ -125,6 +139,17 @@ namespace Player
             go.gameObject.AddComponent<ShopPlayButtonEnabler>().Set("button", go).Set("heroes", party)
                 .Set("tooltip", go.gameObject.AddComponent<TranslatedTooltip>().Set("textKey", "pickhero")).Set("text", label)
                 .Set("pickRandomHero", pick.gameObject).Set("pickYourHeroText", titleText);
+
+            // The hint that points at the party until a hero is bought (checked each time it shows), and the items'
+            // speech balloon, on its own canvas (its last click destroys it), shown when the run starts with items.
+            Phrase("PickHint", party[0].transform.parent, "PickHint").gameObject.AddComponent<HideIfHeroBuyedFirstShop>()
+                .Set("enabler", go.GetComponent<ShopPlayButtonEnabler>());
+            Transform speech = Build.Canvas("ItemsSpeech").transform;
+            speech.gameObject.AddComponent<HideIfFirstRun>();
+            GameObject balloon = Build.UI("Balloon", Build.UI("Panel", speech).transform, typeof(Image), typeof(SpeechBaloonTextSetup));
+            balloon.GetComponent<Image>().sprite = Blank("speechBalloon");
+            balloon.GetComponent<SpeechBaloonTextSetup>().Set("textBox", Build.Text("Text", balloon.transform))
+                .Set("textToDisplay", new[] { "ItemsSpeech0", "ItemsSpeech1", "ItemsSpeech2" }).Set("disableClickingInItem", true);
         }
 
         // A hero for sale: its art (and pet), price, rarity light by level and lock mark.
@@ -221,6 +246,13 @@ namespace Player
                 .Set("animationFeedback", go.AddComponent<BounceOnTrigger>()).Set("consumeFx", Fx("ConsumeFx"));
             hero.Index = index;
             hero.Locked = index == 4;
+            // What shows while a picked object can go to this slot: the direction (keys and controllers) or the key that
+            // sends it there while it is held with the mouse (W, A, S, D for the four heroes).
+            Image hotkey = Build.UI<Image>("Hotkey", go.transform);
+            hotkey.sprite = Blank("hotkey" + index);
+            GameObject key = index < 4 ? Build.Text("HotkeyKey", go.transform, "WASD"[index].ToString()).gameObject : null;
+            go.AddComponent<HotkeyController>().Set("hotKeyImage", hotkey.gameObject).Set("hotKeyMouseImage", key);
+            hero.Set("keyboardKey", index < 4 ? new[] { KeyCode.W, KeyCode.A, KeyCode.S, KeyCode.D }[index] : KeyCode.None);
             return hero;
         }
 
@@ -249,6 +281,8 @@ namespace Player
             GameObject tokens = Build.UI("Tokens", c);
             Button title = Build.Button("Title", tokens.transform, null, null);
             Build.Text("Text", title.transform, "Tokens");
+            title.gameObject.AddComponent<SimpleTooltipTrigger>().Set("TextMain", "Tokens").Set("Color", new Color(1f, 0.84f, 0f))
+                .Set("TextBody", "Sell heroes to the Maw for tokens of their synergies.").Set("TextFlavor", "Drag a token to a hero to level it up.");
             GameObject display = Engine.MakeAsset(Build.UI("Token", null, typeof(Image), typeof(Button), typeof(BounceOnTrigger)));
             display.AddComponent<ShopTokenDisplay>().Set("quantityText", Build.Text("Count", display.transform))
                 .Set("image", display.GetComponent<Image>()).Set("particleTrigger", Trigger(display, true, false, true))
@@ -268,7 +302,12 @@ namespace Player
             maw.GetComponent<BrightOnTrigger>().Set("bright", bright);
             Box(maw, "isMaw");
             GameObject feedback = Engine.MakeAsset(Build.UI("TokenFeedback", null, typeof(Image), typeof(TokenFeedback)));
-            maw.AddComponent<ShopSellPoint>().Set("itemBag", bag).Set("tokenPanel", tokens).Set("tokenFeedbackPrefab", feedback);
+            // The selling hint: a speech balloon by the Maw (TutorialMaw shows it from node 3 while no hero has levelled).
+            GameObject balloon = Build.UI("MawTutorial", maw.transform, typeof(Image), typeof(TutorialMaw));
+            balloon.GetComponent<Image>().sprite = Blank("speechBalloon");
+            Phrase("Text", balloon.transform, "MawTutorial");
+            maw.AddComponent<ShopSellPoint>().Set("itemBag", bag).Set("tokenPanel", tokens).Set("tokenFeedbackPrefab", feedback)
+                .Set("mawSpeechBalloon", balloon);
         }
 
         // One shopkeeper at a time (Previous/Next swap them): the Cooker cooks a synergy's food from a token, the Smith
@@ -361,6 +400,10 @@ namespace Player
                 deity.GetComponent<Image>().sprite = Blank("deity" + i);
                 deity.gameObject.AddComponent<Button>().onClick.AddPersistentListener(deity, nameof(DeityController.Toggle));
                 deity.Index = i;
+                // Its tooltip: the deity and its skill, from the phrases MythicGod<i> and MythicGodSkill<i>, at its level.
+                deity.gameObject.AddComponent<AttributeController>();
+                deity.gameObject.AddComponent<MythicGodTooltip>().Set("data", deity.gameObject.AddComponent<MythicGodTooltipData>()
+                    .Set("TextKey", "MythicGod" + i).Set("skillsKeys", new[] { "MythicGodSkill" + i }));
                 deity.selectedOverlay = Build.UI("Selected", deity.transform, typeof(Image));
                 deity.selectedOverlay.SetActive(false);
                 deity.shrineOverlay = overlay;
@@ -374,6 +417,34 @@ namespace Player
 
             shrine.AddComponent<ShrineController>().Set("shrinePivot", pivot).Set("shrinePanel", overlay).Set("particleBoxControl", box)
                 .Set("fireGameObject", fire);
+        }
+
+        // The Christmas tree (switched on by ActivateOnEvent during the Christmas event): decorations dropped on it count
+        // points; on the node before the boss its Sleep button (shown then, Go waits) turns the points into three gifts.
+        private static void XmasTree(Transform c, Button go)
+        {
+            GameObject xmas = Build.UI("Xmas", c, typeof(ActivateOnEvent));
+            GameObject tree = Build.UI("Tree", xmas.transform, typeof(Image), typeof(Button));
+            tree.GetComponent<Image>().sprite = Blank("xmasTree0");
+            Transform presents = Build.UI("Presents", tree.transform).transform;
+            Transform gifts = Build.UI("Gifts", tree.transform).transform;
+            xmasTreeController controller = tree.AddComponent<xmasTreeController>();
+            Button sleep = Build.Button("Sleep", xmas.transform, controller, nameof(xmasTreeController.SleepToGetGifts));
+            Phrase("Text", sleep.transform, "XmasSleep");
+            sleep.gameObject.AddComponent<XmasButtonHide>();
+            sleep.gameObject.SetActive(false);
+            Image hotkey = Build.UI<Image>("Hotkey", tree.transform);
+            hotkey.sprite = Blank("hotkeyR1");
+            tree.AddComponent<HotkeyController>().Set("hotKeyImage", hotkey.gameObject);
+            controller.Set("nextButton", go).Set("XmasButton", sleep).Set("particleEffect", Fx("XmasFx").GetComponent<ParticleSystem>())
+                .Set("pivot", tree.transform)
+                .Set("itemImage", Enumerable.Range(0, 3).Select(i => CellImage(Build.UI("Present", presents))).ToList())
+                .Set("itemSlot", Enumerable.Range(0, 3).Select(i => ItemSlot<PartyItem>("Gift", gifts)).ToList())
+                .Set("audioHover", Clip("xmasHover")).Set("audioDecoration", Clip("xmasDecoration")).Set("audioSleep", Clip("xmasSleep"))
+                .Set("audioSleep2", Clip("xmasSleep2")).Set("audioHohoho", Clip("xmasHohoho")).Set("audioCoal", Clip("xmasCoal"))
+                .Set("treeArtProgress", Enumerable.Range(0, 8).Select(i => Blank("xmasTree" + i)).ToList());
+            tree.SetActive(false);
+            xmas.GetComponent<ActivateOnEvent>().Set("objectToActivate", tree);
         }
 
         // What follows the pointer while something is dragged (shown only while the mouse is the input in use).

@@ -35,7 +35,8 @@ namespace UnityEngine.InputSystem
 
         internal static void Remove(InputAction action) => s_Enabled.Remove(action);
 
-        private static void Update()
+        // Once a frame; also when the pointer moves between frames (the start's gestures), for the actions that read it.
+        internal static void Update()
         {
             foreach (InputAction action in s_Enabled.ToArray())
                 if (s_Enabled.Contains(action)) action.Update();

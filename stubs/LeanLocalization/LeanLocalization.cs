@@ -49,7 +49,9 @@ namespace Lean.Localization
                     if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
                     int equals = line.IndexOf('=');
                     if (equals < 0) continue;
-                    phrases[line.Substring(0, equals).Trim()] = line.Substring(equals + 1).Trim().Replace("\\n", "\n");
+                    // "Name = text": the one space after '=' separates; a text may start with more (a phrase that follows a number).
+                    string text = line.Substring(equals + 1).TrimEnd();
+                    phrases[line.Substring(0, equals).Trim()] = (text.StartsWith(" ") ? text.Substring(1) : text).Replace("\\n", "\n");
                 }
             }
             return s_Phrases[language] = phrases;

@@ -59,4 +59,24 @@ namespace UnityEngine.EventSystems
     {
         void OnDeselect(BaseEventData eventData);
     }
+
+    internal enum MoveDirection
+    {
+        Left,
+        Up,
+        Right,
+        Down,
+        None
+    }
+
+    // The input module's navigation and submit events (no script of the game handles them: the UI's selectables do).
+    internal interface IMoveHandler : IEventSystemHandler
+    {
+        void OnMove(MoveDirection direction, BaseEventData eventData);
+    }
+
+    internal interface ISubmitHandler : IEventSystemHandler
+    {
+        void OnSubmit(BaseEventData eventData);
+    }
 }

@@ -1,5 +1,7 @@
-// Stand-in for Unity's standalone input module (Unity UI): the start's pointer gestures (hover, click, drag) turned into handler events.
+// Stand-in for Unity's standalone input module (Unity UI): the start's pointer gestures (hover, click, drag) turned into handler events,
+// the mouse moving onto the object first.
 using System.Collections.Generic;
+using UnityEngine.InputSystem;
 
 namespace UnityEngine.EventSystems
 {
@@ -11,7 +13,24 @@ namespace UnityEngine.EventSystems
         private static PointerEventData NewEventData(PointerEventData.InputButton button)
             => new PointerEventData(EventSystem.current) { button = button };
 
-        internal static void Hover(GameObject target) => Hover(target, NewEventData(PointerEventData.InputButton.Left));
+        internal static void Hover(GameObject target)
+        {
+            MoveTo(target);
+            Hover(target, NewEventData(PointerEventData.InputButton.Left));
+        }
+
+        // The mouse goes to the object's place on the screen before its pointer events, as a hand moves it there: the input
+        // system sees the new position first (its pointer actions fire). A gesture always moves the mouse a little.
+        private static void MoveTo(GameObject target)
+        {
+            if (target == null) return;
+            Camera cam = Camera.main;
+            Vector3 point = cam != null ? cam.WorldToScreenPoint(target.transform.position) : target.transform.position;
+            point.z = 0f;
+            if (point == Input.mousePosition) point.x += 1f;
+            Input.mousePosition = point;
+            InputActionManager.Update();
+        }
 
         // Exits the objects no longer under the pointer and enters the new ones, as the input module does.
         private static void Hover(GameObject target, PointerEventData eventData)
@@ -58,6 +77,7 @@ namespace UnityEngine.EventSystems
         internal static void Click(GameObject target, PointerEventData.InputButton button)
         {
             PointerEventData eventData = NewEventData(button);
+            MoveTo(target);
             Hover(target, eventData);
             Press(target, eventData);
             Release(target, eventData);
@@ -67,6 +87,7 @@ namespace UnityEngine.EventSystems
         internal static void Drag(GameObject from, GameObject to, PointerEventData.InputButton button)
         {
             PointerEventData eventData = NewEventData(button);
+            MoveTo(from);
             Hover(from, eventData);
             Press(from, eventData);
             eventData.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(from);
@@ -87,6 +108,7 @@ namespace UnityEngine.EventSystems
                 }
                 ExecuteEvents.Execute<IDragHandler>(eventData.pointerDrag, h => h.OnDrag(eventData));
             }
+            MoveTo(to);
             Hover(to, eventData);
             Release(to, eventData);
         }

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.UI.Selectable, Navigation, Button and Slider (Unity UI): interactable state, navigation links, click and value events.
+// Stand-in for UnityEngine.UI.Selectable, Navigation, Button and Slider (Unity UI): interactable state, navigation (explicit links, or
+// the nearest selectable in the direction), click, submit and value events.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -37,7 +38,7 @@ namespace UnityEngine.UI
 
     // As in Unity, a selectable takes pointer presses (a left press selects it) and select events; the visual state transitions are not drawn.
     [RequireComponent(typeof(RectTransform))]
-    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler, IMoveHandler
     {
         [SerializeField] private Navigation m_Navigation = new Navigation { mode = Navigation.Mode.Automatic };
         [SerializeField] private bool m_Interactable = true;
@@ -86,9 +87,68 @@ namespace UnityEngine.UI
         void IDeselectHandler.OnDeselect(BaseEventData eventData)
         {
         }
+
+        // As Unity's Selectable.OnMove: the selectable found in that direction, if active, becomes the selection.
+        void IMoveHandler.OnMove(MoveDirection direction, BaseEventData eventData)
+        {
+            Selectable next = direction switch
+            {
+                MoveDirection.Left => FindSelectableOn(m_Navigation.selectOnLeft, Navigation.Mode.Horizontal, Vector3.left),
+                MoveDirection.Right => FindSelectableOn(m_Navigation.selectOnRight, Navigation.Mode.Horizontal, Vector3.right),
+                MoveDirection.Up => FindSelectableOn(m_Navigation.selectOnUp, Navigation.Mode.Vertical, Vector3.up),
+                MoveDirection.Down => FindSelectableOn(m_Navigation.selectOnDown, Navigation.Mode.Vertical, Vector3.down),
+                _ => null
+            };
+            if (next != null && next.isActiveAndEnabled) eventData.selectedObject = next.gameObject;
+        }
+
+        // Explicit navigation follows its link; automatic (horizontal, vertical) navigation looks for the nearest one.
+        private Selectable FindSelectableOn(Selectable link, Navigation.Mode axis, Vector3 direction)
+        {
+            if (m_Navigation.mode == Navigation.Mode.Explicit) return link;
+            return (m_Navigation.mode & axis) != 0 ? FindSelectable(transform.rotation * direction) : null;
+        }
+
+        // Unity's Selectable.FindSelectable: from the edge of this rect in that direction, the interactable, navigable
+        // selectable whose centre lies ahead with the best score (distance along the direction over squared distance).
+        private Selectable FindSelectable(Vector3 dir)
+        {
+            dir = dir.normalized;
+            Vector3 localDir = Quaternion.Inverse(transform.rotation) * dir;
+            Vector3 pos = transform.TransformPoint(PointOnRectEdge(transform as RectTransform, localDir));
+            float maxScore = float.NegativeInfinity;
+            Selectable bestPick = null;
+            foreach (Selectable sel in FindObjectsOfType<Selectable>())
+            {
+                if (sel == this || !sel.isActiveAndEnabled || !sel.interactable || sel.navigation.mode == Navigation.Mode.None) continue;
+                Vector3 center = sel.transform is RectTransform rect ? (Vector3)Center(rect.rect) : Vector3.zero;
+                Vector3 myVector = sel.transform.TransformPoint(center) - pos;
+                float dot = Dot(dir, myVector);
+                if (dot <= 0) continue;
+                float score = dot / Dot(myVector, myVector);
+                if (score > maxScore)
+                {
+                    maxScore = score;
+                    bestPick = sel;
+                }
+            }
+            return bestPick;
+        }
+
+        private static Vector3 PointOnRectEdge(RectTransform rect, Vector2 dir)
+        {
+            if (rect == null) return Vector3.zero;
+            if (dir != Vector2.zero) dir /= Mathf.Max(Mathf.Abs(dir.x), Mathf.Abs(dir.y));
+            Rect r = rect.rect;
+            return Center(r) + new Vector2(r.width * dir.x * 0.5f, r.height * dir.y * 0.5f);
+        }
+
+        private static Vector2 Center(Rect r) => new Vector2(r.x + r.width / 2f, r.y + r.height / 2f);
+
+        private static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent
@@ -106,6 +166,13 @@ namespace UnityEngine.UI
         void IPointerClickHandler.OnPointerClick(PointerEventData eventData)
         {
             if (eventData.button != PointerEventData.InputButton.Left) return;
+            if (!isActiveAndEnabled || !interactable) return;
+            m_OnClick.Invoke();
+        }
+
+        // Enter on the selected button presses it, as a click does.
+        void ISubmitHandler.OnSubmit(BaseEventData eventData)
+        {
             if (!isActiveAndEnabled || !interactable) return;
             m_OnClick.Invoke();
         }

@@ -61,6 +61,7 @@ namespace UnityEngine
             s_Down.Clear();
             s_Up.Clear();
             s_Queue.Clear();
+            mousePosition = Vector3.zero;
         }
     }
 }

@@ -37,7 +37,7 @@ namespace UnityEngine.SceneManagement
         internal static Scene s_Active;
         private static int s_NextHandle = 1;
 
-        // The scenes of the build, by index (set by the start).
+        // The scenes of the build settings, by build index (set by the start).
         internal static string[] BuildScenes = Array.Empty<string>();
 
         // Builds the objects of a scene by name (set by the start); false when it has no such scene.
@@ -66,7 +66,16 @@ namespace UnityEngine.SceneManagement
             LoadScene(BuildScenes[sceneBuildIndex]);
         }
 
-        public static void LoadScene(string sceneName) => s_Pending = sceneName;
+        // As in a build: a scene that is not in the build settings is not loaded, and the active scene stays.
+        public static void LoadScene(string sceneName)
+        {
+            if (Array.IndexOf(BuildScenes, sceneName) < 0)
+            {
+                Debug.LogError($"Scene '{sceneName}' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.\nTo add a scene to the build settings use the menu File->Build Settings...");
+                return;
+            }
+            s_Pending = sceneName;
+        }
 
         // Unloads the active scene's objects, builds the next one and makes it active.
         internal static void LoadNow(string sceneName)

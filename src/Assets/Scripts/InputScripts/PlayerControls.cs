@@ -56,7 +56,7 @@ public partial class PlayerControls : IDisposable
         m_ShopActions_Shift = new InputAction("Shift", InputActionType.Button, binding: "<Keyboard>/leftShift");
         m_ShopActions_Shift.AddBinding("<Keyboard>/rightShift");
         m_ShopActions_Shift.AddBinding("<Gamepad>/select");
-        m_ShopActions_Directional = new InputAction("Directional", InputActionType.Value);
+        m_ShopActions_Directional = new InputAction("Directional", InputActionType.PassThrough);
         AddWASD(m_ShopActions_Directional);
         AddArrows(m_ShopActions_Directional);
         m_ShopActions_Directional.AddBinding("<Gamepad>/dpad");
