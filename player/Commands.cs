@@ -145,7 +145,7 @@ namespace Player
             return args;
         }
 
-        // An object by its path in the scene, as "Canvas/Shop/Reroll"; "Name[2]" is the third of that name.
+        // An object by its path in the scene, as "Canvas/Shop/Reroll"; "Name[2]" is the third of that name, "Name[-1]" the last.
         internal static GameObject Find(string path)
         {
             string[] parts = path.Split('/', StringSplitOptions.RemoveEmptyEntries);
@@ -154,7 +154,8 @@ namespace Player
             foreach (string part in parts)
             {
                 (string name, int index) = NameAndIndex(part);
-                found = level.Where(t => t.gameObject.activeInHierarchy && t.name == name).Skip(index).FirstOrDefault();
+                Transform[] named = level.Where(t => t.gameObject.activeInHierarchy && t.name == name).ToArray();
+                found = named.ElementAtOrDefault(index < 0 ? named.Length + index : index);
                 if (found == null) throw new CommandException($"no active object '{path}' (at '{part}')");
                 level = found.Cast<Transform>();
             }

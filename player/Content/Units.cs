@@ -128,7 +128,7 @@ namespace Player
                 Heroes.Add(King);
 
                 Enemies.Add(Enemy("Skeleton", new[] { "sk", "mn" }, 8, 2f, 1f, Atts(), new[] { "skeleton" }, u =>
-                    Melee(Child(u, "Attack"), 1, 1.6f, 1, 1, 1.5f)));
+                    Melee(Child(u, "Attack"), 1, 1.6f, 1, 0, 1.5f)));
                 Enemies.Add(Enemy("SkeletonArcher", new[] { "ar", "rn" }, 9, 2f, 4f, Atts(), new[] { "skeleton" }, u =>
                 {
                     GameObject s = Child(u, "Shoot");
