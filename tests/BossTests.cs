@@ -11,6 +11,8 @@ using UnityEngine.UI;
 using WickedCustomScripts;
 using Xunit;
 
+using static Tests.Game;
+
 namespace Tests
 {
     public class BossTests
@@ -69,8 +71,6 @@ namespace Tests
             try { return Commands.Find(path).activeInHierarchy; }
             catch (System.Exception) { return false; }
         }
-
-        private static string Text(string path) => Commands.Find(path).GetComponent<TMP_Text>().text;
 
         // J27: the Forest's boss node starts the Druid; his bar follows the damage dealt, his second form comes at half
         // health with the boss music's moment; beating him ends the run as won, completes Forest and unlocks Frost.

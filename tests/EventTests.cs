@@ -13,15 +13,12 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
+using static Tests.Game;
+
 namespace Tests
 {
     public class EventTests
     {
-        private static void Run(params string[] commands)
-        {
-            foreach (string command in commands) Assert.True(Commands.Execute(command));
-        }
-
         private static string Scene => SceneManager.GetActiveScene().name;
 
         private static string Shown(string path) => Commands.Show(Commands.Find(path)).Replace("\r", "");
@@ -37,8 +34,6 @@ namespace Tests
                 return false;
             }
         }
-
-        private static string Text(string path) => Commands.Find(path).GetComponent<TMP_Text>().text;
 
         private static void Boot()
         {

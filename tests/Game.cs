@@ -44,6 +44,23 @@ namespace Tests
             foreach (KeyValuePair<FieldInfo, object> pair in s_Initial) pair.Key.SetValue(null, Copy(pair.Value));
         }
 
+        // The game started as the player starts it, up to the menu.
+        internal static void Boot()
+        {
+            Player.Program.Boot();
+            Player.Frames.Run(120);
+            Assert.Equal("Menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        }
+
+        // Typed commands, each taken by the player.
+        internal static void Run(params string[] commands)
+        {
+            foreach (string command in commands) Assert.True(Player.Commands.Execute(command));
+        }
+
+        // The text an object shows.
+        internal static string Text(string path) => Player.Commands.Find(path).GetComponent<TMPro.TMP_Text>().text;
+
         // A collection is copied so that what one run adds to it is not seen by the next.
         private static object Copy(object value)
         {

@@ -11,20 +11,15 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
+using static Tests.Game;
+
 namespace Tests
 {
     public class InputTests
     {
         private const string InputMenu = "CoreManagers/Options/InputMenu";
 
-        private static void Run(params string[] commands)
-        {
-            foreach (string command in commands) Assert.True(Commands.Execute(command));
-        }
-
         private static string Scene => SceneManager.GetActiveScene().name;
-
-        private static string Text(string path) => Commands.Find(path).GetComponent<TMP_Text>().text;
 
         private static GameObject Selected => EventSystem.current.Get("m_CurrentSelected") as GameObject;
 

@@ -15,6 +15,8 @@ using UnityEngine.UI;
 using WickedCustomScripts;
 using Xunit;
 
+using static Tests.Game;
+
 namespace Tests
 {
     public class MenuTests
@@ -22,19 +24,10 @@ namespace Tests
         private const string Audio = "CoreManagers/Options/AudioMenu";
 
         // Boots to the menu, with every saveable manager loaded and the options read once (AudioMenuOpener.Start).
-        private static void Boot()
-        {
-            Program.Boot();
-            Frames.Run(120);
-            Assert.Equal("Menu", SceneManager.GetActiveScene().name);
-        }
-
         private static void Play(params string[] commands)
         {
             foreach (string command in commands) Assert.True(Commands.Execute(command));
         }
-
-        private static string Text(string path) => Commands.Find(path).GetComponent<TMP_Text>().text;
 
         private static bool Marked(string path) => Commands.Find(path + "/Marker").GetComponent<Image>().enabled;
 

@@ -13,18 +13,13 @@ using UnityEngine.UI;
 using Utils;
 using Xunit;
 
+using static Tests.Game;
+
 namespace Tests
 {
     public class SaveTests
     {
         // Starts the game on the current data folder and waits for the menu (every manager loaded its part).
-        private static void Boot()
-        {
-            Program.Boot();
-            Frames.Run(120);
-            Assert.Equal("Menu", SceneManager.GetActiveScene().name);
-        }
-
         private static void Restart()
         {
             Game.Restart();

@@ -10,6 +10,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
+using static Tests.Game;
+
 namespace Tests
 {
     public class ShopTests
@@ -32,8 +34,6 @@ namespace Tests
                 return false;
             }
         }
-
-        private static string Text(string path) => Get<TMPro.TMP_Text>(path).text;
 
         private static ShopData Shop => ShopData.Instance;
 

@@ -7,16 +7,13 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
+using static Tests.Game;
+
 namespace Tests
 {
     public class TooltipTests
     {
         private const string Tooltip = "CoreManagers/TooltipManager/TooltipCanvas/Move/List";
-
-        private static void Run(params string[] commands)
-        {
-            foreach (string command in commands) Assert.True(Commands.Execute(command));
-        }
 
         private static string Shown(string path) => Commands.Show(Commands.Find(path)).Replace("\r", "");
 
@@ -31,8 +28,6 @@ namespace Tests
                 return false;
             }
         }
-
-        private static string Text(string path) => Commands.Find(path).GetComponent<TMPro.TMP_Text>().text;
 
         // A new run in the Forest up to its first shop, a hero bought (a knight), then the shop after a fight (the map and
         // the fight stand in: the run reaches the layer, the fight pays its gold).

@@ -9,17 +9,12 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
+using static Tests.Game;
+
 namespace Tests
 {
     public class WorldTests
     {
-        private static void Boot()
-        {
-            Program.Boot();
-            Frames.Run(120);
-            Assert.Equal("Menu", SceneManager.GetActiveScene().name);
-        }
-
         private static void Run(string command)
         {
             Commands.Execute(command);
@@ -41,8 +36,6 @@ namespace Tests
         private static List<MapNode> Nodes() => Commands.Find("Canvas/Map/Nodes").GetComponentsInChildren<MapNode>().ToList();
 
         private static string PathOf(MapNode node) => "Canvas/Map/Nodes/MapNode(Clone)[" + node.transform.GetSiblingIndex() + "]";
-
-        private static string Text(string path) => Commands.Find(path).GetComponent<TMP_Text>().text;
 
         // Only this node of Resources/Interactions is drawn for the next event.
         private static void OnlyEvent(string name)
