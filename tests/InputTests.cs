@@ -1,8 +1,10 @@
 // J13: the input scheme (InputTypeManager, kept in PlayerPrefs "InputType"), which changes the keys that steer the King
 // (PlayerInputMovement), and the keys and controller path through the UI: the navigation keys move the selection, Enter
 // and Backspace reach the top input state (InputManager, the *InputState classes, the controller cursor).
+using System.Collections.Generic;
 using System.Linq;
 using BRAVETOR.Levels;
+using Newtonsoft.Json.Linq;
 using Player;
 using TMPro;
 using UnityEngine;
@@ -142,6 +144,81 @@ namespace Tests
             Program.Boot();
             Frames.Run(120);
             Assert.Equal(1, InputTypeManager.Instance.inputType);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        // J13: the shop after a fight, with keys alone. The selection starts on the first hero for sale and the arrows move
+        // it to the nearest cell that way on screen. Enter picks a hero and an arrow buys it into that party slot (left);
+        // Enter picks an item and B buys it into the bag (Backspace lets go); below the items is the Maw; Enter and an arrow
+        // put an item on that slot's hero; X sells the selected party hero to the Maw (its tokens, its item to the bag), then
+        // that item from the bag; R rerolls, E locks; the tokens lead to Go, and Enter on Go opens the map.
+        [Fact]
+        public void TheShopIsUsedWithKeysAlone()
+        {
+            Boot();
+            Run("click Canvas/MainMenu/NewRun", "wait 0.5", "click Canvas/World/Zones/Forest", "click Canvas/World/Play", "wait 0.5",
+                "click Canvas/Shop/PickRandom");
+            // Stands in for the map and a won fight (their own jobs): the next layer, the fight's gold, back to the shop.
+            MapGlobalInfo.LoadSavableData(new JObject { ["actualLayer"] = MapGlobalInfo.actualLayer + 1 });
+            ShopData.Instance.ChangeGold(20);
+            LevelLoader.Instance.GoToScene("Shop Rework");
+            Frames.Run(90);
+            Assert.Equal("Shop Rework", Scene);
+            ShopData shop = ShopData.Instance;
+            List<HeroDataRework> party = PartyData.Instance.HeroesRework;
+            List<ItemData> bag = BagData.Instance.BagItems;
+            void Is(string path) => Assert.Same(Commands.Find(path), Selected);
+
+            Is("Canvas/Shop/Heroes/ShopHero[0]");
+            string hero = Selected.GetComponent<ShopHero>().HeroDataL.ID;
+            int gold = shop.Gold;
+            Run("key Return", "key LeftArrow");
+            Assert.Equal(hero, party[1].ID);
+            Assert.True(shop.Gold < gold);
+
+            Run("key DownArrow");
+            Is("Canvas/Shop/Items/ShopItem[0]");
+            string bagged = Selected.GetComponent<ShopItem>().ItemDataL.ID;
+            Run("key Return", "key b", "key Backspace", "key DownArrow");
+            Assert.Equal(bagged, bag[0].ID);
+            Is("Canvas/Maw");
+            Run("key UpArrow");
+            Is("Canvas/Shop/Items/ShopItem[1]");
+            string worn = Selected.GetComponent<ShopItem>().ItemDataL.ID;
+            Run("key Return", "key LeftArrow");
+            Assert.Equal(worn, party[1].Items[0].ID);
+
+            Run("key RightArrow", "key RightArrow");
+            Is("Canvas/Shop/Lock");
+            Run("key RightArrow");
+            Is("Canvas/Party/PartyHero[1]");
+            gold = shop.Gold;
+            Run("key x");
+            Assert.Null(party[1]);
+            Assert.NotEmpty(shop.Tokens);
+            Assert.Equal(worn, bag[1].ID);
+            Assert.True(shop.Gold > gold);
+            Run("key DownArrow", "key LeftArrow");
+            Is("Canvas/Bag/Slot[1]");
+            ItemData sold = bag[1];
+            gold = shop.Gold;
+            Run("key x");
+            Assert.NotSame(sold, bag[1]);
+            Assert.True(shop.Gold > gold);
+
+            List<HeroDataRework> stock = shop.LockedHeroes.ToList();
+            gold = shop.Gold;
+            Run("key r", "key e");
+            Assert.NotEqual(stock, shop.LockedHeroes);
+            Assert.Equal(gold - 1, shop.Gold);
+            Assert.True(shop.Locked);
+
+            Run("key UpArrow", "key RightArrow", "key RightArrow", "key RightArrow");
+            Assert.NotNull(Selected.GetComponent<ShopTokenDisplay>());
+            Run("key RightArrow");
+            Is("Canvas/Go");
+            Run("key Return");
+            Assert.True(Commands.Find("Canvas/Map").activeInHierarchy);
             Assert.Empty(Engine.Exceptions);
         }
     }

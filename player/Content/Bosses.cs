@@ -1,8 +1,10 @@
 // The boss prefabs, as the editor's boss prefabs hold them: a unit body (Units.cs) tagged "boss" with its HealthBarBoss
 // (its bar from BossHPManager), its BossSoftDamageCap (ends the wave when it goes, times the fight), its skills, and
 // its phase controller with every part that controller looks up. Each boss gets an enemy key (the zone's boss wave
-// names it): dr the Druid (Forest), fk the Lunatic Frost King (Frost), kr the Kraken (Deep), sb the Soul Bender
-// (Koiland), dgr and dgb the Red and Blue Dreek gods (Dreek). Also the Dreek gods' blessings (DreekBlessData).
+// names it): dr the Druid (Forest), ow the Owl (Frost), kr the Kraken (Deep), sb the Soul Bender (Koiland), dgr and
+// dgb the Red and Blue Dreek gods (Dreek); fk the Lunatic Frost King, the older form of the Frost's boss (BossFrostMovement:
+// the same eggs and bonfires; the Owl's parts came later, BonfireManager's lit-bonfire calls are theirs), which no zone
+// names. Also the Dreek gods' blessings (DreekBlessData) and the Dreek mage of the Dreek's waves (dm).
 using System.Collections.Generic;
 using System.Linq;
 using BRAVETOR.Tweens;
@@ -23,10 +25,12 @@ namespace Player
             {
                 Enemies.Add(Druid());
                 Enemies.Add(FrostKing());
+                Enemies.Add(Owl());
                 Enemies.Add(Kraken());
                 Enemies.Add(SoulBender());
                 Enemies.Add(DreekGod(true));
                 Enemies.Add(DreekGod(false));
+                Enemies.Add(DreekMage());
                 RedBlesses = new List<DreekBlessData>
                 {
                     Bless("DreekBlessWrath", "Wrath", s => Every(s, 1, 6, 2, OnSelf(s, Area(s, 30, TargetType.Ally, false,
@@ -135,6 +139,126 @@ namespace Player
                 .Set("rapidFire1", new List<PointPair> { Pair(-12, 0, 12, 0) })
                 .Set("rapidFire2", new List<PointPair> { Pair(0, 8, 0, -8) }));
             return Key(unit, "fk");
+        }
+
+        // The Owl, the Frost's boss: it dives from the sky onto the lit bonfire, puts it out (the next one lights), shows
+        // its bar and, after a moment, wraps itself in a frost cocoon that pulses frost around it (hits from afar barely
+        // scratch it, hits from close shatter it); then it flies off leaving an egg, and comes back after a while, or at
+        // once when the egg's chicks are all dead (OwlMovement, OwlChickDeathEffect). Below 3/4 of its health its next
+        // flight ends in a dive that snatches a hero into an egg (OwlKidnapHero, OwlKidnapEgg). At half health it flies
+        // up, the bonfires die, its shadow bombards the field with frost, one bonfire comes back and a blizzard falls whose
+        // frost spares only those by it (OwlBombardmentController, the bonfires' RemoveFrostbiteEffect); it kidnaps, and lands
+        // again white, its ice volley fired three times (OwlSwapSprite, RepeaterSkill). From then on every flight ends in
+        // a kidnap, and the one after 1/4 of its health in another blizzard.
+        private static EnemyKeyPair Owl()
+        {
+            GameObject unit = Boss("Owl", "Frost Owl", 320, 1f, Atts(("armor", 1, 0)), new Color(0.7f, 0.85f, 1f), 0.8f);
+            GameObject graphics = Part(unit, "Graphics");
+            Animator animator = graphics.AddComponent<Animator>();
+            SpriteRenderer head = Build.Add<SpriteRenderer>("Head", graphics.transform);
+            head.sprite = Art("OwlHead");
+            TweenFloaty headTween = head.gameObject.AddComponent<TweenFloaty>().Set("duration", 0.6f).Set("floatAmount", 0.1f);
+
+            GameObject volley = Child(unit, "IceVolley");
+            ProjectileSkill ice = Shoot(volley, -1, 1.8f, 9, 0.4f, Damage(volley, 3, 4, 5), Frost(volley, 20));
+            RepeaterSkill iceVolley = volley.AddComponent<RepeaterSkill>().Set("Priority", 1).Set("repeaterCount", 1).Set("skillToRepeat", ice);
+
+            OwlMovement movement = unit.AddComponent<OwlMovement>();
+            Part(unit, "Body").AddComponent<OwlSwapSprite>().Set("newSprite", Art("OwlWhite")).Set("owlMovement", movement);
+
+            // The chicks its eggs hatch: while it is up, their deaths count down to its return.
+            GameObject chick = Summoned("OwlChick", 8, 2.4f, new[] { "chick" }, s =>
+            {
+                GameObject peck = Child(s, "Peck");
+                Melee(peck, 1, 1.4f, 1, 1, 1.3f, Frost(peck, 15));
+            }).gameObject;
+            chick.AddComponent<OwlChickDeathEffect>().Set("owlMovement", movement);
+            Template(unit, chick);
+            GameObject egg = Inactive(unit, "Egg");
+            egg.AddComponent<EntityController>().Type = EntityType.Skill;
+            Build.Add<SpriteRenderer>("Shell", egg.transform).sprite = Art("egg");
+            EggController eggSummon = egg.AddComponent<EggController>().Set("troopPositions", new List<Vector2> { new Vector2(-0.5f, 0), new Vector2(0.5f, 0) })
+                .Set("mainColor", new Color(0.85f, 0.9f, 1f)).Set("chickRef", chick.GetComponent<EntityController>()).Set("hatchDuration", 3f);
+            GameObject chicks = Child(unit, "Chicks");
+            InvokeAtTargetEffect hatch = chicks.AddComponent<InvokeAtTargetEffect>().Set("summonedEntityRef", egg.GetComponent<EntityController>());
+
+            movement.Set("animator", animator).Set("frostCocoonSkill", FrostCocoon(unit)).Set("bombardmentController", Bombardment(unit))
+                .Set("owlKidnapHero", Kidnap(unit)).Set("headTween", headTween).Set("eggSummon", eggSummon).Set("iceVolley", iceVolley)
+                .Set("soundFX", Sound("owlWings")).Set("flyUpSFX", Sound("owlFlyUp")).Set("kidnapSFX", Sound("owlKidnap"))
+                .Set("summonChicksBeforeFirstKidnap", hatch);
+            return Key(unit, "ow");
+        }
+
+        // A prefab kept inside the boss's prefab (inactive), as the parts that point back at the boss are.
+        private static void Template(GameObject parent, GameObject prefab)
+        {
+            prefab.transform.SetParent(parent.transform, false);
+            prefab.SetActive(false);
+        }
+
+        // The frost cocoon: two pulses, each after a charging circle, that hurt and freeze the foes around.
+        private static OwlFrostShieldSkill FrostCocoon(GameObject unit)
+        {
+            GameObject cocoon = Child(unit, "FrostCocoon");
+            SpriteRenderer shield = Build.Add<SpriteRenderer>("Shield", cocoon.transform);
+            shield.sprite = Art("OwlCocoon");
+            shield.gameObject.SetActive(false);
+            GameObject charge = Inactive(cocoon, "Charge");
+            charge.AddComponent<CircleFillVFX>().Set("maskTransform", Child(charge, "Mask").transform).Set("chargingSFX", Sound("owlCharge"));
+            return cocoon.AddComponent<OwlFrostShieldSkill>().Set("shieldSprite", shield).Set("circleFillVFX", charge.GetComponent<CircleFillVFX>())
+                .Set("pulseDelay", 3f).Set("pulseCount", 2)
+                .Set("effects", new List<EffectBase> { Damage(cocoon, 4, 5, 6), Frost(cocoon, 35) })
+                .Set("floatingTextResist", cocoon.AddComponent<FloatingTextEffect>().Set("textContent", "Owl_Resist").Set("textColor", Color.gray))
+                .Set("floatingTextResistSFX", cocoon.AddComponent<FXEffect>().Set("sfx", Sound("owlResist")))
+                .Set("floatingTextCrit", cocoon.AddComponent<FloatingTextEffect>().Set("textContent", "Owl_Crit").Set("textColor", Color.yellow))
+                .Set("floatingTextCritSFX", cocoon.AddComponent<FXEffect>().Set("sfx", Sound("owlShatter")));
+        }
+
+        // The second phase's bombardment: the Owl's shadow sweeps the field leaving frost zones behind, then the global
+        // blizzard, centred on the lit bonfire, freezes everyone but those its warmth protects.
+        private static OwlBombardmentController Bombardment(GameObject unit)
+        {
+            GameObject go = Child(unit, "Bombardment");
+            GameObject shadow = Inactive(go, "OwlShadow");
+            Build.Add<SpriteRenderer>("Shadow", shadow.transform).sprite = Art("OwlShadow");
+            return go.AddComponent<OwlBombardmentController>().Set("owlShadow", shadow)
+                .Set("frostZone", FrostZone(go, "FrostZone", 2, 1f, 15, 1, 2, 3)).Set("globalFrostZone", FrostZone(go, "GlobalBlizzard", 30, 3f, 60, 2, 3, 4))
+                .Set("entracePoint", Pair(-14, 8, 14, 8))
+                .Set("pointPairs", new List<PointPair> { Pair(-12, 3, 12, 3), Pair(12, -3, -12, -3) })
+                .Set("rapidFire1", new List<PointPair> { Pair(-12, 0, 12, 0), Pair(-12, -4, 12, -4) })
+                .Set("rapidFire2", new List<PointPair> { Pair(-6, 8, -6, -8), Pair(6, -8, 6, 8) })
+                .Set("firstEntranceSFX", Sound("owlScreech")).Set("secondEntranceSFX", Sound("owlScreech2")).Set("swooshSFX", Sound("owlSwoosh"));
+        }
+
+        // A frost zone: a circle charges, then frost falls on every foe inside it, and it fades. The global one goes to
+        // the lit bonfire first (OwlGlobalBlizzardBonfireSeeker).
+        private static GameObject FrostZone(GameObject parent, string name, float radius, float charge, float frost, params float[] damage)
+        {
+            GameObject go = Inactive(parent, name);
+            EntityController entity = go.AddComponent<EntityController>();
+            entity.Type = EntityType.Skill;
+            entity.Team = 2;
+            go.AddComponent<AttributeController>();
+            if (radius > 10) go.AddComponent<OwlGlobalBlizzardBonfireSeeker>();
+            SpriteRenderer area = Build.Add<SpriteRenderer>("Area", go.transform);
+            area.sprite = Art(name);
+            go.AddComponent<CircleFillVFX>().Set("playOnStart", true).Set("autoDuration", charge).Set("maskTransform", area.transform)
+                .Set("vfxs", new List<EffectBase> { Area(go, radius, TargetType.Enemy, false, Damage(go, damage), Frost(go, frost)) });
+            go.AddComponent<FadeAndDie>().Set("rendererFade", area).Set("holdTime", charge).Set("dieTime", charge + 0.5f);
+            return go;
+        }
+
+        // The kidnap: the Owl's dive snatches a hero near the King into an egg far away (the hero can't act until
+        // the party breaks it); with no hero there, the King takes the blow.
+        private static OwlKidnapHero Kidnap(GameObject unit)
+        {
+            GameObject go = Child(unit, "Kidnap");
+            GameObject egg = Body("KidnapEgg", 2, new[] { "egg" }, 20, 5, 0, Atts(), new Color(0.85f, 0.9f, 1f), 0.4f);
+            SpriteRenderer hero = Build.Add<SpriteRenderer>("Hero", egg.transform);
+            egg.AddComponent<OwlKidnapEgg>().Set("spriteRenderer", hero)
+                .Set("floatingTextEffect", egg.AddComponent<FloatingTextEffect>());
+            return go.AddComponent<OwlKidnapHero>().Set("kidnapEggRef", egg.GetComponent<OwlKidnapEgg>())
+                .Set("effects", new List<EffectBase> { Damage(go, 6, 8, 10), Frost(go, 40) });
         }
 
         private static PointPair Pair(float x1, float y1, float x2, float y2)
@@ -268,7 +392,10 @@ namespace Player
 
         // A Dreek god: Ares the Red (main bar) or Zeus the Blue (mini bar). Each grows with the devotion its side won
         // (and the draws); the first to fall hands its weapon to the other, whose second phase ends the fight
-        // (IDreekBossController, DreekBossfightController); at half health each one changes stance.
+        // (IDreekBossController, DreekBossfightController); at half health each one changes stance. Their parts:
+        // FirstPhase (until the weapon comes), Guard and Stance (the stance from half health; both go with the second
+        // phase), SecondPhasePre (from the weapon), SecondPhase (after the first ultimate), Ultimate (the blink to the
+        // King: a circle charges under him, then the god stands in it, FillCircleEntity, TeleportEntityToSelf).
         private static EnemyKeyPair DreekGod(bool isRed)
         {
             string name = isRed ? "DreekRed" : "DreekBlue";
@@ -276,40 +403,252 @@ namespace Player
                 Atts(("armor", 1, 0), ("BossExtraHP", 150, 0), ("BossExtraArmor", 2, 0)),
                 isRed ? new Color(0.9f, 0.2f, 0.15f) : new Color(0.2f, 0.45f, 0.95f), 0.7f, !isRed);
             unit.GetComponent<BossSoftDamageCap>().EndFightOnDeath = false;
-            Chase(unit, isRed ? 1.3f : 4f);
             Child(unit, "Fight").AddComponent<DreekBossfightController>();
+            GameObject halo = Child(Part(unit, "Graphics"), "Halo");
+            halo.AddComponent<DreekHaloSpin>().Set("rightHalo", Build.Add<SpriteRenderer>("RightHalo", halo.transform).transform)
+                .Set("leftHalo", Build.Add<SpriteRenderer>("LeftHalo", halo.transform).transform);
 
             GameObject first = Child(unit, "FirstPhase");
-            if (isRed) Melee(first, 1, 1.4f, 5, 2, 1.8f);
-            else Shoot(first, 1, 1.6f, 6, 0.4f, Damage(first, 4, 5, 6));
-            GameObject mid = Inactive(unit, "Stance");
-            Every(mid, 2, 6, 1, OnSelf(mid, Self(mid, Stacking(mid, isRed ? "AresFury" : "ZeusFocus", "cdr", new AttributeValue(0, 15), 3, -1))));
+            GameObject guard = Child(unit, "Guard");
+            GameObject stance = Inactive(unit, "Stance");
             GameObject secondPre = Inactive(unit, "SecondPhasePre");
-            if (isRed) Melee(secondPre, 1, 1.2f, 7, 2, 1.8f);
-            else Shoot(secondPre, 1, 1.3f, 6, 0.5f, Damage(secondPre, 5, 6, 7));
             GameObject second = Inactive(unit, "SecondPhase");
-            Every(second, 3, 6, 2, OnClosest(second, 8, Area(second, 2, TargetType.Enemy, true, Damage(second, 6, 8, 10))));
-
             GameObject ult = Child(unit, "Ultimate");
-            TargetKingSkill blink = ult.AddComponent<TargetKingSkill>().Set("effects", new List<EffectBase>
-            {
-                ult.AddComponent<FXEffect>().Set("sfx", Sound("dreekBlink")).Set("attackAnim", true),
-            });
-            TargetSelfLegoSkill storm = OnSelf(ult, Area(ult, 30, TargetType.Enemy, false, Damage(ult, 3, 4, 5)));
+            IDreekBossController controller = isRed ? Ares(unit, first, guard, stance, secondPre, second, ult)
+                : Zeus(unit, first, guard, stance, secondPre, second, ult);
+
             SpriteRenderer weapon = Build.Add<SpriteRenderer>("DroppedWeapon", unit.transform);
             weapon.sprite = Art(name + "Weapon");
             weapon.gameObject.SetActive(false);
-
-            IDreekBossController controller = isRed
-                ? unit.AddComponent<DreekRedBossController>().Set("blinkSkill", blink).Set("stormSpearSkill", storm)
-                : (IDreekBossController)unit.AddComponent<DreekBlueBossController>().Set("blinkSkill", blink).Set("corgiStormSkill", storm);
             controller.Set("isRed", isRed).Set("weaponRef", weapon).Set("bossCap", unit.GetComponent<BossSoftDamageCap>())
                 .Set("secondPhaseName", isRed ? "Ares, God of Two Weapons" : "Zeus, God of Two Weapons")
                 .Set("secondPhaseLoop", Sound(name + "Loop"))
-                .Set("firstPhaseStuffPre", new List<GameObject> { first }).Set("firstPhaseStuff", new List<GameObject> { mid })
-                .Set("midPhaseStuff", new List<GameObject> { mid }).Set("secondPhaseStuffPre", new List<GameObject> { secondPre })
+                .Set("firstPhaseStuffPre", new List<GameObject> { first }).Set("firstPhaseStuff", new List<GameObject> { guard, stance })
+                .Set("midPhaseStuff", new List<GameObject> { stance }).Set("secondPhaseStuffPre", new List<GameObject> { secondPre })
                 .Set("secondPhaseStuff", new List<GameObject> { second });
             return Key(unit, isRed ? "dgr" : "dgb");
+        }
+
+        // Ares walks at the party and cleaves in a cone after a charge, slowed while he charges (DreekRedCleave); he
+        // shields himself with a block that far hits wear down one by one and a close hit breaks at once, stunning him
+        // (DreekBlockEffect); from half health he calls his hellhounds (SummonHellhounds); with both weapons he burns
+        // what stands by him (CastOnFixedPeriod) and plants spears all over the field (BossSpearRain) that blow up when
+        // lightning strikes them (DreekRedGroundSpearController). The god whose side won more of the last rounds
+        // speaks first (DreekSplitOnVictory).
+        private static IDreekBossController Ares(GameObject unit, GameObject first, GameObject guard, GameObject stance,
+            GameObject secondPre, GameObject second, GameObject ult)
+        {
+            Chase(unit, 1.3f);
+            GameObject fill = CleaveFill();
+            Cleave(first, 2.5f, 1f, fill);
+            Every(guard, 2, 12, 3, OnSelf(guard, guard.AddComponent<DreekBlockEffect>().Set("quantity", 6).Set("buffIcon", Art("buffDreekBlock"))
+                .Set("breakSkill", Stunned(Child(guard, "Break")))
+                .Set("audioDeflect", Sound("dreekDeflect")).Set("audioEnd", Sound("dreekBlockEnd"))));
+            EntityController hound = Summoned("Hellhound", 10, 3f, new[] { "hound" }, s => Melee(Child(s, "Bite"), 1, 1.2f, 2, 1, 1.3f));
+            Every(stance, 3, 14, 1, Hounds(stance, hound));
+            Cleave(secondPre, 1.6f, 0.7f, fill);
+            secondPre.AddComponent<CastOnFixedPeriod>().Set("ticksToCast", 90)
+                .Set("nextSkill", OnSelf(secondPre, Area(secondPre, 2, TargetType.Enemy, false, Damage(secondPre, 2, 3, 4))));
+            EntityController spear = Spear();
+            Every(second, 2, 8, 3, second.AddComponent<CycleActivationSkill>()
+                .Set("skills", new List<BaseSkill> { SpearRain(second, spear), Hounds(second, hound) }));
+
+            GameObject opening = Child(unit, "Opening");
+            opening.AddComponent<CastOnStartLego>().Set("initialDelay", 1f).Set("nextSkill", OnSelf(opening, opening.AddComponent<DreekSplitOnVictory>()
+                .Set("redVictory", new List<EffectBase> { Speech(opening, "Dreek_FavourRed", new Color(0.9f, 0.2f, 0.15f)) })
+                .Set("blueVictory", new List<EffectBase> { Speech(opening, "Dreek_FavourBlue", new Color(0.2f, 0.45f, 0.95f)) })
+                .Set("draw", new List<EffectBase> { Speech(opening, "Dreek_FavourNone", Color.white) })));
+
+            TargetKingSkill blink = ult.AddComponent<TargetKingSkill>().Set("effects", new List<EffectBase>
+            {
+                ult.AddComponent<InvokeAtTargetEffect>().Set("summonedEntityRef", Engine.MakeAsset(BlinkMark("BlinkMark", 0.5f)).GetComponent<EntityController>()),
+            });
+            return unit.AddComponent<DreekRedBossController>().Set("blinkSkill", blink).Set("stormSpearSkill", SpearRain(Child(ult, "Storm"), spear));
+        }
+
+        // A broken block leaves him stunned for a moment.
+        private static TargetSelfLegoSkill Stunned(GameObject s) => OnSelf(s, s.AddComponent<StunEffect>().Set("durationBase", 3f).Set("buffIcon", Art("buffStun")));
+
+        // The cleave: in reach of a foe he charges, then hits every foe in a cone before him.
+        private static void Cleave(GameObject s, float cooldown, float delay, GameObject fill)
+        {
+            TargetAllInConeEffect cone = s.AddComponent<TargetAllInConeEffect>().Set("radius", 2.6f).Set("angle", 100f)
+                .Set("effects", new List<EffectBase> { Damage(s, 6, 8, 10) });
+            Every(s, 1, cooldown, 0.5f, OnClosest(s, 2.2f,
+                s.AddComponent<DreekRedCleave>().Set("activationDelay", delay).Set("targetAllInCone", cone).Set("dreekRedCleaveFill", fill.GetComponent<DreekRedCleaveFill>()),
+                s.AddComponent<FXEffect>().Set("vfx", fill).Set("aimAtTarget", true).Set("attach", true).Set("sfx", Sound("dreekCleave"))));
+        }
+
+        // The cleave's charge: a cone that fills, then shakes and fades.
+        private static GameObject CleaveFill()
+        {
+            GameObject go = Engine.MakeAsset(new GameObject("CleaveFill"));
+            SpriteRenderer cone = go.AddComponent<SpriteRenderer>();
+            cone.sprite = Art("cleaveCone");
+            go.AddComponent<DreekRedCleaveFill>().Set("fillRenderer", cone)
+                .Set("fadeAndDie", go.AddComponent<FadeAndDie>().Set("waitExternalTrigger", true).Set("rendererFade", cone));
+            return go;
+        }
+
+        // Ares' hellhounds come out around him.
+        private static SummonHellhounds Hounds(GameObject s, EntityController hound)
+        {
+            GameObject go = Child(s, "Hellhounds");
+            return go.AddComponent<SummonHellhounds>().Set("quantity", 4)
+                .Set("invokeDirectional", go.AddComponent<InvokeDirectionalEffect>().Set("invokedEntityRef", hound));
+        }
+
+        private static BossSpearRain SpearRain(GameObject s, EntityController spear)
+        {
+            GameObject go = Child(s, "SpearRain");
+            return go.AddComponent<BossSpearRain>().Set("borderMargin", new Vector2(1.5f, 1f)).Set("randomRange", new Vector2(0.5f, 0.5f))
+                .Set("distBase", 4.5f).Set("invokeAtTargetEffect", go.AddComponent<InvokeAtTargetEffect>().Set("summonedEntityRef", spear));
+        }
+
+        // A spear of Ares stuck in the ground: after a while (or when lightning strikes near it) it flashes and blows
+        // up around it. A cyclops can pull it out and throw it, as his boulders (CyclopsBoulderController).
+        private static EntityController Spear()
+        {
+            GameObject go = Engine.MakeAsset(new GameObject("DreekSpear"));
+            EntityController entity = go.AddComponent<EntityController>();
+            entity.Type = EntityType.Skill;
+            entity.Team = 2;
+            entity.Tags = new List<string> { "dreekspear" };
+            go.AddComponent<AttributeController>();
+            go.AddComponent<Collider2D>().isTrigger = true;
+            SpriteRenderer spear = Build.Add<SpriteRenderer>("Spear", go.transform);
+            spear.sprite = Art("dreekSpear");
+            spear.color = new Color(1f, 1f, 1f, 0.6f);
+            go.AddComponent<SpearRiseAnim>().Set("spearRenderer", spear);
+            SpriteRenderer fake = Build.Add<SpriteRenderer>("Fake", go.transform);
+            fake.sprite = Art("dreekSpearPulled");
+            fake.gameObject.SetActive(false);
+            SpriteRenderer lightning = Build.Add<SpriteRenderer>("Lightning", go.transform);
+            lightning.sprite = Art("lightning");
+            lightning.color = new Color(1f, 1f, 0.6f, 0f);
+            FlashingTween flashing = lightning.gameObject.AddComponent<FlashingTween>().Set("delay", 1.5f);
+            flashing.enabled = false;
+            go.AddComponent<FadeAndDie>().Set("waitExternalTrigger", true).Set("rendererFade", spear);
+            CyclopsBoulderController boulder = go.AddComponent<CyclopsBoulderController>().Set("autoTriggerTimer", 4f)
+                .Set("endingSkill", OnSelf(go, go.AddComponent<LightningChargeGroundSpear>().Set("radius", 0.3f)));
+            boulder.EntityController = entity;
+            boulder.SpriteRenderer = spear;
+            boulder.IsRock = false;
+            go.AddComponent<DreekRedGroundSpearController>().Set("boulderController", boulder).Set("spearRenderer", spear)
+                .Set("fakeRenderer", fake).Set("lightningColor", lightning).Set("flashingTween", flashing)
+                .Set("nextSkill", OnSelf(go, Area(go, 1.5f, TargetType.Enemy, false, Damage(go, 5, 6, 7))));
+            return entity;
+        }
+
+        // Zeus keeps to the arena's edge, turning back from whoever comes close (EdgeMovement); he shoots bolts and jumps to
+        // the opposite edge (DreekBlueTeleportDecider); from half health he sets a storm cloud over the middle of the arena
+        // that strikes foes at random (InvokeAtPositionSkill, CastOnRandomPeriod); his lightning sets off Ares' spears
+        // (LightningChargeGroundSpear). His ultimate jumps and rains a storm of strikes (TargetXRandomSkill).
+        private static IDreekBossController Zeus(GameObject unit, GameObject first, GameObject guard, GameObject stance,
+            GameObject secondPre, GameObject second, GameObject ult)
+        {
+            EdgeMovement edge = Child(unit, "Edge").AddComponent<EdgeMovement>();
+            Shoot(first, 1, 1.6f, 8, 0.4f, Damage(first, 4, 5, 6));
+            GameObject mark = BlinkMark("TeleportMark", 0.4f, edge.gameObject.AddComponent<DreekBossBlueResetMovement>().Set("edgeMovement", edge));
+            Template(unit, mark);
+            mark.AddComponent<FlipToPreselectedTarget>().Set("entity", unit.GetComponent<EntityController>());
+            Every(guard, 2, 8, 4, Teleport(guard, edge, mark));
+            GameObject strike = Strike();
+            Every(stance, 3, 12, 0.5f, stance.AddComponent<InvokeAtPositionSkill>().Set("invokePosition", new Vector2(0, 0.1f))
+                .Set("invokeAtTarget", stance.AddComponent<InvokeAtTargetEffect>().Set("summonedEntityRef", StormCloud(strike))));
+            Shoot(secondPre, 1, 1.1f, 8, 0.5f, Damage(secondPre, 5, 6, 7));
+            Every(secondPre, 2, 8, 4, Teleport(Child(secondPre, "Teleport"), edge, mark));
+            Every(second, 3, 8, 0.5f, second.AddComponent<InvokeAtPositionSkill>().Set("invokePosition", new Vector2(0, 0.1f))
+                .Set("invokeAtTarget", second.AddComponent<InvokeAtTargetEffect>().Set("summonedEntityRef", StormCloud(strike))));
+
+            TargetXRandomSkill storm = ult.AddComponent<TargetXRandomSkill>().Set("targetType", TargetType.Enemy).Set("targetCount", 1)
+                .Set("effects", new List<EffectBase> { ult.AddComponent<InvokeAtTargetEffect>().Set("summonedEntityRef", strike.GetComponent<EntityController>()) });
+            return unit.AddComponent<DreekBlueBossController>().Set("blinkSkill", Teleport(Child(ult, "Jump"), edge, mark)).Set("corgiStormSkill", storm);
+        }
+
+        private static DreekBlueTeleportDecider Teleport(GameObject s, EdgeMovement edge, GameObject mark)
+            => s.AddComponent<DreekBlueTeleportDecider>().Set("edgeMovement", edge).Set("effectBase", s.AddComponent<FXEffect>().Set("sfx", Sound("zeusJump")))
+                .Set("invokeAtTarget", s.AddComponent<InvokeAtTargetEffect>().Set("summonedEntityRef", mark.GetComponent<EntityController>()));
+
+        // Where a god is about to land: a circle fills, then the god (the mark's owner) stands in it.
+        private static GameObject BlinkMark(string name, float charge, params EffectBase[] after)
+        {
+            GameObject go = new GameObject(name);
+            go.AddComponent<EntityController>().Type = EntityType.Skill;
+            go.AddComponent<AttributeController>();
+            TargetOwnerEntity land = go.AddComponent<TargetOwnerEntity>()
+                .Set("effects", new List<EffectBase> { go.AddComponent<TeleportEntityToSelf>() }.Concat(after).ToList());
+            ChargeCircle(go, charge, land);
+            return go;
+        }
+
+        // A charging circle (FillCircleEntity): dark while it charges, then it flashes, fades and casts its skill.
+        private static void ChargeCircle(GameObject go, float charge, BaseSkill next)
+        {
+            Image bright = Build.UI<Image>("Bright", go.transform);
+            Image dark = Build.UI<Image>("Dark", go.transform);
+            go.AddComponent<FadeAndDieImage>().Set("renderer", bright).Set("renderersExtra", new List<Image> { dark }).Set("waitExternalTrigger", true);
+            go.AddComponent<FillCircleEntity>().Set("chargeDelay", charge).Set("brightFill", bright).Set("darkFill", dark).Set("nextSkill", next);
+        }
+
+        // A lightning strike of Zeus: it charges on the ground, then hurts the foes there and sets off Ares' spears.
+        private static GameObject Strike()
+        {
+            GameObject go = Engine.MakeAsset(new GameObject("LightningStrike"));
+            EntityController entity = go.AddComponent<EntityController>();
+            entity.Type = EntityType.Skill;
+            entity.Team = 2;
+            go.AddComponent<AttributeController>();
+            ChargeCircle(go, 1f, OnSelf(go, Area(go, 1.5f, TargetType.Enemy, false, Damage(go, 4, 5, 6)),
+                go.AddComponent<LightningChargeGroundSpear>().Set("radius", 2f)));
+            return go;
+        }
+
+        // Zeus' storm cloud: for a while it strikes a random foe now and then.
+        private static EntityController StormCloud(GameObject strike)
+        {
+            GameObject go = Engine.MakeAsset(new GameObject("StormCloud"));
+            EntityController entity = go.AddComponent<EntityController>();
+            entity.Type = EntityType.Skill;
+            entity.Team = 2;
+            go.AddComponent<AttributeController>();
+            SpriteRenderer cloud = go.AddComponent<SpriteRenderer>();
+            cloud.sprite = Art("stormCloud");
+            go.AddComponent<CastOnRandomPeriod>().Set("refreshRateMin", 1.5f).Set("refreshRateMax", 3f)
+                .Set("nextSkill", go.AddComponent<TargetXRandomSkill>().Set("targetType", TargetType.Enemy).Set("targetCount", 1)
+                    .Set("effects", new List<EffectBase> { go.AddComponent<InvokeAtTargetEffect>().Set("summonedEntityRef", strike.GetComponent<EntityController>()) }));
+            go.AddComponent<FadeAndDie>().Set("holdTime", 8f).Set("dieTime", 9f).Set("rendererFade", cloud);
+            return entity;
+        }
+
+        private static FloatingTextEffect Speech(GameObject s, string key, Color color)
+            => s.AddComponent<FloatingTextEffect>().Set("textContent", key).Set("textColor", color).Set("textLifetime", 3f);
+
+        // A Dreek mage (the Dreek's waves): it takes the devotion of the side of the arena it stands on (DreekArenaBuffNana)
+        // and casts by it: a plain bolt in the middle, a burning one on Ares' side, a freezing one on Zeus' side
+        // (DreekMageSplitter); crossing to another side it takes that god's colour (ChangeColorEffect).
+        private static EnemyKeyPair DreekMage()
+        {
+            return Enemy("DreekMage", new[] { "dm" }, 14, 1.8f, 4f, Atts(), new[] { "caster" }, u =>
+            {
+                GameObject devotion = Child(u, "Devotion");
+                devotion.AddComponent<CastOnStartLego>().Set("nextSkill", OnSelf(devotion, devotion.AddComponent<DreekArenaBuffNana>()
+                    .Set("blankSprite", Art("devotionNone")).Set("redSprite", Art("devotionRed")).Set("blueSprite", Art("devotionBlue"))));
+                GameObject s = Child(u, "Spell");
+                GameObject blank = Child(s, "Bolt"), red = Child(s, "Fire"), blue = Child(s, "Ice");
+                s.AddComponent<WickedCustomScripts.DreekMageSplitter>().Set("Priority", 1)
+                    .Set("blankSkill", Shoot(blank, -1, 1.8f, 6, 0.3f, Damage(blank, 2, 3, 4)))
+                    .Set("redSkill", Shoot(red, -1, 1.8f, 6, 0.3f, Damage(red, 2, 3, 4), Dot(red, "Burn", 1, 3)))
+                    .Set("blueSkill", Shoot(blue, -1, 1.8f, 6, 0.3f, Damage(blue, 1, 2, 3), Frost(blue, 25)))
+                    .Set("changeBlankSkill", Turn(s, "Neutral", Color.white)).Set("changeRedSkill", Turn(s, "Red", new Color(0.9f, 0.2f, 0.15f)))
+                    .Set("changeBlueSkill", Turn(s, "Blue", new Color(0.2f, 0.45f, 0.95f)));
+            });
+        }
+
+        private static TargetSelfLegoSkill Turn(GameObject s, string side, Color color)
+        {
+            GameObject go = Child(s, "Turn" + side);
+            return OnSelf(go, go.AddComponent<ChangeColorEffect>().Set("color", color));
         }
 
         // A blessing: its skill is cloned under the caster of the side that gets it (DreekBlessSkillsController).

@@ -25,10 +25,10 @@ namespace Player
             Zones = new List<ZoneData>
             {
                 NewZone("Forest", ZoneId.Forest, "sk", "ar", "br", "dr", "A quiet wood where the kingdom's trouble starts."),
-                NewZone("Frost", ZoneId.Frost, "sk", "fr", "sh", "fk", "Frozen peaks ruled by the cold."),
+                NewZone("Frost", ZoneId.Frost, "sk", "fr", "sh", "ow", "Frozen peaks ruled by the cold."),
                 NewZone("Deep", ZoneId.Deep, "sh", "br", "ar", "kr", "A sunken shore that calls from below."),
                 NewZone("Koiland", ZoneId.Koiland, "ar", "fr", "sh", "sb", "Islands of ponds, lanterns and koi."),
-                NewZone("Dreek", ZoneId.Dreek, "br", "sh", "fr", "dgr & 1 dgb", "The trial of the Red and Blue gods."),
+                NewZone("Dreek", ZoneId.Dreek, "br", "sh", "dm", "dgr & 1 dgb", "The trial of the Red and Blue gods."),
             };
             for (int i = 0; i < Zones.Count; i++)
                 Zones[i].LockedZones = i + 1 < Zones.Count ? new List<ZoneData> { Zones[i + 1] } : new List<ZoneData>();

@@ -64,7 +64,8 @@ namespace Player
                 .Set("audioSourceEffects", Build.Add<AudioSource>("Effects", track.transform));
         }
 
-        // Frost: four bonfires, one lit at a time (the next one after each wave), whose warmth heals the party; and the snow.
+        // Frost: four bonfires, one lit at a time (the next one after each wave), whose warmth thaws the party and keeps the
+        // frost off it for a while (RemoveFrostbiteEffect); and the snow.
         private static void Bonfires(Transform root)
         {
             Vector2[] spots = { new Vector2(-5, 2.5f), new Vector2(5, 2.5f), new Vector2(-5, -2.5f), new Vector2(5, -2.5f) };
@@ -85,7 +86,7 @@ namespace Player
             light.SetActive(false);
             AuraEmitter warmth = go.AddComponent<AuraEmitter>().Set("radius", 1.5f).Set("refreshRate", 1f).Set("startsOn", false)
                 .Set("targetsAllies", true).Set("targetsEnemies", false)
-                .Set("auraEffects", new List<EffectBase> { go.AddComponent<HealEffect>().Set("HealAmount", 1f) });
+                .Set("auraEffects", new List<EffectBase> { go.AddComponent<RemoveFrostbiteEffect>().Set("soundFX", Clip("warmth")).Set("protectionSprite", Blank("buffWarmth")) });
             return go.AddComponent<BonfireBehaviour>().Set("animator", go.GetComponent<Animator>()).Set("aura", warmth).Set("light", light)
                 .Set("offSprite", Blank("bonfireOff")).Set("renderer", go.GetComponent<SpriteRenderer>())
                 .Set("onSoundFX", Clip("bonfireOn")).Set("offSoundFX", Clip("bonfireOff"));
@@ -133,6 +134,7 @@ namespace Player
         // Dreek: the floor takes the colour of the god the fight's kills favour; the King's aura says whose side he stands
         // on (left red, right blue, the middle neither) and each kill scores for that god; the end of a fight scores
         // the round (DreekGodScore → DreekProgressController.ScorePoint); the blessings won go to the casters of the sides.
+        // The floor lights up the side the King stands on (DreekHighlights).
         private static void DreekArena(Transform root, Transform hud)
         {
             GameObject floor = Build.Obj("DevotionFloor", root, typeof(SpriteRenderer), typeof(DreekDevotionFloor));
@@ -157,7 +159,21 @@ namespace Player
                 altar.AddComponent<DreekArenaBuffKing>().Set("blankSprite", Blank("devotionNone")).Set("redSprite", Blank("devotionRed"))
                     .Set("blueSprite", Blank("devotionBlue")),
             });
-            altar.AddComponent<CastOnStartLego>().Set("initialDelay", 0.5f).Set("nextSkill", devotion);
+            // At once: the floor's highlights listen to the King's aura from their third frame on (DreekHighlights).
+            altar.AddComponent<CastOnStartLego>().Set("initialDelay", 0f).Set("nextSkill", devotion);
+
+            // The floor's highlight of the side the King stands on (not in the gods' fight).
+            GameObject highlights = Build.Obj("Highlights", root, typeof(DreekHighlights));
+            highlights.GetComponent<DreekHighlights>().Set("neutralHighlight", Highlight(highlights.transform, "Neutral"))
+                .Set("redHighlight", Highlight(highlights.transform, "Red")).Set("blueHighlight", Highlight(highlights.transform, "Blue"));
+        }
+
+        private static SpriteRenderer Highlight(Transform parent, string side)
+        {
+            SpriteRenderer highlight = Build.Add<SpriteRenderer>(side, parent);
+            highlight.sprite = Blank("highlight" + side);
+            highlight.gameObject.SetActive(false);
+            return highlight;
         }
 
         private static Image Balloon(Transform parent, string name)

@@ -40,14 +40,14 @@ namespace Player
             Canvas canvas = Build.Canvas();
             Transform c = canvas.transform;
 
-            GameObject gold = Build.UI("Gold", c, typeof(Image), typeof(ShopGoldCounter));
+            GameObject gold = At(Build.UI("Gold", c, typeof(Image), typeof(ShopGoldCounter)).transform, -820f, 480f).gameObject;
             gold.GetComponent<Image>().sprite = Blank("gold");
             gold.GetComponent<ShopGoldCounter>().Set("text", Build.Text("Amount", gold.transform));
 
-            ShopSellerController seller = Build.UI("Shop", c, typeof(ShopSellerController)).GetComponent<ShopSellerController>();
+            ShopSellerController seller = At(Build.UI("Shop", c, typeof(ShopSellerController)).GetComponent<ShopSellerController>(), -520f, 300f);
             PartyHero[] party = Party(c);
             ShopBag bag = Bag(c);
-            Button go = Build.Button("Go", c, null, null);
+            Button go = At(Build.Button("Go", c, null, null), 800f, -420f, 160f);
             go.gameObject.AddComponent<SimpleButtonSelector>();
             ShopTokenPanel tokens = Tokens(c, go);
             Maw(c, bag, tokens);
@@ -63,30 +63,38 @@ namespace Player
             }
             if (first) FirstShopPools(c);
             SynergyHud(c);
+            At(c.Cast<Transform>().Last(t => t.name == "Synergies"), -880f, 60f);
             gold.AddComponent<QuickTooltip>().Set("textTitle", "Gold").Set("textDescription", "Buys heroes, items and rerolls.")
                 .Set("textSmall", "Won in fights.");
             Dragger(c);
             ShopMap(c);
         }
 
-        // The stock and its controls: three heroes and three items for sale, the reroll (its cost beside it) and the lock.
+        // The stock and its controls: three heroes for sale in a row, three items in the row below (each cell where its
+        // layout group puts it), the reroll (its cost beside it) and the lock at the rows' right.
         private static void Stock(ShopSellerController seller)
         {
             Transform shop = seller.transform;
-            GameObject heroes = Build.UI("Heroes", shop, typeof(GridLayoutGroup), typeof(ShopSellerHeroes));
-            heroes.GetComponent<ShopSellerHeroes>().Set("cells", Enumerable.Range(0, ShopHeroCount).Select(i => ShopHeroCell(heroes.transform)).ToList())
+            GameObject heroes = At(Build.UI("Heroes", shop, typeof(GridLayoutGroup), typeof(ShopSellerHeroes)).transform, 0f, 90f).gameObject;
+            heroes.GetComponent<ShopSellerHeroes>().Set("cells", Enumerable.Range(0, ShopHeroCount)
+                    .Select(i => At(ShopHeroCell(heroes.transform), -160f + 160f * i, 0f, 140f)).ToList())
                 .Set("grid", heroes.GetComponent<GridLayoutGroup>());
             heroes.transform.Cast<Transform>().First().gameObject.AddComponent<FirstSelect>();
-            GameObject items = Build.UI("Items", shop, typeof(ShopSellerItems));
-            items.GetComponent<ShopSellerItems>().Set("cells", Enumerable.Range(0, ShopItemCount).Select(i => ShopItemCell("ShopItem", items.transform)).ToArray());
+            GameObject items = At(Build.UI("Items", shop, typeof(ShopSellerItems)).transform, 0f, -90f).gameObject;
+            items.GetComponent<ShopSellerItems>().Set("cells", Enumerable.Range(0, ShopItemCount)
+                .Select(i => At(ShopItemCell("ShopItem", items.transform), -160f + 160f * i, 0f, 120f)).ToArray());
 
-            Button reroll = Build.Button("Reroll", shop, seller, nameof(ShopSellerController.Reroll));
+            Button reroll = At(Build.Button("Reroll", shop, seller, nameof(ShopSellerController.Reroll)), 270f, 90f);
             reroll.gameObject.AddComponent<BounceOnTrigger>();
             TMP_Text cost = Build.Text("Cost", reroll.transform);
             reroll.gameObject.AddComponent<RerollTooltipUpdate>().Set("hotkeyObject", Build.Text("Hotkey", reroll.transform, "R").gameObject);
             reroll.gameObject.AddComponent<RerollTooltipSelector>();
+            // Each button the keys stop on takes an input state while selected (SimpleButtonSelector: the controller cursor,
+            // Shift for its tooltip); without one the next shop key finds no state and InputManager goes back to FirstSelect.
+            reroll.gameObject.AddComponent<SimpleButtonSelector>();
 
-            Button lockButton = Build.Button("Lock", shop, null, null);
+            Button lockButton = At(Build.Button("Lock", shop, null, null), 270f, -90f);
+            lockButton.gameObject.AddComponent<SimpleButtonSelector>();
             GameObject hotkey = Build.Text("Hotkey", lockButton.transform, "E").gameObject;
             LockSwapper swapper = lockButton.gameObject.AddComponent<LockSwapper>();
             lockButton.onClick.AddPersistentListener(swapper, nameof(LockSwapper.Press));
@@ -207,10 +215,11 @@ namespace Player
         private static ParticleBoxControl Box(GameObject go, string kind, PartyHero hero = null)
             => go.AddComponent<ParticleBoxControl>().Set("particleEmmiter", go.AddComponent<ParticleSystem>()).Set(kind, true).Set("heroTarget", hero);
 
-        // The party: four hero slots (front, left, back, right) and the King's, locked, in the middle.
+        // The party: four hero slots (front, left, back, right: above, left of, below and right of the King's) and the King's,
+        // locked, in the middle.
         private static PartyHero[] Party(Transform c)
         {
-            GameObject party = Build.UI("Party", c, typeof(ShopPartyCellOwner));
+            GameObject party = At(Build.UI("Party", c, typeof(ShopPartyCellOwner)).transform, 200f, 20f).gameObject;
             GameObject pip = Engine.MakeAsset(Build.UI("Pip", null, typeof(Image)));
             pip.GetComponent<Image>().sprite = Blank("tokenEmpty");
             GameObject levelUp = Fx("LevelUpFx");
@@ -224,6 +233,7 @@ namespace Player
         private static PartyHero PartyHeroCell(Transform party, int index, GameObject pip, GameObject levelUp)
         {
             GameObject go = Build.UI("PartyHero", party, typeof(Image), typeof(Button));
+            At(go.transform, new[] { 0f, -210f, 0f, 210f, 0f }[index], new[] { 210f, 0f, -210f, 0f, 0f }[index], 130f);
             go.GetComponent<Image>().sprite = Blank(index == 4 ? "kingSlot" : "heroSlot");
             ShopItemCellImage image = CellImage(go);
             Image tier = Build.UI<Image>("Tier", go.transform);
@@ -234,10 +244,10 @@ namespace Player
                 .Set("levelUpFX", levelUp).Set("levelUpSFX", Clip("levelUp")).Set("tokenUpSFX", Clip("tokenUp"));
 
             PartyHero hero = go.AddComponent<PartyHero>();
-            GameObject items = Build.UI("Items", go.transform, typeof(CanvasGroup));
-            GameObject minis = Build.UI("Miniatures", go.transform, typeof(CanvasGroup));
+            GameObject items = At(Build.UI("Items", go.transform, typeof(CanvasGroup)).transform, 0f, -95f).gameObject;
+            GameObject minis = At(Build.UI("Miniatures", go.transform, typeof(CanvasGroup)).transform, 0f, -95f).gameObject;
             List<PartyItem> slots = Enumerable.Range(0, 3)
-                .Select(i => ItemSlot<PartyItem>("Item", items.transform, hero, Build.UI<Image>("Mini", minis.transform))).ToList();
+                .Select(i => At(ItemSlot<PartyItem>("Item", items.transform, hero, Build.UI<Image>("Mini", minis.transform)), -65f + 65f * i, 0f, 60f)).ToList();
             ShopHeroItems heroItems = go.AddComponent<ShopHeroItems>().Set("itemCellsRework", slots)
                 .Set("cellsParent", items.GetComponent<CanvasGroup>()).Set("miniatureParent", minis.GetComponent<CanvasGroup>());
 
@@ -269,21 +279,25 @@ namespace Player
 
         private static ShopBag Bag(Transform c)
         {
-            GameObject bag = Build.UI("Bag", c, typeof(Image), typeof(ShopBag));
+            GameObject bag = At(Build.UI("Bag", c, typeof(Image), typeof(ShopBag)).transform, 220f, -420f).gameObject;
             bag.GetComponent<Image>().sprite = Blank("bag");
-            bag.GetComponent<ShopBag>().Set("cells", Enumerable.Range(0, 10).Select(i => ItemSlot<PartyItem>("Slot", bag.transform)).ToList());
+            bag.GetComponent<ShopBag>().Set("cells", Enumerable.Range(0, 10).Select(i => At(ItemSlot<PartyItem>("Slot", bag.transform), -405f + 90f * i, 0f, 80f)).ToList());
             return bag.GetComponent<ShopBag>();
         }
 
-        // The synergy tokens: one display a synergy with its count, made by ShopTokenPanel from ShopData's tokens.
+        // The synergy tokens: one display a synergy with its count, made by ShopTokenPanel from ShopData's tokens, in a
+        // column under the title. The displays' navigation is explicit: ShopTokenPanel links each to the one above (or the
+        // title), the next (or the final selectable, Go) and the title.
         private static ShopTokenPanel Tokens(Transform c, Button final)
         {
-            GameObject tokens = Build.UI("Tokens", c);
-            Button title = Build.Button("Title", tokens.transform, null, null);
+            GameObject tokens = At(Build.UI("Tokens", c).transform, 780f, 120f).gameObject;
+            Button title = At(Build.Button("Title", tokens.transform, null, null), 0f, 240f);
+            title.gameObject.AddComponent<SimpleButtonSelector>();
             Build.Text("Text", title.transform, "Tokens");
             title.gameObject.AddComponent<SimpleTooltipTrigger>().Set("TextMain", "Tokens").Set("Color", new Color(1f, 0.84f, 0f))
                 .Set("TextBody", "Sell heroes to the Maw for tokens of their synergies.").Set("TextFlavor", "Drag a token to a hero to level it up.");
             GameObject display = Engine.MakeAsset(Build.UI("Token", null, typeof(Image), typeof(Button), typeof(BounceOnTrigger)));
+            display.GetComponent<Button>().navigation = new Navigation { mode = Navigation.Mode.Explicit };
             display.AddComponent<ShopTokenDisplay>().Set("quantityText", Build.Text("Count", display.transform))
                 .Set("image", display.GetComponent<Image>()).Set("particleTrigger", Trigger(display, true, false, true))
                 .Set("pivot", Build.UI("Pivot", display.transform).transform);
@@ -292,9 +306,11 @@ namespace Player
         }
 
         // The Maw: what is dropped on it is sold (a party hero or item) or bought and eaten at once (a shop hero or item).
+        // Keys stop on it too (a selectable with the cursor's state: ShopSellPoint.OnSelect hides its hint).
         private static void Maw(Transform c, ShopBag bag, ShopTokenPanel tokens)
         {
-            GameObject maw = Build.UI("Maw", c, typeof(Image), typeof(BounceOnHover), typeof(BounceOnTrigger), typeof(BrightOnTrigger));
+            GameObject maw = Build.UI("Maw", c, typeof(Image), typeof(Selectable), typeof(SimpleButtonSelector), typeof(BounceOnHover), typeof(BounceOnTrigger), typeof(BrightOnTrigger));
+            At(maw.transform, -560f, -120f, 220f);
             maw.GetComponent<Image>().sprite = Blank("maw");
             Image bright = Build.UI<Image>("Bright", maw.transform);
             bright.sprite = Blank("mawBright");
@@ -314,16 +330,18 @@ namespace Player
         // refines a basic item once given three tokens, the Merchant reveals an item for a token.
         private static void Shopkeepers(Transform c)
         {
-            GameObject keepers = Build.UI("Shopkeepers", c, typeof(ShopkeeperController));
+            GameObject keepers = At(Build.UI("Shopkeepers", c, typeof(ShopkeeperController)).transform, -600f, -390f).gameObject;
             ShopkeeperController controller = keepers.GetComponent<ShopkeeperController>();
-            Build.Button("Previous", keepers.transform, controller, nameof(ShopkeeperController.Previous));
-            Build.Button("Next", keepers.transform, controller, nameof(ShopkeeperController.Next));
+            At(Build.Button("Previous", keepers.transform, controller, nameof(ShopkeeperController.Previous)), -190f, 0f, 60f)
+                .gameObject.AddComponent<SimpleButtonSelector>();
+            At(Build.Button("Next", keepers.transform, controller, nameof(ShopkeeperController.Next)), 190f, 0f, 60f)
+                .gameObject.AddComponent<SimpleButtonSelector>();
             controller.Set("shopkeepers", new ShopkeeperBase[] { Cooker(keepers.transform), Smith(keepers.transform), Merchant(keepers.transform) });
         }
 
         private static GameObject Keeper(Transform keepers, string name)
         {
-            GameObject keeper = Build.UI("Keeper", Build.UI(name, keepers).transform, typeof(Image), typeof(Button));
+            GameObject keeper = At(Build.UI("Keeper", Build.UI(name, keepers).transform, typeof(Image), typeof(Button)).transform, 0f, 0f, 160f).gameObject;
             keeper.GetComponent<Image>().sprite = Blank(name.ToLower());
             return keeper;
         }
@@ -334,7 +352,7 @@ namespace Player
         {
             GameObject keeper = Keeper(keepers, "Cooker");
             GameObject pot = Build.UI("Pot", keeper.transform, typeof(CanvasGroup));
-            PartyItem plate = ItemSlot<PartyItem>("Plate", keeper.transform);
+            PartyItem plate = At(ItemSlot<PartyItem>("Plate", keeper.transform), 110f, 0f, 70f);
             return keeper.AddComponent<CookerController>().Set("numberOfItemsToTrigger", 1)
                 .Set("imageSlots", Enumerable.Range(0, 3).Select(i => Build.UI<Image>("Slot", pot.transform)).ToList())
                 .Set("slotsGroup", pot.GetComponent<CanvasGroup>()).Set("synergyBase", Content.Synergies).Set("returnedFood", Content.Foods)
@@ -347,12 +365,13 @@ namespace Player
         {
             GameObject keeper = Keeper(keepers, "Smith");
             GameObject anvil = Build.UI("Anvil", keeper.transform);
-            SmithEntryItem entry = ItemSlot<SmithEntryItem>("Entry", keeper.transform);
-            PartyItem exit = ItemSlot<PartyItem>("Exit", keeper.transform);
+            SmithEntryItem entry = At(ItemSlot<SmithEntryItem>("Entry", keeper.transform), -110f, 0f, 70f);
+            PartyItem exit = At(ItemSlot<PartyItem>("Exit", keeper.transform), 110f, 0f, 70f);
             Slider progress = Build.UI<Slider>("Progress", keeper.transform);
             progress.gameObject.SetActive(false);
             SmithController smith = keeper.AddComponent<SmithController>();
-            Button forge = Build.Button("Forge", keeper.transform, smith, nameof(SmithController.UpgradeItemDirect));
+            Button forge = At(Build.Button("Forge", keeper.transform, smith, nameof(SmithController.UpgradeItemDirect)), 0f, 110f, 80f);
+            forge.gameObject.AddComponent<SimpleButtonSelector>();
             forge.gameObject.SetActive(false);
             entry.Set("smithController", smith);
             return smith.Set("itemImage", CellImage(anvil)).Set("entryItemSlot", entry).Set("itemSlot", exit)
@@ -367,8 +386,8 @@ namespace Player
             keeper.AddComponent<BounceOnTrigger>();
             Image curtain = Build.UI<Image>("Curtain", keeper.transform);
             curtain.sprite = Blank("curtainClosed");
-            GameObject output = Build.UI("Output", keeper.transform);
-            ShopItem item = ShopItemCell("Item", output.transform);
+            GameObject output = At(Build.UI("Output", keeper.transform).transform, 110f, 0f, 70f).gameObject;
+            ShopItem item = At(ShopItemCell("Item", output.transform), 0f, 0f, 70f);
             output.SetActive(false);
             MerchantController merchant = keeper.AddComponent<MerchantController>();
             curtain.gameObject.AddComponent<MerchantTransferDrag>().Set("merchantController", merchant);
@@ -381,7 +400,7 @@ namespace Player
         // to it lets the player choose the deities again in its overlay. The chosen deities' icons show beside it.
         private static void Shrine(Transform c)
         {
-            GameObject shrine = Build.UI("Shrine", c, typeof(Button));
+            GameObject shrine = At(Build.UI("Shrine", c, typeof(Button)).transform, 780f, -150f, 140f).gameObject;
             GameObject pivot = Build.UI("Pivot", shrine.transform, typeof(Image));
             pivot.GetComponent<Image>().sprite = Blank("shrine");
             GameObject fire = Build.UI("Fire", shrine.transform, typeof(Image));
@@ -396,7 +415,7 @@ namespace Player
             TMP_Text title = Build.Text("Title", panel.transform);
             List<DeityController> deities = Enumerable.Range(0, DeityCount).Select(i =>
             {
-                var deity = Build.UI("Deity", panel.transform, typeof(Image), typeof(DeityController)).GetComponent<DeityController>();
+                var deity = At(Build.UI("Deity", panel.transform, typeof(Image), typeof(DeityController)).GetComponent<DeityController>(), -300f + 150f * i, 0f);
                 deity.GetComponent<Image>().sprite = Blank("deity" + i);
                 deity.gameObject.AddComponent<Button>().onClick.AddPersistentListener(deity, nameof(DeityController.Toggle));
                 deity.Index = i;
@@ -409,8 +428,8 @@ namespace Player
                 deity.shrineOverlay = overlay;
                 return deity;
             }).ToList();
-            Button confirm = Build.Button("Continue", panel.transform, overlay, nameof(ShrineOverlay.Close), true);
-            Build.Button("Back", panel.transform, overlay, nameof(ShrineOverlay.Close), false);
+            Button confirm = At(Build.Button("Continue", panel.transform, overlay, nameof(ShrineOverlay.Close), true), -100f, -200f);
+            At(Build.Button("Back", panel.transform, overlay, nameof(ShrineOverlay.Close), false), 100f, -200f);
             panel.SetActive(false);
             overlay.Set("panel", panel).Set("deities", deities).Set("title", title).Set("continueButton", confirm)
                 .Set("iconController", gods.GetComponent<DeityIconController>());
@@ -423,15 +442,16 @@ namespace Player
         // points; on the node before the boss its Sleep button (shown then, Go waits) turns the points into three gifts.
         private static void XmasTree(Transform c, Button go)
         {
-            GameObject xmas = Build.UI("Xmas", c, typeof(ActivateOnEvent));
-            GameObject tree = Build.UI("Tree", xmas.transform, typeof(Image), typeof(Button));
+            GameObject xmas = At(Build.UI("Xmas", c, typeof(ActivateOnEvent)).transform, 470f, -230f).gameObject;
+            GameObject tree = At(Build.UI("Tree", xmas.transform, typeof(Image), typeof(Button), typeof(SimpleButtonSelector)).transform, 0f, 0f, 160f).gameObject;
             tree.GetComponent<Image>().sprite = Blank("xmasTree0");
             Transform presents = Build.UI("Presents", tree.transform).transform;
-            Transform gifts = Build.UI("Gifts", tree.transform).transform;
+            Transform gifts = At(Build.UI("Gifts", tree.transform).transform, 0f, 110f);
             xmasTreeController controller = tree.AddComponent<xmasTreeController>();
-            Button sleep = Build.Button("Sleep", xmas.transform, controller, nameof(xmasTreeController.SleepToGetGifts));
+            Button sleep = At(Build.Button("Sleep", xmas.transform, controller, nameof(xmasTreeController.SleepToGetGifts)), 0f, -120f, 80f);
             Phrase("Text", sleep.transform, "XmasSleep");
             sleep.gameObject.AddComponent<XmasButtonHide>();
+            sleep.gameObject.AddComponent<SimpleButtonSelector>();
             sleep.gameObject.SetActive(false);
             Image hotkey = Build.UI<Image>("Hotkey", tree.transform);
             hotkey.sprite = Blank("hotkeyR1");
@@ -439,7 +459,7 @@ namespace Player
             controller.Set("nextButton", go).Set("XmasButton", sleep).Set("particleEffect", Fx("XmasFx").GetComponent<ParticleSystem>())
                 .Set("pivot", tree.transform)
                 .Set("itemImage", Enumerable.Range(0, 3).Select(i => CellImage(Build.UI("Present", presents))).ToList())
-                .Set("itemSlot", Enumerable.Range(0, 3).Select(i => ItemSlot<PartyItem>("Gift", gifts)).ToList())
+                .Set("itemSlot", Enumerable.Range(0, 3).Select(i => At(ItemSlot<PartyItem>("Gift", gifts), -70f + 70f * i, 0f, 60f)).ToList())
                 .Set("audioHover", Clip("xmasHover")).Set("audioDecoration", Clip("xmasDecoration")).Set("audioSleep", Clip("xmasSleep"))
                 .Set("audioSleep2", Clip("xmasSleep2")).Set("audioHohoho", Clip("xmasHohoho")).Set("audioCoal", Clip("xmasCoal"))
                 .Set("treeArtProgress", Enumerable.Range(0, 8).Select(i => Blank("xmasTree" + i)).ToList());
@@ -456,6 +476,16 @@ namespace Player
                 .Set("heroFrame", Build.UI("HeroFrame", dragger.transform, typeof(Image))).Set("itemImage", Build.UI<Image>("Item", dragger.transform))
                 .Set("itemFrame", itemFrame.gameObject.AddComponent<ShopItemCellBorder>().Set("cellBorderImage", itemFrame))
                 .Set("tokenImage", Build.UI<Image>("Token", dragger.transform));
+        }
+
+        // Where the scene's layout (its layout groups and anchors, on a 1920x1080 canvas centred on 0,0) puts a part, as the
+        // saved scene holds it: the keys' automatic navigation finds the neighbours of the selected part by these positions.
+        private static T At<T>(T part, float x, float y, float size = 100f) where T : Component
+        {
+            var rect = (RectTransform)part.transform;
+            rect.anchoredPosition = new Vector2(x, y);
+            rect.sizeDelta = new Vector2(size, size);
+            return part;
         }
 
         // A visual effect prefab (particles, drawn by nothing here).
