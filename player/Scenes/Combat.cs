@@ -115,6 +115,7 @@ namespace Player
             return won;
         }
 
+        // The end-of-combat HUD's income prefabs, shared with the interaction scene's loot.
         private static GameObject CombatGoldIncome()
         {
             GameObject go = Engine.MakeAsset(Build.UI("GoldIncome", null, typeof(EndCombatHudGoldIncome)));

@@ -101,7 +101,7 @@ namespace Player
                 .Set("listToHide", hide).Set("listToShow", new List<GameObject> { next.gameObject })
                 .Set("spriteToChange", opened).Set("spriteOnOpen", opened ? Blank("chestOpen") : null)
                 .Set("chestOpenSound", Clip("chestOpen"))
-                .Set("goldIncomePrefab", InteractionGoldIncome()).Set("itemIncomePrefab", InteractionItemIncome())
+                .Set("goldIncomePrefab", CombatGoldIncome()).Set("itemIncomePrefab", CombatItemIncome())
                 .Set("tokenIncomePrefab", InteractionTokenIncome()).Set("heroIncomePrefab", InteractionHeroIncome())
                 .Set("tiers", new List<Sprite> { Blank("tier1"), Blank("tier2"), Blank("tier3") })
                 .Set("deactivatedTextColor", new Color(0.5f, 0.5f, 0.5f)).Set("deactivatedHeroColor", new Color(0.3f, 0.3f, 0.3f));
@@ -126,29 +126,6 @@ namespace Player
             button.onClick.AddPersistentListener(controller, nameof(InteractionNodeController.InteractionOptionSelected));
             option.SetActive(false);
             return option;
-        }
-
-        private static GameObject InteractionGoldIncome()
-        {
-            GameObject income = Engine.MakeAsset(Build.UI("GoldIncome", null, typeof(EndCombatHudGoldIncome)));
-            income.GetComponent<EndCombatHudGoldIncome>()
-                .Set("goldTextSource", Build.UI<TextMeshProUGUI>("Source", income.transform))
-                .Set("goldTextIncome", Build.UI<TextMeshProUGUI>("Income", income.transform))
-                .Set("goldTextTotal", Build.UI<TextMeshProUGUI>("Total", income.transform))
-                .Set("goldImage", Build.UI<Image>("Gold", income.transform));
-            income.GetComponentInChildren<Image>().sprite = Blank("gold");
-            return income;
-        }
-
-        private static GameObject InteractionItemIncome()
-        {
-            GameObject income = Engine.MakeAsset(Build.UI("ItemIncome", null, typeof(EndCombatHudItemIncome)));
-            income.GetComponent<EndCombatHudItemIncome>()
-                .Set("itemName", Build.UI<TextMeshProUGUI>("Name", income.transform))
-                .Set("itemImageBg", Build.UI<Image>("Border", income.transform))
-                .Set("itemImage", Build.UI<Image>("Item", income.transform))
-                .Set("defaultItemSprite", Blank("item")).Set("defaultItemSpriteBg", Blank("border_none"));
-            return income;
         }
 
         private static GameObject InteractionTokenIncome()
