@@ -197,7 +197,8 @@ namespace Player
             => mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 .FirstOrDefault(m => m.GetCustomAttributes<UnityEngine.ContextMenu>().Any(a => a.m_ItemName == item));
 
-        // The stand-in for looking at the screen: the active objects under a path with what they show.
+        // The stand-in for looking at the screen: the active objects under a path with what they show, and where the
+        // objects outside the canvas stand in the world.
         internal static string Show(GameObject root)
         {
             var sb = new StringBuilder();
@@ -210,6 +211,7 @@ namespace Player
         {
             if (!t.gameObject.activeInHierarchy) return;
             sb.Append(' ', depth * 2).Append(t.name);
+            if (!(t is RectTransform)) sb.Append($" ({t.position.x:0.0}, {t.position.y:0.0})");
             foreach (Component c in t.GetComponents<Component>()) sb.Append(Value(c));
             sb.AppendLine();
             foreach (Transform child in t) Describe(child, depth + 1, sb);

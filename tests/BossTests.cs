@@ -430,6 +430,7 @@ namespace Tests
             Assert.Equal(1, DreekProgressController.RedScore);
             Assert.Equal(0, DreekProgressController.BlueScore);
             Assert.Equal(1, DreekProgressController.NodesMoved);
+            Assert.Contains(">Trophy of Ares<", Commands.Show(Commands.Find("EndCombatScreen(Clone)/Panel/Rewards")));
 
             Commands.Execute("click \"EndCombatScreen(Clone)/Panel/Continue\"");
             Commands.Execute("wait 2");

@@ -58,6 +58,20 @@ namespace Tests
             foreach (string command in commands) Assert.True(Player.Commands.Execute(command));
         }
 
+        // Fells the fight's enemies until its end screen shows (the content's first hero alone does not win the first
+        // fight), then leaves it through the end screen's Continue.
+        internal static void WinFight()
+        {
+            for (int f = 0; f < 3600 && !UnityEngine.Object.FindObjectOfType<EndCombatHudController>(); f++)
+            {
+                foreach (Health enemy in UnityEngine.Object.FindObjectsOfType<Health>().Where(h => h.GetComponent<EntityController>().Team == 2))
+                    enemy.TakeDamage(new DamagePayload(1000));
+                Player.Frames.Run(1);
+            }
+            Run("click EndCombatScreen(Clone)/Panel/Continue");
+            Player.Frames.Run(60);
+        }
+
         // The text an object shows.
         internal static string Text(string path) => Player.Commands.Find(path).GetComponent<TMPro.TMP_Text>().text;
 

@@ -85,7 +85,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // A run left in its first fight through the pause menu's "save and quit to menu" is offered by Continue, also
+        // A run left after its first fight through the pause menu's "save and quit to menu" is offered by Continue, also
         // after a restart, and Continue restores it: the zone, the run's hero pool, then the shop.
         [Fact]
         public void ContinueRestoresARunLeftForTheMenu()
@@ -93,6 +93,7 @@ namespace Tests
             Game.Fresh();
             Boot();
             IntoTheFirstFight();
+            WinFight();
             string[] pool = HeroDataManager.Instance.RunHeroPool.ToArray();
             Play("key Escape", "click CoreManagers/Options/Buttons/Menu", "wait 0.5");
             Assert.Equal("Menu", Scene);
@@ -118,6 +119,7 @@ namespace Tests
             string data = Game.Fresh();
             Boot();
             IntoTheFirstFight();
+            WinFight();
             Play("key Escape", "click CoreManagers/Options/Buttons/Save");
             string file = NewestSave(data);
             JObject save = JObject.Parse(File.ReadAllText(file));
@@ -197,23 +199,24 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // Creative mode: gold is never spent and achievements make no progress, until it is turned off again.
+        // Creative mode: a new run has 999 gold, gold is never spent and achievements make no progress, until it is
+        // turned off again.
         [Fact]
         public void CreativeModeKeepsTheGoldAndBlocksAchievements()
         {
             Game.Fresh();
             Boot();
-            Play("click Canvas/MainMenu/Difficulty", "click Canvas/Difficulty/Panel/CreativeMode");
+            Play("click Canvas/MainMenu/Difficulty", "click Canvas/Difficulty/Panel/CreativeMode", "click Canvas/MainMenu/NewRun");
 
             ShopData.Instance.ChangeGold(-2);
             AchievementManager.Instance.TriggerPatThePets();
-            Assert.Equal(3, ShopData.Instance.Gold);
+            Assert.Equal(999, ShopData.Instance.Gold);
             Assert.Equal(0, AchievementManager.Instance.AchievementsDataList.First(a => a.Id == "achievement_009").Progress);
 
             Play("click Canvas/Difficulty/Panel/CreativeMode");
             ShopData.Instance.ChangeGold(-2);
             AchievementManager.Instance.TriggerPatThePets();
-            Assert.Equal(1, ShopData.Instance.Gold);
+            Assert.Equal(997, ShopData.Instance.Gold);
             Assert.True(AchievementManager.Instance.AchievementsDataList.First(a => a.Id == "achievement_009").Progress > 0);
             Assert.Empty(Engine.Exceptions);
         }
@@ -254,7 +257,7 @@ namespace Tests
             Assert.Equal(0.6f, AudioVolumes.ShopVolume, 3);
             Assert.Equal(0.1f, AudioVolumes.BardVolume, 3);
             Play("key Escape", "hover Canvas/MainMenu/NewRun");
-            Assert.Equal("menuHover [menuHover] volume=0.6 playing", Commands.Show(Commands.Find("menuHover")).Trim());
+            Assert.Equal("menuHover (0.0, 0.0) [menuHover] volume=0.6 playing", Commands.Show(Commands.Find("menuHover")).Trim());
             Assert.Empty(Engine.Exceptions);
         }
 

@@ -272,7 +272,7 @@ namespace Tests
             Assert.Contains($"Icon [{DragonScale}]", shown);
 
             Run("click CoreManagers/CompendiumController/Compendium/Continue");
-            Assert.Equal("CompendiumController", Shown("CoreManagers/CompendiumController").Trim());
+            Assert.Equal("CompendiumController (0.0, 0.0)", Shown("CoreManagers/CompendiumController").Trim());
             Assert.Equal(1f, Time.timeScale);
             Assert.Empty(Engine.Exceptions);
         }

@@ -83,15 +83,11 @@ namespace Tests
             Run("click Canvas/Shop/PickRandom");
             Run("click Canvas/Go");
             MapNode entered = EnterNode();
-            // The first shop's lone hero does not win this fight in the content as it stands: its enemies are felled.
-            for (int f = 0; f < 3600 && !UnityEngine.Object.FindObjectOfType<EndCombatHudController>(); f++)
-            {
-                foreach (Health enemy in UnityEngine.Object.FindObjectsOfType<Health>().Where(h => h.GetComponent<EntityController>().Team == 2))
-                    enemy.TakeDamage(new DamagePayload(1000));
-                Frames.Run(1);
-            }
-            Run("click EndCombatScreen(Clone)/Panel/Continue");
+            // The fight is on the layer the party came from (the level shown counts from 1); winning it moves the map on.
+            Assert.Equal((0, "Level 1/21"), (MapGlobalInfo.actualLayer, Text("HUD/Level")));
+            WinFight();
             Assert.Equal("Shop Rework", SceneManager.GetActiveScene().name);
+            Assert.Equal(1, MapGlobalInfo.actualLayer);
             Run("drag Canvas/Shop/Items/ShopItem[0] Canvas/Bag/Slot[3]");
             string gold = Shown("Canvas/Gold"), hero = Shown("Canvas/Party/PartyHero[0]");
             Run("key Escape", 30);
@@ -125,6 +121,7 @@ namespace Tests
             Assert.Equal(map, MapProgress.Instance.mapStructure.Select(d => (d.ID, d.Layer, d.Visited)));
             Assert.Equal(entered.ID, MapNodes().Single(n => n.Visited).ID);
             EnterNode();
+            Assert.Equal("Level 2/21", Text("HUD/Level"));
 
             KingController.Instance.GetComponent<Health>().TakeDamage(new DamagePayload(1000));
             Frames.Run(2);

@@ -106,13 +106,15 @@ namespace Tests
         }
 
         // J15: the first shop offers three heroes; the one dragged onto a party slot joins the King for 3 gold, the
-        // others lock, and Go is enabled.
+        // others lock, and Go is enabled (until then its hint asks for a hero).
         [Fact]
         public void TheFirstHeroDraggedToThePartyJoinsTheKingAndEnablesGo()
         {
             NewRun();
             Assert.Equal("3¢", Text("Canvas/Gold/Amount"));
             Assert.False(Get<Button>("Canvas/Go").interactable);
+            Run("hover Canvas/Go");
+            Assert.Contains("Title \"Pick a hero first\"", Commands.Show(Commands.Find("CoreManagers/TooltipManager")));
             ShopHero[] offered = Commands.Find("Canvas/Shop/Heroes").GetComponentsInChildren<ShopHero>();
             Assert.Equal(3, offered.Length);
             Assert.Equal(3, offered.Select(h => h.HeroDataL.ID).Distinct().Count());

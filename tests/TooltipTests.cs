@@ -151,8 +151,8 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J33 rules: the movement hint shows in a fight entered before any node of the map (layer 0) until the King first
-        // moves, then fades away; a fight entered from the map (layer 1 on) doesn't show it.
+        // J33 rules: the movement hint shows in the run's first fight (map layer 0) until the King first moves, then fades
+        // away; a later fight (layer 1 on) doesn't show it.
         [Fact]
         public void TheMovementHintShowsUntilTheKingFirstMovesAndNotInLaterFights()
         {
@@ -162,7 +162,7 @@ namespace Tests
             Commands.Find("Canvas/MainMenu").GetComponent<ContinueGame>().NewGame();
             ZonesManager.Instance.SetCurrentZone(Content.Zone(ZoneId.Forest));
             Fight();
-            Assert.Contains("TutorialInput [tutorialMove]", Shown("Combat"));
+            Assert.Contains("TutorialInput (0.0, 0.0) [tutorialMove]", Shown("Combat"));
             Run("wait 1");
             Assert.Equal(1f, Commands.Find("Combat/TutorialInput").GetComponent<SpriteRenderer>().color.a);
             Run("hold W", "wait 0.2", "release W", "wait 3");

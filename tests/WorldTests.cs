@@ -157,8 +157,7 @@ namespace Tests
             Run("click " + PathOf(nodes.First(n => n.CanEnter)));
             Assert.Equal("Combat", SceneManager.GetActiveScene().name);
             Assert.True(first.Visited);
-            Assert.Equal(1, MapGlobalInfo.actualLayer);
-            Assert.Equal(NodeTypes.Combat, MapGlobalInfo.actualNode);
+            Assert.Equal(0, MapGlobalInfo.actualLayer);
             Assert.Equal(first.Connections.OrderBy(i => i), MapProgress.Instance.mapStructure.Where(d => d.CanEnter).Select(d => d.ID).OrderBy(i => i));
             Assert.NotEmpty(first.Connections);
             Assert.Empty(Engine.Exceptions);

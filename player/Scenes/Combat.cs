@@ -1,8 +1,9 @@
 // The combat scene (ZoneData.CombatSceneName, "Combat"), entered from a map node once CombatManager has loaded the
 // node's waves: the spawner with the stage's enemy stats, the party spawned around the King, the managers the units
 // reach while they fight (deaths, damage numbers, the MVP's token, the end-of-run display, the gods' skills), and the
-// HUD: the stage's wave counter, the synergies, the movement hint. The end screen is the prefab EndGameDisplay and
-// CombatSpawner instantiate; its Continue leaves the fight as it ended (EndCombatHudController.Continue).
+// HUD: the stage's wave counter, the level on the map (LevelIndicator), the synergies, the movement hint. The end
+// screen is the prefab EndGameDisplay and CombatSpawner instantiate; its Continue leaves the fight as it ended
+// (EndCombatHudController.Continue).
 // Also "VictoryScreen", where a run ends (a boss beaten, or lost): UglyGameReset, and back to the menu.
 using System;
 using System.Collections.Generic;
@@ -27,6 +28,8 @@ namespace Player
             Canvas hud = Build.Canvas("HUD");
 
             StageDisplay stage = StageHud(hud.transform);
+            TMPro.TMP_Text level = Build.Text("Level", hud.transform);
+            level.gameObject.AddComponent<LevelIndicator>().Set("textBox", level);
             GameObject spawner = Build.Obj("CombatSpawner", root, typeof(CombatSpawner));
             spawner.GetComponent<CombatSpawner>().Set("alertDuration", 1f).Set("spawnColor", new Color(1f, 0.3f, 0.3f, 0.6f))
                 .Set("spawnFX", SpawnMark()).Set("spawnSFX", Clip("spawn")).Set("stageDisplay", stage)

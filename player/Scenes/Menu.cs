@@ -1,5 +1,6 @@
 // Build index 2, the main menu (opened by the core scene's intro; GoToMenuButton loads index 2 to come back).
-// The main buttons: New Run (ContinueGame.NewGame resets the run; MenuWindow's play button goes to the zone selection),
+// The main buttons: New Run (ContinueGame.NewGame resets the run, ReplaceShopGold gives a creative run its gold;
+// MenuWindow's play button goes to the zone selection),
 // Continue (enabled by ContinueDisabler when CanContinueController.CanContinue; restores the run, then the shop),
 // the difficulty and run modifiers (DifficultyPanel), the options (OptionInterfaceTrigger opens the core scene's
 // options canvas), the language (LanguageManager), the store page (URLOpener) and Quit (EndGameOnTrigger).
@@ -29,9 +30,10 @@ namespace Player
             Canvas canvas = Build.Canvas();
             GameObject main = Build.UI("MainMenu", canvas.transform,
                 typeof(CanContinueController), typeof(ContinueGame), typeof(UI.MenuWindow), typeof(URLOpener), typeof(EndGameOnTrigger),
-                typeof(OptionInterfaceTrigger));
+                typeof(OptionInterfaceTrigger), typeof(ReplaceShopGold));
 
             Button newRun = MenuButton("NewRun", main.transform, "NewGame", main.GetComponent<ContinueGame>(), nameof(ContinueGame.NewGame));
+            newRun.onClick.AddPersistentListener(main.GetComponent<ReplaceShopGold>(), nameof(ReplaceShopGold.SetCreativeMode), 999);
             newRun.gameObject.AddComponent<SimpleButtonSelector>();
             main.GetComponent<UI.MenuWindow>().Set("playButton", newRun).Set("sceneName", "World");
 

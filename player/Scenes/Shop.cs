@@ -145,7 +145,7 @@ namespace Player
             var titleText = title.gameObject.AddComponent<ShopFirstPurchaseText>().Set("text", title).Set("heroes", party);
             TMP_Text label = Build.Text("Text", go.transform, "Go");
             go.gameObject.AddComponent<ShopPlayButtonEnabler>().Set("button", go).Set("heroes", party)
-                .Set("tooltip", go.gameObject.AddComponent<TranslatedTooltip>().Set("textKey", "pickhero")).Set("text", label)
+                .Set("tooltip", go.gameObject.AddComponent<TranslatedTooltip>().Set("textKey", "pickherofirst")).Set("text", label)
                 .Set("pickRandomHero", pick.gameObject).Set("pickYourHeroText", titleText);
 
             // The hint that points at the party until a hero is bought (checked each time it shows), and the items'

@@ -16,6 +16,9 @@ namespace BRAVETOR.Levels
 
         public static MapProgress Instance;
 
+        // The node entered: the party fights on the layer it came from, and moves on to the node's layer once it is done.
+        private MapNode enteredNode;
+
         private void Awake()
         {
             if (Instance)
@@ -61,7 +64,7 @@ namespace BRAVETOR.Levels
                 data.CanEnter = nodeData.Connections.Contains(data.ID);
             }
 
-            MapGlobalInfo.ProgressToLayer(node);
+            enteredNode = node;
 
             switch (node.Type)
             {
@@ -106,6 +109,8 @@ namespace BRAVETOR.Levels
         public void CompleteNode()
         {
             Completed = true;
+            if (enteredNode is not null) MapGlobalInfo.ProgressToLayer(enteredNode);
+            enteredNode = null;
             InteractionNodeData.Instance.CompleteNode();
         }
 
@@ -113,6 +118,7 @@ namespace BRAVETOR.Levels
         {
             mapStructure = null;
             Completed = false;
+            enteredNode = null;
             MapGlobalInfo.ResetLayerProgress();
         }
 
