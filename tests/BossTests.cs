@@ -171,6 +171,13 @@ namespace Tests
             }
             Assert.True(Shown(secondPhase));
             Assert.Empty(Engine.Exceptions);
+            // The Kraken's lower tentacles follow its eye and slam the King when he walks up to one.
+            if (zone != ZoneId.Deep) return;
+            Assert.True(PlayUntil(() => Shown("Kraken(Clone)/SecondTentacles/BottomLeft"), 3));
+            int slams = 0;
+            Commands.Find("Kraken(Clone)/SecondTentacles/BottomLeft").GetComponent<CooldownLegoSkill>().OnSkillActivated += () => slams++;
+            Run("move -1 -0.3", "wait 1.3", "move 0 0");
+            Assert.True(PlayUntil(() => slams > 0, 4));
         }
 
         // The Dreek gods: the first to fall hands its weapon to the other, who gets its extra health on top of what it

@@ -291,11 +291,11 @@ namespace Player
             SkillController main = unit.GetComponent<SkillController>();
 
             GameObject tentacles = Inactive(unit, "Tentacles");
-            SkillController left = Tentacle(tentacles, "Left", new Vector2(-4, 1));
-            SkillController right = Tentacle(tentacles, "Right", new Vector2(4, 1));
+            SkillController left = Tentacle(tentacles, "Left", new Vector2(-4, 1), false);
+            SkillController right = Tentacle(tentacles, "Right", new Vector2(4, 1), false);
             GameObject secondTentacles = Inactive(unit, "SecondTentacles");
-            SkillController bottomLeft = Tentacle(secondTentacles, "BottomLeft", new Vector2(-4, -3));
-            SkillController bottomRight = Tentacle(secondTentacles, "BottomRight", new Vector2(4, -3));
+            SkillController bottomLeft = Tentacle(secondTentacles, "BottomLeft", new Vector2(-4, -3), true);
+            SkillController bottomRight = Tentacle(secondTentacles, "BottomRight", new Vector2(4, -3), true);
             GameObject secondSummons = Inactive(unit, "SecondSummons");
             Summon(secondSummons, 3, minionPrefab, 2, 6);
             GameObject centerEye = Inactive(unit, "CenterEye");
@@ -313,8 +313,9 @@ namespace Player
             return Key(unit, "kr");
         }
 
-        // A tentacle: an arm of the Kraken that slams the foes near it; it can't be hit.
-        private static SkillController Tentacle(GameObject parent, string name, Vector2 position)
+        // A tentacle: an arm of the Kraken that slams the foes near it; it can't be hit. The first ones wait for
+        // KrakenSpecialControls to start them as the Kraken rises; the second ones start themselves as they show.
+        private static SkillController Tentacle(GameObject parent, string name, Vector2 position, bool startOn)
         {
             GameObject go = Child(parent, name);
             go.transform.localPosition = position;
@@ -324,7 +325,7 @@ namespace Player
             go.AddComponent<AttributeController>();
             Build.Add<SpriteRenderer>("Body", go.transform).sprite = Art("Tentacle");
             Every(go, 1, 3, 1.5f, OnClosest(go, 3, Area(go, 1.5f, TargetType.Enemy, true, Damage(go, 4, 5, 6))));
-            return go.AddComponent<SkillController>().Set("startOn", false);
+            return go.AddComponent<SkillController>().Set("startOn", startOn);
         }
 
         // An eye of the blackout: it opens, looks at the closest foe once, hurts it and closes (KrakenEyeGraphics).
