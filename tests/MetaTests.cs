@@ -71,10 +71,10 @@ namespace Tests
         private static ItemPool ItemPool() => Commands.Find("Canvas/ItemPool").GetComponent<ItemPool>();
 
         private static string HeroCell(string id)
-            => "Canvas/HeroPool/Scroll/Viewport/Content/HeroCell(Clone)[" + HeroPool().cells.First(c => c.data.ID == id).transform.GetSiblingIndex() + "]";
+            => "Canvas/HeroPool/Panel/Scroll/Viewport/Content/HeroCell(Clone)[" + HeroPool().cells.First(c => c.data.ID == id).transform.GetSiblingIndex() + "]";
 
         private static string ItemCell(string name)
-            => "Canvas/ItemPool/Scroll/Viewport/Content/ItemCell(Clone)[" + ItemPool().cells.First(c => c.data.Name == name).transform.GetSiblingIndex() + "]";
+            => "Canvas/ItemPool/Panel/Scroll/Viewport/Content/ItemCell(Clone)[" + ItemPool().cells.First(c => c.data.Name == name).transform.GetSiblingIndex() + "]";
 
         // The heroes the first shop offers.
         private static List<string> Offered() => Commands.Find("Canvas/Shop/Heroes").GetComponentsInChildren<ShopHero>().Select(h => h.HeroDataL.ID).ToList();
@@ -91,7 +91,7 @@ namespace Tests
             NewRun();
             Assert.Equal("Shop Rework First", SceneManager.GetActiveScene().name);
             Run("click Canvas/HeroPoolButton");
-            Assert.Equal("Shop Heroes (8/4)", Shown("Canvas/HeroPool/Title").Split('"')[1]);
+            Assert.Equal("Shop Heroes (8/4)", Shown("Canvas/HeroPool/Panel/Title").Split('"')[1]);
 
             Run("click " + HeroCell("knight"));
             Run("click " + HeroCell("rogue"));
@@ -99,10 +99,10 @@ namespace Tests
             Run("click " + HeroCell("berserker"));
             Run("click " + HeroCell("archer"));
 
-            Assert.Equal("Shop Heroes (4/4)", Shown("Canvas/HeroPool/Title").Split('"')[1]);
+            Assert.Equal("Shop Heroes (4/4)", Shown("Canvas/HeroPool/Panel/Title").Split('"')[1]);
             Assert.DoesNotContain("Pointer [selected]", Shown(HeroCell("knight")));
             Assert.Contains("Pointer [selected]", Shown(HeroCell("archer")));
-            Run("click Canvas/HeroPool/Continue");
+            Run("click Canvas/HeroPool/Panel/Continue");
             Assert.Equal(3, Offered().Count);
             Assert.DoesNotContain("knight", Offered());
             Assert.DoesNotContain("rogue", Offered());
@@ -132,7 +132,7 @@ namespace Tests
             NewRun();
             Run("click Canvas/HeroPoolButton");
             HeroPool pool = HeroPool();
-            Run("click Canvas/HeroPool/Randomize");
+            Run("click Canvas/HeroPool/Panel/Randomize");
             Assert.Equal(4, pool.cells.Count(c => c.selected));
             Assert.Equal(pool.cells.Where(c => c.selected).Select(c => c.data.ID).OrderBy(i => i), HeroDataManager.Instance.heroes.Select(h => h.ID).OrderBy(i => i));
             Assert.All(Offered(), id => Assert.Contains(id, HeroDataManager.Instance.heroes.Select(h => h.ID)));
@@ -149,7 +149,7 @@ namespace Tests
             NewRun();
             Assert.Equal(2, Bag().Count);
             Run("click Canvas/ItemPoolButton");
-            Assert.Equal("Item Pool", Shown("Canvas/ItemPool/Title").Split('"')[1]);
+            Assert.Equal("Item Pool", Shown("Canvas/ItemPool/Panel/Title").Split('"')[1]);
 
             Run("click " + ItemCell("FrostCharm"));
             Run("click " + ItemCell("WarHorn"));
@@ -158,7 +158,7 @@ namespace Tests
             Assert.Contains("Status [favorite]", Shown(ItemCell("FrostCharm")));
             Assert.Contains("Status [favorite]", Shown(ItemCell("WarHorn")));
             Assert.Contains("Status [banned]", Shown(ItemCell("Slingshot")));
-            Run("click Canvas/ItemPool/Continue");
+            Run("click Canvas/ItemPool/Panel/Continue");
             Assert.Equal(new[] { "54", "30" }, Bag());
             Assert.Contains("Art [54]", Shown("Canvas/Bag"));
 
@@ -170,7 +170,7 @@ namespace Tests
         }
 
         // Rolls of a tier give a favourite of that tier when there is one, and never a banned item; the pool's ban button
-        // bans every item but the basic ones, and a second press frees them all.
+        // bans every item but the basic ones (each listed once, the pool opened twice), and a second press frees them all.
         [Fact]
         public void RollsPreferFavouritesAndSkipBannedItems()
         {
@@ -189,17 +189,20 @@ namespace Tests
 
             NewRun();
             Run("click Canvas/ItemPoolButton");
-            Run("click Canvas/ItemPool/BanAll");
+            Run("click Canvas/ItemPool/Panel/Continue");
+            Run("click Canvas/ItemPoolButton");
+            Run("click Canvas/ItemPool/Panel/BanAll");
             Assert.All(ItemPool().cells, c => Assert.Equal(c.data.IsBasic ? itemPoolState.neutral : itemPoolState.banned, c.state));
             Assert.Equal(ItemPool().cells.Count(c => !c.data.IsBasic), items.removedItems.Count);
-            Run("click Canvas/ItemPool/BanAll");
+            Run("click Canvas/ItemPool/Panel/BanAll");
             Assert.All(ItemPool().cells, c => Assert.Equal(itemPoolState.neutral, c.state));
             Assert.Empty(items.removedItems);
             Assert.Empty(Engine.Exceptions);
         }
 
         // J7: the menu shows three heroes of the pool; a zone shows its heroes on pedestals; a run there unlocks two of
-        // them in the first shop's hero pool (the third stays locked), the other zones' heroes are locked.
+        // them in the first shop's hero pool (the third stays locked), the other zones' heroes are locked; each hero is
+        // listed once, however often the pool is opened.
         [Fact]
         public void PlayingAZoneUnlocksItsHeroesInThePool()
         {
@@ -214,13 +217,31 @@ namespace Tests
                 .Select(p => p.GetComponentInChildren<UnityEngine.UI.Image>().sprite.name).OrderBy(n => n));
 
             Run("click Canvas/World/Play");
+            for (int i = 0; i < 2; i++)
+            {
+                Run("click Canvas/HeroPoolButton");
+                Run("click Canvas/HeroPool/Panel/Continue");
+            }
             Run("click Canvas/HeroPoolButton");
-            string pool = Shown("Canvas/HeroPool/Scroll/Viewport/Content");
-            Assert.Contains("Icon [druid]", pool);
+            string pool = Shown("Canvas/HeroPool/Panel/Scroll/Viewport/Content");
+            Assert.Equal(1, Count(pool, "Icon [druid]"));
             Assert.Contains("Icon [ranger]", pool);
             Assert.DoesNotContain("Icon [treant]", pool);
             Assert.Equal(6, Count(pool, "Icon [heroLocked]"));
-            Assert.Equal("Shop Heroes (8/4)", Shown("Canvas/HeroPool/Title").Split('"')[1]);
+            Assert.Equal("Shop Heroes (8/4)", Shown("Canvas/HeroPool/Panel/Title").Split('"')[1]);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        // Once a hero is bought in the first shop no pool opens (the item pool's Continue would roll the party anew).
+        [Fact]
+        public void NoPoolOpensOnceAHeroIsBought()
+        {
+            Boot();
+            NewRun();
+            Run("drag Canvas/Shop/Heroes/ShopHero(Clone)[0] Canvas/Party/PartyHero");
+            Run("click Canvas/HeroPoolButton");
+            Run("click Canvas/ItemPoolButton");
+            Assert.DoesNotContain("Panel", Shown("Canvas/HeroPool") + Shown("Canvas/ItemPool"));
             Assert.Empty(Engine.Exceptions);
         }
 

@@ -39,11 +39,12 @@ namespace Player
             ItemPoolPanel(canvas);
         }
 
-        // The hero pool: a panel switched off until HeroPool.Open; its cells are made as it is switched on (OnEnable).
+        // The hero pool: HeroPool on an object that stays on, so its cells are made once, as the scene starts (OnEnable);
+        // Open and Close switch its child panel, which switches itself off again once a hero is bought (PoolPanel).
         private static void HeroPoolPanel(Transform canvas)
         {
-            GameObject panel = Build.UI("HeroPool", canvas, typeof(HeroPool), typeof(ConnectSelectables));
-            var pool = panel.GetComponent<HeroPool>();
+            var pool = Build.UI("HeroPool", canvas, typeof(HeroPool), typeof(ConnectSelectables)).GetComponent<HeroPool>();
+            GameObject panel = PoolPanel(pool.transform);
             TMP_Text title = Build.Text("Title", panel.transform);
             ScrollRect scroll = Scroll(panel.transform, out RectTransform cells);
             cells.gameObject.AddComponent<GridLayoutGroup>();
@@ -72,7 +73,7 @@ namespace Player
             return cell;
         }
 
-        // The item pool, a panel like the hero pool: Close saves it and re-rolls the starting items (RandomizeStartingItems,
+        // The item pool, built like the hero pool: Close saves it and re-rolls the starting items (RandomizeStartingItems,
         // on the King's cell and the bag of this scene); the ban button bans every non-basic item, or frees them all when
         // all are banned. The starting-items button rolls the starting items anew once the Forest is beaten (ItemGiver),
         // then shows the bag.
@@ -80,21 +81,31 @@ namespace Player
         {
             ShopBag bag = canvas.GetComponentInChildren<ShopBag>(true);
             PartyHero king = canvas.GetComponentsInChildren<PartyHero>(true).First(h => h.Index == 4);
-            GameObject panel = Build.UI("ItemPool", canvas, typeof(ItemPool), typeof(ConnectSelectables), typeof(RandomizeStartingItems));
-            var pool = panel.GetComponent<ItemPool>();
+            var pool = Build.UI("ItemPool", canvas, typeof(ItemPool), typeof(ConnectSelectables), typeof(RandomizeStartingItems)).GetComponent<ItemPool>();
+            GameObject panel = PoolPanel(pool.transform);
             TMP_Text title = Build.Text("Title", panel.transform);
             ScrollRect scroll = Scroll(panel.transform, out RectTransform cells);
             cells.gameObject.AddComponent<GridLayoutGroup>();
             PoolButton("BanAll", panel.transform, pool, nameof(ItemPool.ToggleBanButton), "BanAll");
             Button back = PoolButton("Continue", panel.transform, pool, nameof(ItemPool.Close), "Continue");
             panel.SetActive(false);
-            panel.GetComponent<RandomizeStartingItems>().Set("bag", bag).Set("kingCell", king);
+            pool.GetComponent<RandomizeStartingItems>().Set("bag", bag).Set("kingCell", king);
             pool.Set("itemCell", ItemCell()).Set("panel", panel).Set("scrollRect", scroll).Set("cellsPanel", cells.gameObject)
-                .Set("title", title).Set("continueButton", back).Set("randomizeItemsButton", panel.GetComponent<RandomizeStartingItems>());
+                .Set("title", title).Set("continueButton", back).Set("randomizeItemsButton", pool.GetComponent<RandomizeStartingItems>());
             PoolButton("ItemPoolButton", canvas, pool, nameof(ItemPool.Open), "ItemPool");
             Button items = PoolButton("StartingItems", canvas, null, null, "StartingItems");
             items.onClick.AddPersistentListener(items.gameObject.AddComponent<ItemGiver>(), nameof(ItemGiver.GiveItems));
             items.onClick.AddPersistentListener(bag, nameof(ShopBag.Refresh));
+        }
+
+        // The panel of a pool, switched off until the pool's Open; once a hero is bought it switches itself off as it
+        // is switched on (HideIfHeroBuyedFirstShop), so no pool opens after the purchase (the item pool's Close would
+        // re-roll the starting party).
+        private static GameObject PoolPanel(Transform pool)
+        {
+            GameObject panel = Build.UI("Panel", pool, typeof(HideIfHeroBuyedFirstShop));
+            panel.GetComponent<HideIfHeroBuyedFirstShop>().Set("enabler", pool.parent.GetComponentInChildren<ShopPlayButtonEnabler>());
+            return panel;
         }
 
         // An item of the pool: a click cycles it (ItemCellPool.Toggle): a rare or epic item becomes a favourite, then

@@ -148,10 +148,9 @@ namespace Player
                 .Set("tooltip", go.gameObject.AddComponent<TranslatedTooltip>().Set("textKey", "pickhero")).Set("text", label)
                 .Set("pickRandomHero", pick.gameObject).Set("pickYourHeroText", titleText);
 
-            // The hint that points at the party until a hero is bought (checked each time it shows), and the items'
-            // speech balloon, on its own canvas (its last click destroys it), shown when the run starts with items.
-            Phrase("PickHint", party[0].transform.parent, "PickHint").gameObject.AddComponent<HideIfHeroBuyedFirstShop>()
-                .Set("enabler", go.GetComponent<ShopPlayButtonEnabler>());
+            // The hint that points at the party, and the items' speech balloon, on its own canvas (its last click destroys
+            // it), shown when the run starts with items.
+            Phrase("PickHint", party[0].transform.parent, "PickHint");
             Transform speech = Build.Canvas("ItemsSpeech").transform;
             speech.gameObject.AddComponent<HideIfFirstRun>();
             GameObject balloon = Build.UI("Balloon", Build.UI("Panel", speech).transform, typeof(Image), typeof(SpeechBaloonTextSetup));
