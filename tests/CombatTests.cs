@@ -49,17 +49,6 @@ namespace Tests
 
         private static Health Unit(string name) => UnityEngine.Object.FindObjectsOfType<Health>().Single(h => h.name == name + "(Clone)");
 
-        // Fells every enemy as it appears until the fight's end screen shows.
-        private static void FellEnemiesUntilTheEnd()
-        {
-            for (int f = 0; f < 3600 && !UnityEngine.Object.FindObjectOfType<EndCombatHudController>(); f++)
-            {
-                foreach (Health enemy in Units(2)) enemy.TakeDamage(new DamagePayload(1000));
-                Frames.Run(1);
-            }
-            Assert.NotNull(UnityEngine.Object.FindObjectOfType<EndCombatHudController>());
-        }
-
         private static void RunUntil(Func<bool> done, float seconds)
         {
             for (int f = 0; f < Frames.ForSeconds(seconds) && !done(); f++) Frames.Run(1);
@@ -195,7 +184,7 @@ namespace Tests
         {
             NewRun("knight");
             Fight(CombatManager.Instance.LoadBossSpawn);
-            FellEnemiesUntilTheEnd();
+            Game.FellEnemiesUntilTheEnd();
             Assert.Contains("Title \"The realm is saved!\"", Commands.Show(Commands.Find("EndCombatScreen(Clone)")));
 
             Commands.Execute("click EndCombatScreen(Clone)/Panel/RunWon/GoOn");
@@ -336,7 +325,7 @@ namespace Tests
         {
             NewRun("knight", "archer");
             Fight(() => CombatManager.Instance.LoadThemedSpawn(new MapNodeData { Layer = 3, HeroTheme = "archer" }));
-            FellEnemiesUntilTheEnd();
+            Game.FellEnemiesUntilTheEnd();
             string elite = Commands.Show(Commands.Find("EndCombatScreen(Clone)"));
             Assert.Contains("+6</color>", elite);
             Assert.Equal(1, elite.Split("ItemIncome(Clone)").Length - 1);
@@ -346,7 +335,7 @@ namespace Tests
             Frames.Run(12);
 
             Fight(() => CombatManager.Instance.LoadSpawn(CombatDifficulties.Event));
-            FellEnemiesUntilTheEnd();
+            Game.FellEnemiesUntilTheEnd();
             string @event = Commands.Show(Commands.Find("EndCombatScreen(Clone)"));
             Assert.Contains("+4</color>", @event);
             Assert.Equal(4, @event.Split("ItemIncome(Clone)").Length - 1);
@@ -356,7 +345,7 @@ namespace Tests
 
             int tokens = PartyData.Instance.HeroesRework.Sum(h => h ? h.Tokens : 0);
             Fight(CombatManager.Instance.LoadBossSpawn);
-            FellEnemiesUntilTheEnd();
+            Game.FellEnemiesUntilTheEnd();
             string boss = Commands.Show(Commands.Find("EndCombatScreen(Clone)"));
             Assert.Contains("Title \"The realm is saved!\"", boss);
             Assert.DoesNotContain("GoldIncome", boss);
@@ -377,7 +366,7 @@ namespace Tests
             Fight(() => CombatManager.Instance.LoadSpawn(CombatDifficulties.Normal1));
 
             Unit("Archer").TakeDamage(new DamagePayload(1000));
-            FellEnemiesUntilTheEnd();
+            Game.FellEnemiesUntilTheEnd();
             Commands.Execute("click EndCombatScreen(Clone)/Panel/Continue");
             Frames.Run(12);
             Assert.Equal("Shop Rework", SceneManager.GetActiveScene().name);

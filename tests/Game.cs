@@ -58,16 +58,24 @@ namespace Tests
             foreach (string command in commands) Assert.True(Player.Commands.Execute(command));
         }
 
-        // Fells the fight's enemies until its end screen shows (the content's first hero alone does not win the first
-        // fight), then leaves it through the end screen's Continue.
-        internal static void WinFight()
+        // Fells every enemy unit as it appears until the fight's end screen shows.
+        internal static void FellEnemiesUntilTheEnd()
         {
             for (int f = 0; f < 3600 && !UnityEngine.Object.FindObjectOfType<EndCombatHudController>(); f++)
             {
-                foreach (Health enemy in UnityEngine.Object.FindObjectsOfType<Health>().Where(h => h.GetComponent<EntityController>().Team == 2))
+                foreach (Health enemy in UnityEngine.Object.FindObjectsOfType<Health>()
+                             .Where(h => h.GetComponent<EntityController>().Team == 2 && h.GetComponent<EntityController>().Type == EntityType.Unit))
                     enemy.TakeDamage(new DamagePayload(1000));
                 Player.Frames.Run(1);
             }
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<EndCombatHudController>());
+        }
+
+        // Wins the fight (the content's first hero alone does not win the first fight), then leaves it through the end
+        // screen's Continue.
+        internal static void WinFight()
+        {
+            FellEnemiesUntilTheEnd();
             Run("click EndCombatScreen(Clone)/Panel/Continue");
             Player.Frames.Run(60);
         }
