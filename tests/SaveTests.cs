@@ -137,6 +137,35 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
+        // J31: a save from a fight's pause menu keeps the run before that node (the shop's save): after Continue → Go the
+        // node's layer can be entered again, the node is not visited, and its fight is on the same level.
+        [Fact]
+        public void ARunSavedDuringAFightGoesOnFromBeforeItsNode()
+        {
+            Game.Fresh();
+            Boot();
+            Run("click Canvas/MainMenu/NewRun", 30);
+            Run("click Canvas/World/Zones/Forest", 30);
+            Run("click Canvas/World/Play");
+            Run("click Canvas/Shop/PickRandom");
+            Run("click Canvas/Go");
+            EnterNode();
+            WinFight();
+            Run("click Canvas/Go");
+            List<int> next = MapNodes().Where(n => n.CanEnter && !n.Visited).Select(n => n.ID).ToList();
+            MapNode entered = EnterNode();
+            Assert.Equal(2, entered.Layer);
+            Run("key Escape", 30);
+            Run("click CoreManagers/Options/Buttons/Menu");
+            Run("click Canvas/MainMenu/Continue", 90);
+            Run("click Canvas/Go");
+            Assert.Equal(next, MapNodes().Where(n => n.CanEnter && !n.Visited).Select(n => n.ID));
+            Assert.False(MapNodes().Single(n => n.ID == entered.ID).Visited);
+            EnterNode();
+            Assert.Equal("Level 2/21", Text("HUD/Level"));
+            Assert.Empty(Engine.Exceptions);
+        }
+
         // The Steam restore option, switched in the pause menu's options.
         private static void SwitchSteamRestore()
         {

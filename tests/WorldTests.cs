@@ -136,7 +136,8 @@ namespace Tests
         }
 
         // J22: a new run's Go shows a generated map; only the first layer's nodes can be entered: a click on another
-        // node does nothing, a click on one of them enters its fight and makes the nodes it leads to the next choice.
+        // node does nothing, a click on one of them enters its fight; once the fight is won the node is visited and the
+        // nodes it leads to are the next choice.
         [Fact]
         public void ANewRunShowsAMapWhereOnlyAReachableNodeEntersItsRoom()
         {
@@ -156,8 +157,12 @@ namespace Tests
             MapNodeData first = nodes.First(n => n.CanEnter).MapNodeData;
             Run("click " + PathOf(nodes.First(n => n.CanEnter)));
             Assert.Equal("Combat", SceneManager.GetActiveScene().name);
-            Assert.True(first.Visited);
+            Assert.False(first.Visited);
             Assert.Equal(0, MapGlobalInfo.actualLayer);
+            Assert.All(MapProgress.Instance.mapStructure, d => Assert.Equal(d.Layer == 1, d.CanEnter));
+
+            WinFight();
+            Assert.True(first.Visited);
             Assert.Equal(first.Connections.OrderBy(i => i), MapProgress.Instance.mapStructure.Where(d => d.CanEnter).Select(d => d.ID).OrderBy(i => i));
             Assert.NotEmpty(first.Connections);
             Assert.Empty(Engine.Exceptions);

@@ -16,7 +16,7 @@ namespace BRAVETOR.Levels
 
         public static MapProgress Instance;
 
-        // The node entered: the party fights on the layer it came from, and moves on to the node's layer once it is done.
+        // The node entered: the party fights on the layer it came from, and the node is visited and the party moves on to its layer once it is done.
         private MapNode enteredNode;
 
         private void Awake()
@@ -58,12 +58,6 @@ namespace BRAVETOR.Levels
         public void PrepareRoomData(MapNode node)
         {
             var nodeData = node.MapNodeData;
-            nodeData.Visited = true;
-            foreach (var data in mapStructure)
-            {
-                data.CanEnter = nodeData.Connections.Contains(data.ID);
-            }
-
             enteredNode = node;
 
             switch (node.Type)
@@ -109,7 +103,17 @@ namespace BRAVETOR.Levels
         public void CompleteNode()
         {
             Completed = true;
-            if (enteredNode is not null) MapGlobalInfo.ProgressToLayer(enteredNode);
+            if (enteredNode is not null)
+            {
+                var nodeData = enteredNode.MapNodeData;
+                nodeData.Visited = true;
+                foreach (var data in mapStructure)
+                {
+                    data.CanEnter = nodeData.Connections.Contains(data.ID);
+                }
+
+                MapGlobalInfo.ProgressToLayer(enteredNode);
+            }
             enteredNode = null;
             InteractionNodeData.Instance.CompleteNode();
         }
