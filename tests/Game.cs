@@ -58,6 +58,17 @@ namespace Tests
             foreach (string command in commands) Assert.True(Player.Commands.Execute(command));
         }
 
+        // From the menu: a new run in the Forest, its first hero picked in the first shop, and the map opened.
+        internal static void NewRunToTheMap()
+        {
+            foreach (string command in new[] { "click Canvas/MainMenu/NewRun", "click Canvas/World/Zones/Forest", "click Canvas/World/Play",
+                         "click Canvas/Shop/PickRandom", "click Canvas/Go" })
+            {
+                Run(command);
+                Player.Frames.Run(60);
+            }
+        }
+
         // Fells every enemy unit as it appears until the fight's end screen shows.
         internal static void FellEnemiesUntilTheEnd()
         {

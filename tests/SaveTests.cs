@@ -77,11 +77,7 @@ namespace Tests
         {
             string data = Game.Fresh();
             Boot();
-            Run("click Canvas/MainMenu/NewRun", 30);
-            Run("click Canvas/World/Zones/Forest", 30);
-            Run("click Canvas/World/Play");
-            Run("click Canvas/Shop/PickRandom");
-            Run("click Canvas/Go");
+            NewRunToTheMap();
             MapNode entered = EnterNode();
             // The fight is on the layer the party came from (the level shown counts from 1); winning it moves the map on.
             Assert.Equal((0, "Level 1/21"), (MapGlobalInfo.actualLayer, Text("HUD/Level")));
@@ -144,11 +140,7 @@ namespace Tests
         {
             Game.Fresh();
             Boot();
-            Run("click Canvas/MainMenu/NewRun", 30);
-            Run("click Canvas/World/Zones/Forest", 30);
-            Run("click Canvas/World/Play");
-            Run("click Canvas/Shop/PickRandom");
-            Run("click Canvas/Go");
+            NewRunToTheMap();
             EnterNode();
             WinFight();
             Run("click Canvas/Go");

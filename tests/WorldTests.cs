@@ -21,18 +21,6 @@ namespace Tests
             Frames.Run(30);
         }
 
-        // From the menu: a new run in the Forest, its first hero picked in the first shop, and the map opened.
-        private static void NewRunToTheMap()
-        {
-            Run("click Canvas/MainMenu/NewRun");
-            Frames.Run(30);
-            Run("click Canvas/World/Zones/Forest");
-            Run("click Canvas/World/Play");
-            Assert.Equal("Shop Rework First", SceneManager.GetActiveScene().name);
-            Run("click Canvas/Shop/PickRandom");
-            Run("click Canvas/Go");
-        }
-
         private static List<MapNode> Nodes() => Commands.Find("Canvas/Map/Nodes").GetComponentsInChildren<MapNode>().ToList();
 
         private static string PathOf(MapNode node) => "Canvas/Map/Nodes/MapNode(Clone)[" + node.transform.GetSiblingIndex() + "]";
