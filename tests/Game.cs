@@ -61,12 +61,9 @@ namespace Tests
         // From the menu: a new run in the Forest, its first hero picked in the first shop, and the map opened.
         internal static void NewRunToTheMap()
         {
-            foreach (string command in new[] { "click Canvas/MainMenu/NewRun", "click Canvas/World/Zones/Forest", "click Canvas/World/Play",
-                         "click Canvas/Shop/PickRandom", "click Canvas/Go" })
-            {
-                Run(command);
-                Player.Frames.Run(60);
-            }
+            Run("click Canvas/MainMenu/NewRun", "wait 1", "click Canvas/World/Zones/Forest", "wait 1", "click Canvas/World/Play", "wait 1");
+            Assert.Equal("Shop Rework First", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Run("click Canvas/Shop/PickRandom", "wait 1", "click Canvas/Go", "wait 1");
         }
 
         // Fells every enemy unit as it appears until the fight's end screen shows.
