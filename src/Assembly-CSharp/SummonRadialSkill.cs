@@ -73,7 +73,7 @@ public class SummonRadialSkill : SummonSkill
             newVector.x *= -1;
         }
 
-        for (var i = 0; i < SummonCap; i++)
+        for (var i = 0; i < SummonCap && SummonActive < SummonCap; i++)
         {
             Ray2D ray = new Ray2D(origin, newVector);
 
