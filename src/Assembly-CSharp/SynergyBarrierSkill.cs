@@ -59,6 +59,7 @@ public class SynergyBarrierSkill : MonoBehaviour
         counterBuff.AddValue((int) -barrierAmount);
         Destroy(gameObject, 1f);
         payload.Value -= barrierAmount;
+        barrierAmount =  0f;
         return payload;
     }
 }
