@@ -86,6 +86,7 @@ public class SaveManager : MonoBehaviour
         catch (Exception e)
         {
             Console.WriteLine(e);
+            throw;
         }
         finally
         {
