@@ -9,8 +9,11 @@ public class ShopLockedIcon : MonoBehaviour
 
     public bool IgnoreFlag;
 
+    private bool started;
+
     private void Start()
     {
+        started = true;
         lockImage.enabled = !IgnoreFlag && ShopData.Instance.ShopSave && ShopData.Instance.Locked;
 
         ShopData.Instance.OnLockChange += LockUpdate;
@@ -18,6 +21,16 @@ public class ShopLockedIcon : MonoBehaviour
         if (!cell) return;
 
         lockImage.enabled = ShopData.Instance.Locked;
+        cell.OnCellChanged += CellUpdate;
+    }
+
+    private void OnEnable()
+    {
+        if (!started) return;
+
+        ShopData.Instance.OnLockChange += LockUpdate;
+
+        if (!cell) return;
         cell.OnCellChanged += CellUpdate;
     }
 
