@@ -82,7 +82,7 @@ public class StackingAttributeBuff : BuffBase
 				icon.StopBlinking();
 			}
 		}
-		if (MaxStacks <= 1 || MaxStacks > currentStacks)
+		if (MaxStacks < 1 || MaxStacks > currentStacks)
 		{
 			currentStacks++;
 			if (MaxStacks == currentStacks)
