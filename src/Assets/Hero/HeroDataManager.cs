@@ -163,9 +163,7 @@ public class HeroDataManager : MonoBehaviour, IWickedSaveable {
                 }
 
 
-            var customHeroes = unlockableHeroes.Where(x => x.ZoneTarget == selectedZone).Select(x => x.Hero);
-
-            foreach (var hero in customHeroes) heroIds.Add(hero.ID);
+            foreach (var id in unlockedHeroIDs) heroIds.Add(id);
         }
 
         RunHeroPool = heroIds;
