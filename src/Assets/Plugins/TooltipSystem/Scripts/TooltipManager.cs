@@ -540,8 +540,8 @@ public class TooltipManager : MonoBehaviour
             {
                 TooltipCell subCell = Instantiate(tooltipPresetSkill, column.transform.position, Quaternion.identity, column.transform).GetComponent<TooltipCell>();
                 subCell.SetUpCell(formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillTitle_" + item.Title), attManager),
-                                formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillCd_" + item.Title, _item.Variant > 0 ? "_" + _item.Variant : ""), attManager),
-                                formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillDesc_" + item.Title, _item.Variant > 0 ? "_" + _item.Variant : ""), attManager),
+                                formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillCd_" + item.Title + (_item.Variant > 0 ? "_" + _item.Variant : "")), attManager),
+                                formatter.ParseAttributeValue(LeanLocalization.GetTranslationText("skillDesc_" + item.Title + (_item.Variant > 0 ? "_" + _item.Variant : "")), attManager),
                                 "");
                 cells.Add(subCell);
             }
