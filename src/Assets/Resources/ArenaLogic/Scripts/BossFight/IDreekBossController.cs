@@ -171,7 +171,7 @@ public abstract class IDreekBossController : MonoBehaviour
 		accumulatedEarlyUltDamage += damagePayload.Value;
 		if (accumulatedEarlyUltDamage >= earlyUltDamageTakenTrigger)
 		{
-			StartCoroutine(CastUltEarly());
+			castUltCoroutine = StartCoroutine(CastUltEarly());
 		}
 		return damagePayload;
 	}
