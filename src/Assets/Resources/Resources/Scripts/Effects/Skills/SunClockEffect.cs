@@ -44,7 +44,8 @@ public class SunClockEffect : EffectBase
 
     public override void LoadAttributes(AttributeController attributeController)
     {
-        mode = sunCLock.GetSunTime();
+        if (!sunCLock) sunCLock = SunClockManager.Instance;
+        if (sunCLock) mode = sunCLock.GetSunTime();
 
         dawnEffects.ForEach(x => x.LoadAttributes(attributeController));
         nightEffects.ForEach(x => x.LoadAttributes(attributeController));
