@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CoreManagers : MonoBehaviour
 {
-    CoreManagers Instance;
+    static CoreManagers Instance;
     public void Awake()
     {
         if (Instance && Instance != this)
