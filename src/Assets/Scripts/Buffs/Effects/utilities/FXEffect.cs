@@ -25,7 +25,7 @@ public class FXEffect : EffectBase
         
         if (vfx)
         {
-            var atk = createOnTarget ? target.transform : createOnActivator ? activator.transform : owner.transform;
+            var atk = createOnTarget ? target.transform : createOnActivator ? (activator ? activator.transform : null) : (owner ? owner.transform : null);
 
             if (!atk)
                 return;
@@ -33,8 +33,9 @@ public class FXEffect : EffectBase
             var gameObject = Instantiate(vfx, atk.position, vfx.transform.rotation, attach ? atk : null);
             if (aimAtTarget)
             {
-                Transform transform1 = createOnTarget ? owner.transform : target.transform;
-                gameObject.transform.right = (transform1.position - atk.transform.position);
+                Transform transform1 = createOnTarget ? (owner ? owner.transform : null) : (target ? target.transform : null);
+                if (transform1)
+                    gameObject.transform.right = (transform1.position - atk.transform.position);
             }
             
             gameObject.SetActive(true);
