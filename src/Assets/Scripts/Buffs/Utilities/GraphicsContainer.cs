@@ -59,7 +59,7 @@ public class GraphicsContainer : MonoBehaviour
         }
         
         //add remaining outside renderers to list (equipped item, etc)
-        allRenderers.AddRange(auxiliaryRenderers);
+        allRenderers.AddRange(auxiliaryRenderers.FindAll(r => r != null));
 
         //save all original colors
         foreach (SpriteRenderer spriteRenderer in allRenderers)
