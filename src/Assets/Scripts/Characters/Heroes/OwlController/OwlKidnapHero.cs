@@ -31,6 +31,7 @@ public class OwlKidnapHero : MonoBehaviour
         if(!TargetSelectionHelper.GetAllUnitsInRadius(transform.position, radius, out List<EntityController> units,
                                                         entityController.Team))
         {
+            TargetIsKing();
             return;
         }
 
