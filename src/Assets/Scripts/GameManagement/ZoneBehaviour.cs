@@ -28,11 +28,14 @@ public class ZoneBehaviour : MonoBehaviour
     {
         
         yield return null;
-        if (forceOpen)
+        if (forceOpen && ZonesManager.Instance.GetZoneStatus(Data) == ZoneStates.Locked)
         {
             SetState(ZoneStates.Unlocked);
         }
-        SetState(ZonesManager.Instance.GetZoneStatus(Data));
+        else
+        {
+            SetState(ZonesManager.Instance.GetZoneStatus(Data));
+        }
     }
 
     public void SelectZone()
