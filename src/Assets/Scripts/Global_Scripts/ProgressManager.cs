@@ -188,7 +188,7 @@ public class ProgressManager : MonoBehaviour
             if (_hero.hero != null && heroesData.Any(i => i.hero == _hero.hero))
             {
                 var hero = heroesData.Find(i => i.hero == _hero.hero);
-                hero.perkCounter += _hero.perkCounter;
+                hero.perkCounter = _hero.perkCounter;
                 heroesData[heroesData.FindIndex(i => i.hero == _hero.hero)] = hero;
             }
         }
