@@ -20,7 +20,7 @@ public class PriorityConverter<T>
         removeList.Clear();
         
         foreach(var entry in addList)
-            funcList.Add(entry);
+            Add(entry);
         addList.Clear();
         
         return answer;
