@@ -109,8 +109,9 @@ public class InteractionNodeController : MonoBehaviour
 
     private void ApplyTriggerOnIndex(InteractionNodeTriggers _trigger)
     {
-        for (int index = 0; index < heroList.Count; index++)
+        for (int i = 0; i < heroList.Count; i++)
         {
+            int index = i;
             HeroDataRework hero = heroList[index];
             if (hero)
             {
@@ -509,7 +510,7 @@ public class InteractionNodeController : MonoBehaviour
             {
                 option.GetComponentsInChildren<Image>()[0].enabled = false;
                 option.GetComponentsInChildren<Image>()[3].enabled = false;
-                if (nodeOptions[_index] != "")
+                if (nodeOptions[nodeOptionContainers.IndexOf(option)] != "")
                 {   
                     option.GetComponent<Image>().enabled = false;
                     option.GetComponentsInChildren<Image>()[2].enabled = true;
