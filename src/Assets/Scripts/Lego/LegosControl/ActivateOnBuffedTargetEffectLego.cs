@@ -37,5 +37,6 @@ public class ActivateOnBuffedTargetEffectLego : EffectBase
 
     public override void LoadAttributes(AttributeController attributeController) {
         effects.ForEach(a => a.LoadAttributes(attributeController));
+        effectsFail.ForEach(a => a.LoadAttributes(attributeController));
     }
 }
