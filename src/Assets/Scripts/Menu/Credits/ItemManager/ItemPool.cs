@@ -26,6 +26,15 @@ public class ItemPool : MonoBehaviour
     }
     void OnEnable()
     {
+        foreach (ItemCellPool oldCell in cells)
+        {
+            if (oldCell == null) continue;
+            Transform root = oldCell.transform;
+            while (root.parent != null && root.parent != cellsPanel.transform) root = root.parent;
+            Destroy(root.parent == cellsPanel.transform ? root.gameObject : oldCell.gameObject);
+        }
+        cells.Clear();
+
         List<ItemData> itemList = new List<ItemData>();
         itemList.AddRange(ItemManager.Instance.itemListCommon);
         itemList.AddRange(ItemManager.Instance.itemListRare);
