@@ -12,6 +12,7 @@ public class CastOnTeamDeath : MonoBehaviour
 
     private EntityController entityController;
     private AttributeController attributeController;
+    private bool started;
     
 
     private void Awake()
@@ -22,7 +23,13 @@ public class CastOnTeamDeath : MonoBehaviour
 
     private void Start()
     {
+        started = true;
         DeathTriggerManager.Instance.OnEntityDie += Activate;
+    }
+
+    private void OnEnable()
+    {
+        if (started) DeathTriggerManager.Instance.OnEntityDie += Activate;
     }
 
     private void OnDisable()
