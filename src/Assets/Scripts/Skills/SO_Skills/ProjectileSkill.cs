@@ -70,7 +70,7 @@ public class ProjectileSkill : BaseSkill, IInjectorReceiver, IEffect
 
     public override bool TrySkill(out float cooldown)
     {
-        cooldown = AttributeController.CalculateCooldown(CooldownAttribute);
+        cooldown = AttributeController ? AttributeController.CalculateCooldown(CooldownAttribute) : Cooldown;
 
         if (!TargetSelectionHelper.GetClosestUnitInRadius(transform.position, Range, out var enemy, Entity.Team))
         {
@@ -100,6 +100,7 @@ public class ProjectileSkill : BaseSkill, IInjectorReceiver, IEffect
 
     protected void LoadAttributes()
     {
+        if (!AttributeController) return;
         foreach (var effect in ProjectileEffects)
         {
             effect.LoadAttributes(AttributeController);
