@@ -25,7 +25,11 @@ public class HeroPool : MonoBehaviour
 
     private void OnEnable()
     {
-        List<HeroDataRework> orderedheroes = HeroDataManager.Instance.possibleHeroes;
+        foreach (Transform child in cellsPanel.transform)
+            Destroy(child.gameObject);
+        cells.Clear();
+
+        List<HeroDataRework> orderedheroes = new List<HeroDataRework>(HeroDataManager.Instance.possibleHeroes);
         orderedheroes.AddRange(HeroDataManager.Instance.removedHeroesPool);
 
         foreach (HeroDataRework _hero in orderedheroes
