@@ -39,6 +39,7 @@ public class ChompEffect : EffectBase
         }
 
         chompedEntity.transform.position = CombatSpawner.Instance.ClampToScreen((Vector2)transform.position + (Random.insideUnitCircle * 2));
+        chompedEntity = null;
     }
 
     private IEnumerator EndChompRoutine()
