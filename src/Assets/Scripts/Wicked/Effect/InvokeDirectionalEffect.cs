@@ -27,7 +27,7 @@ public class InvokeDirectionalEffect : EffectBase
             position += target.transform.position - owner.transform.position;
         }
 
-        InvokeAtPosition(position.normalized * invokeDistance, owner, activator);
+        InvokeAtPosition(owner.transform.position + (position - owner.transform.position).normalized * invokeDistance, owner, activator);
     }
 
     public void InvokeAtPosition(Vector3 direction, EntityController owner, GameObject activator)
