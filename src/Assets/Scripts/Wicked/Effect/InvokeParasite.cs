@@ -45,6 +45,7 @@ public class InvokeParasite : EffectBase
         }
 
         entity.gameObject.SetActive(true);
+        effects.ForEach(x => x.Activate(entity, owner, activator));
     }
 
     public override void LoadAttributes(AttributeController attributeController)
