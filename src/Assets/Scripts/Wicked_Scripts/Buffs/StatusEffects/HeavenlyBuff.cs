@@ -11,6 +11,7 @@ public class HeavenlyBuff : BuffBase
     private AttributeController attributeController;
     private BuffController controller;
     private float timer;
+    private Coroutine maintainer;
 
     public HeavenlyBuff(float duration, AttributeValue damageFactor, AttributeValue armorFactor, Sprite sprite) : base()
     {
@@ -27,7 +28,7 @@ public class HeavenlyBuff : BuffBase
         attributeController.AddAttributeValue("ap", damageFactor);
         attributeController.AddAttributeValue("armor", armorFactor);
         controller = buffController;
-        buffController.StartCoroutine(BuffMaintainer());
+        maintainer = buffController.StartCoroutine(BuffMaintainer());
 
         if (Sprite)
         {
@@ -54,6 +55,11 @@ public class HeavenlyBuff : BuffBase
 
     public override void Deactivate()
     {
+        if (maintainer != null && controller)
+        {
+            controller.StopCoroutine(maintainer);
+        }
+        maintainer = null;
         attributeController.RemoveAttributeValue("ap", damageFactor);
         attributeController.RemoveAttributeValue("armor", armorFactor);
     }
