@@ -21,12 +21,12 @@ public class FrenzyBonus : MonoBehaviour
     private void Awake()
     {
         attributeController = gameObject.GetComponentPlugged<AttributeController>();
+        damage.Flat += MapGlobalInfo.currentLoop * 0.5f;
         Setup();
         if (controllingInstance)
         {
             return;
         }
-        damage.Flat += MapGlobalInfo.currentLoop * 0.5f;
         score = 0;
 
         controllingInstance = this;
@@ -110,7 +110,26 @@ public class FrenzyBonus : MonoBehaviour
             return;
         }
 
+        if (decayerRef != null)
+        {
+            StopCoroutine(decayerRef);
+            decayerRef = null;
+        }
+
+        foreach (FrenzyBonus bonus in frenzies)
+        {
+            for (int i = 0; i < score; i++)
+            {
+                bonus.DecreaseMeter();
+            }
+        }
+
         score = 0;
         DeathTriggerManager.Instance.OnEntityDie -= EnemyDies;
+        if (frenzyMeter != null)
+        {
+            Destroy(frenzyMeter.gameObject);
+        }
+        controllingInstance = null;
     }
 }
