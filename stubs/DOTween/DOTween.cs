@@ -43,7 +43,8 @@ namespace DG.Tweening
 
     public enum RotateMode
     {
-        Fast
+        Fast,
+        FastBeyond360
     }
 
     public interface IDOTweenInit

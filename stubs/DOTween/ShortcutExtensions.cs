@@ -44,10 +44,10 @@ namespace DG.Tweening
             };
 
         public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
-            => new TweenerCore<Quaternion, Vector3, QuaternionOptions>(target, () => target.rotation, q => target.rotation = q, endValue, duration, QuaternionPlugin.Instance);
+            => new TweenerCore<Quaternion, Vector3, QuaternionOptions>(target, () => target.rotation, q => target.rotation = q, endValue, duration, QuaternionPlugin.For(mode));
 
         public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
-            => new TweenerCore<Quaternion, Vector3, QuaternionOptions>(target, () => target.localRotation, q => target.localRotation = q, endValue, duration, QuaternionPlugin.Instance);
+            => new TweenerCore<Quaternion, Vector3, QuaternionOptions>(target, () => target.localRotation, q => target.localRotation = q, endValue, duration, QuaternionPlugin.For(mode));
 
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, Vector3 endValue, float duration)
             => new TweenerCore<Vector3, Vector3, VectorOptions>(target, () => target.localScale, v => target.localScale = v, endValue, duration, Vector3Plugin.Instance);

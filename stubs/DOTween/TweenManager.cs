@@ -244,10 +244,15 @@ namespace DG.Tweening.Core
         internal override Color Evaluate(Color start, Color change, float eased, bool snapping) => Add(start, Scale(change, eased));
     }
 
-    // Rotations tween their Euler angles (RotateMode.Fast: each axis takes the short way unless relative).
+    // Rotations tween their Euler angles (RotateMode.Fast: each axis takes the short way unless relative;
+    // RotateMode.FastBeyond360: the end value is reached, even beyond 360 degrees).
     internal sealed class QuaternionPlugin : TweenPlugin<Quaternion, Vector3>
     {
         internal static readonly QuaternionPlugin Instance = new QuaternionPlugin();
+        private static readonly QuaternionPlugin Beyond360 = new QuaternionPlugin { beyond360 = true };
+        private bool beyond360;
+
+        internal static QuaternionPlugin For(RotateMode mode) => mode == RotateMode.FastBeyond360 ? Beyond360 : Instance;
 
         internal override Vector3 ToValue(Quaternion value) => value.eulerAngles;
 
@@ -257,7 +262,7 @@ namespace DG.Tweening.Core
 
         internal override Vector3 Change(Vector3 start, Vector3 end, bool relative)
         {
-            if (relative) return end - start;
+            if (relative || beyond360) return end - start;
             Vector3 change = new Vector3(Wrap(end.x), Wrap(end.y), Wrap(end.z)) - start;
             return new Vector3(Shortest(change.x), Shortest(change.y), Shortest(change.z));
         }

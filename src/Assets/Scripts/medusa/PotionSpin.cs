@@ -7,6 +7,6 @@ public class PotionSpin : MonoBehaviour
 
     private void Start()
     {
-        transform.DORotate(Vector3.forward * -630f, duration);
+        transform.DORotate(Vector3.forward * -630f, duration, RotateMode.FastBeyond360);
     }
 }
