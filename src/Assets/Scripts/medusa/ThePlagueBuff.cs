@@ -195,7 +195,7 @@ public class ThePlagueBuff : BuffBase
             {
                 var newThePlague = new ThePlagueBuff();
 
-                newThePlague.DamageList = DamageList;
+                newThePlague.DamageList = new List<(EntityController, int, float)>(DamageList);
 
                 newThePlague.Id = Id;
                 newThePlague.Sprite = Sprite;
