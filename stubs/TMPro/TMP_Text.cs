@@ -1,4 +1,4 @@
-// Stand-in for TMPro.TMP_Text and TextMeshProUGUI (TextMesh Pro): they hold their text and font size and draw nothing.
+// Stand-in for TMPro.TMP_Text and TextMeshProUGUI (TextMesh Pro): they hold their text, font size and colour and draw nothing.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -19,6 +19,12 @@ namespace TMPro
         {
             get => m_fontSize;
             set => m_fontSize = value;
+        }
+
+        public float alpha
+        {
+            get => color.a;
+            set => color = new Color(color.r, color.g, color.b, value);
         }
     }
 

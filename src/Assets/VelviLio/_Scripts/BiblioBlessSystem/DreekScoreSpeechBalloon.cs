@@ -11,16 +11,27 @@ public class DreekScoreSpeechBalloon : MonoBehaviour
     private TMP_Text text;
 
     private bool hiding;
+    private float textAlpha;
+    private float balloonAlpha;
 
     private void Awake()
     {
         balloonImage = GetComponent<Image>();
         text = GetComponentInChildren<TMP_Text>();
+        textAlpha = text.alpha;
+        balloonAlpha = balloonImage.color.a;
     }
 
     public void SetUp(string translatedText)
     {
         gameObject.SetActive(true);
+        text.DOKill();
+        balloonImage.DOKill();
+        hiding = false;
+        text.alpha = textAlpha;
+        Color balloonColor = balloonImage.color;
+        balloonColor.a = balloonAlpha;
+        balloonImage.color = balloonColor;
         text.text = translatedText;
 
         coroutine = StartCoroutine(Timer());
