@@ -58,6 +58,7 @@ public class TargetXRandomSkill : BaseSkill
             {
                 pool = new List<EntityController>(targets);
             }
+            if (pool.IsEmpty()) { break; }
             EntityController entity = pool.Random();
             pool.Remove(entity);
 
