@@ -18,7 +18,7 @@ public class TooltipColumnController : MonoBehaviour
         {
             if (cell.Preset.OnlyVisibleWithShift)
             {
-                cell.gameObject.SetActive(false);
+                cell.gameObject.SetActive(shiftActive);
             }
             else
             {
