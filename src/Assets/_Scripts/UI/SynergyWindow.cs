@@ -10,7 +10,21 @@ namespace UI {
         [SerializeField] private Selectable titleSelectable;
         [SerializeField] private Selectable finalSelectable;
 
+        private bool started;
+
         private void Start() {
+            if (SynergyManager.GetInstance()) {
+                SynergyManager.OnSynergyChanged += Refresh;
+            }
+
+            Refresh();
+            started = true;
+        }
+
+        private void OnEnable() {
+            if (!started)
+                return;
+
             if (SynergyManager.GetInstance()) {
                 SynergyManager.OnSynergyChanged += Refresh;
             }
