@@ -26,7 +26,7 @@ public class TagUnlockSkillLego : MonoBehaviour
             break;
         }
 
-        if (notContains) return;
+        if (notContains && !invertConditional) return;
 
         skillsToUnlock.ForEach(x => x.SetActive(true));
     }
