@@ -45,6 +45,7 @@ public class CoolboyColdEye : BaseSkill
         yield return new WaitForSeconds(6f);
         bulletCounterSkill.EndColdEye();
         cooldownLego.EnterCooldown();
+        endRef = null;
     }
 
     void Cancel()
@@ -53,6 +54,7 @@ public class CoolboyColdEye : BaseSkill
         {
             StopCoroutine(endRef);
             cooldownLego.EnterCooldown();
+            endRef = null;
         }
     }
 
