@@ -33,7 +33,7 @@ public class CupidUltArrowLoader : MonoBehaviour
         OnHealPowerChange();
         UpdatePartner(true);
 
-        cupidOnHit.GainStacks(6);
+        cupidOnHit?.GainStacks(6);
 
         if (PartyController.Instance)
             PartyController.Instance.OnHeroSpawn += UpdatePartner;
@@ -42,7 +42,7 @@ public class CupidUltArrowLoader : MonoBehaviour
     public void PairFormed(bool isBoss)
     {
         if (lastPartner == null) UpdatePartner(null);
-        cupidOnHit.GainStacks(isBoss ? 4 : 1);
+        cupidOnHit?.GainStacks(isBoss ? 4 : 1);
     }
 
     private void WaveEnd()
@@ -78,6 +78,12 @@ public class CupidUltArrowLoader : MonoBehaviour
         if (partner == lastPartner && !forceNew)
             return;
 
+        if (cupidOnHit)
+        {
+            cupidOnHit.SetExtraDamage(new AttributeValue());
+            Destroy(cupidOnHit.gameObject);
+        }
+        cupidOnHit = null;
         lastPartner = partner;
         if (lastPartner == null) return;
 
