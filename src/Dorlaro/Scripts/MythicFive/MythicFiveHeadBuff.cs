@@ -31,7 +31,11 @@ public class MythicFiveHeadBuff : BuffBase
 
     private void OnDeath(Health health) => MythicFiveHeadController.Remove(this);
 
-    public override void Deactivate() => MythicFiveHeadController.Remove(this);
+    public override void Deactivate()
+    {
+        MythicFiveHeadController.Remove(this);
+        ChangeAttribute(new AttributeValue());
+    }
 
     public override void Stack(BuffBase newInstance)
     {
