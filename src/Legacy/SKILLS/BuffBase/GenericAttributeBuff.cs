@@ -11,6 +11,7 @@ public class GenericAttributeBuff : BuffBase
     public bool AlwaysReplace;
 
     private float timer;
+    private Coroutine maintainer;
 
     private BuffController controller;
     private BuffIcon icon;
@@ -35,7 +36,7 @@ public class GenericAttributeBuff : BuffBase
         }
 
         if (Duration > 0)
-            buffController.StartCoroutine(BuffMaintainer(Duration));
+            maintainer = buffController.StartCoroutine(BuffMaintainer(Duration));
 
         if (Sprite)
         {
@@ -87,6 +88,8 @@ public class GenericAttributeBuff : BuffBase
 
     public override void Deactivate()
     {
+        if (maintainer != null)
+            controller.StopCoroutine(maintainer);
         attributeController.RemoveAttributeValue(AttributeKey, AttributeValue);
     }
 
