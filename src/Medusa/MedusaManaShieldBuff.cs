@@ -50,7 +50,7 @@ public class MedusaManaShieldBuff : BuffBase
     {
         var result = payload;
 
-        float newPayload = payload.Value - currentValue;
+        float newPayload = Mathf.Max(payload.Value - currentValue, 0);
         float newShield = Mathf.Max(currentValue - payload.Value, 0);
 
         result.Value = newPayload;
