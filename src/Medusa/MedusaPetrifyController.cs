@@ -44,6 +44,7 @@ public class MedusaPetrifyController : MonoBehaviour
         {
             StopCoroutine(coneCoroutine);
             coneBase.SetActive(false);
+            targetEntity = null;
         }
     }
 
