@@ -39,8 +39,12 @@ public class AttributeController : MonoBehaviour
     public virtual List<AttKeyValue> GetStartingKeyValues() => startingKeyValues;
     public void SetNewOwner(AttributeController newOwner)
     {
+        if (isActiveAndEnabled && ownerAttributeController)
+            ownerAttributeController.OnAttributeChange -= TriggerAttributeChange;
         ownerAttributeController = newOwner;
         SetUpOwner();
+        if (isActiveAndEnabled && ownerAttributeController)
+            ownerAttributeController.OnAttributeChange += TriggerAttributeChange;
     }
     private void SetUpOwner()
     {
