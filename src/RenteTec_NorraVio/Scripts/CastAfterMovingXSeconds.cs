@@ -48,7 +48,7 @@ public class CastAfterMovingXSeconds : MonoBehaviour
         // From -95% to 500%
         movementDelta = attributeController.GetAttribute("mSpeed").Mult - attributeController.GetAttribute("mSlow").Mult;
         // From -0.95 to 5
-        movementDelta /= 500f;
+        movementDelta /= 100f;
 
         movementDelta = Mathf.Max(movementDelta, -0.95f);
     }
