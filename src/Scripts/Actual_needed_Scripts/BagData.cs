@@ -292,7 +292,7 @@ public class BagData : MonoBehaviour, ItemOwner, IWickedSaveable
             XmasItems.Clear();
             foreach (JToken t in (JArray)_xmasItems)
             {
-                if (t.Type == JTokenType.Null)
+                if (t.Type == JTokenType.Null || ItemManager.Instance.GetItemByID((string)t["ID"]) == null)
                 {
                     XmasItems.Add(null);
                 }
@@ -323,7 +323,7 @@ public class BagData : MonoBehaviour, ItemOwner, IWickedSaveable
             BagItems.Clear();
             foreach (JToken t in (JArray)_bagItems)
             {
-                if (t.Type == JTokenType.Null)
+                if (t.Type == JTokenType.Null || ItemManager.Instance.GetItemByID((string)t["ID"]) == null)
                 {
                     BagItems.Add(null);
                 }
