@@ -38,7 +38,7 @@ public class AchievementList : MonoBehaviour
         UpdateTitle();
         foreach (var achievement in achievements)
         {
-            Destroy(achievement);
+            Destroy(achievement.gameObject);
         }
         achievements.Clear();
 
