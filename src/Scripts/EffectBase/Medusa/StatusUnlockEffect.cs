@@ -28,6 +28,7 @@ public class StatusUnlockEffect : EffectBase
         var att = attributeController.GetAttribute(statusId);
 
         var num = isMult ? att.Mult : att.Flat;
+        active = false;
         if (num < valueToUnlock) return;
         
         active = true;
