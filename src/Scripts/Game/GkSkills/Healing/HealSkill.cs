@@ -24,6 +24,7 @@ public class HealSkill : BaseSkill, IHeal
     public void MultiplyHeal(float modifier)
     {
         healAmount *= modifier;
+        healAttribute = new AttributeValue(healAmount);
     }
 
     private void Awake()
