@@ -72,7 +72,7 @@ public class Health : MonoBehaviour
 
         OnBeforeHealDealt += (0, payload =>
             {
-                if (payload.Owner || payload.Owner == entityController) return payload;
+                if (!payload.Owner || payload.Owner == entityController) return payload;
                 
                 AttributeValue healBonus = attributeController.GetAttribute("heal");
                 payload.Value += healBonus;
@@ -126,13 +126,13 @@ public class Health : MonoBehaviour
 		damagePayload = OnBeforeDamageDealt.Invoke(damagePayload);
         if (damagePayload.Value <= 0) return damagePayload;
         
-        current -= damagePayload.Value;
         SpawnFloatingText(damagePayload.Value);
-        if (!damagePayload.IsLethal && damagePayload.Value > current)
+        if (!damagePayload.IsLethal && damagePayload.Value >= current)
         {
             damagePayload.Value = current - 1;
             current = 1;
         }
+        else current -= damagePayload.Value;
 
         OnChangedEvent?.Invoke(damagePayload.Value);
 
