@@ -11,6 +11,7 @@ public class BlockBuff : BuffBase
     private BuffController controller;
     private BuffIcon icon;
     private Health health;
+    private Coroutine maintainer;
 
     public BlockBuff()
     {
@@ -25,7 +26,7 @@ public class BlockBuff : BuffBase
         health.OnBeforeDamageDealt += (6, TakeHit);
 
         if (Duration > 0)
-            buffController.StartCoroutine(BuffMaintainer());
+            maintainer = buffController.StartCoroutine(BuffMaintainer());
 
         if (Sprite)
         {
@@ -74,6 +75,7 @@ public class BlockBuff : BuffBase
     public override void Deactivate()
     {
         health.OnBeforeDamageDealt -= (6, TakeHit);
+        if (maintainer != null) controller.StopCoroutine(maintainer);
     }
 
     private IEnumerator BuffMaintainer()
