@@ -237,7 +237,7 @@ public class InteractionNodeData : MonoBehaviour, IWickedSaveable
             JArray nodeNamesAux = (JArray)json;
 
             savedNodesToPick.Clear();
-            savedNodesToPick = nodeDataList.Where(x => nodeNamesAux.Contains(x.nodeName)).ToList();
+            savedNodesToPick = nodeDataList.Where(x => nodeNamesAux.Any(t => (string)t == x.nodeName)).ToList();
 
             if (savedNodesToPick.IsEmpty())
             {
