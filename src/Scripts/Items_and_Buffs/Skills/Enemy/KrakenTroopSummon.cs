@@ -21,7 +21,7 @@ public class KrakenTroopSummon : BaseSkill
         var p = posSummon;
         if (pos.x > 0)
         {
-            p *= Vector2.left;
+            p.x = -p.x;
         }
         foreach (var pos_i in troopPositions)
         {
