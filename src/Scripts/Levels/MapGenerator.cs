@@ -144,7 +144,8 @@ namespace BRAVETOR.Levels
 			        var _yPos = yPos + Random.Range(-yRange, yRange);
 			        var node = new MapNodeData()
 			        {
-				        Pos = new Vector2(xPos, _yPos)
+				        Pos = new Vector2(xPos, _yPos),
+				        Layer = layer
 			        };
 			        if (act == 2 && layer <= 1 && DifficultyManager.Instance.Difficulty != 0)
 			        {
