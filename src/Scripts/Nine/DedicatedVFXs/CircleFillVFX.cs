@@ -22,6 +22,7 @@ public class CircleFillVFX : MonoBehaviour, IDelayedActivation
 	private float maxSizeX;
 	private float maxSizeY;
 	private Coroutine coroutine;
+	private AudioSource chargingSource;
 	private EntityController entityController;
 
 	private void Awake()
@@ -41,7 +42,11 @@ public class CircleFillVFX : MonoBehaviour, IDelayedActivation
     public void Activate(float duration = -1)
     {
         if(coroutine != null)
+        {
             StopCoroutine(coroutine);
+            if (chargingSource)
+                Destroy(chargingSource.gameObject);
+        }
         coroutine = StartCoroutine(FillerRoutine(duration < 0? this.autoDuration : duration));
     }
 
@@ -50,6 +55,7 @@ public class CircleFillVFX : MonoBehaviour, IDelayedActivation
         AudioSource source = null;
         if (chargingSFX || endingSFX)
             source = new GameObject("OwlBossAudioClip", typeof(AudioSource)).GetComponent<AudioSource>();
+        chargingSource = source;
         if (chargingSFX)
         {
             source.loop = chargingSFXLoop;
@@ -68,6 +74,7 @@ public class CircleFillVFX : MonoBehaviour, IDelayedActivation
             yield return null;
         }
         
+		chargingSource = null;
 		if (endingSFX)
         {
             source.loop = false;
