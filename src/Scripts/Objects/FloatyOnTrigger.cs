@@ -20,6 +20,7 @@ public class FloatyOnTrigger : MonoBehaviour
 
     public void StopAnimation()
     {
+        mySequence?.Kill();
         transform.DOMoveY(startPoint.position.y, 0.01f);
     }
 }
