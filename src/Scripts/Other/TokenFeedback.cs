@@ -7,8 +7,6 @@ public class TokenFeedback : MonoBehaviour
 
     public void SetTokenTarget(SynergyData _synergy)
     {
-        Destroy(gameObject);
-
         int tokenIndex = ShopTokenPanel.Instance.FindTokenDisplayIndex(_synergy);
 
         if (tokenIndex != -1)
@@ -36,6 +34,6 @@ public class TokenFeedback : MonoBehaviour
     {
         if (tokenTarget == null) return;
 
-        transform.DOMove(tokenTarget.transform.TransformPoint(tokenTarget.GetComponent<ShopTokenDisplay>().GetPivot().position), 3f);
+        transform.DOMove(tokenTarget.transform.TransformPoint(tokenTarget.GetComponent<ShopTokenDisplay>().GetPivot().position), 3f).OnComplete(() => Destroy(gameObject));
     }
 }
