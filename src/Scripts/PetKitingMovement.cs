@@ -167,7 +167,7 @@ public class PetKitingMovement : MovementOperator
 		var direction = (transform.position - enemy.transform.position).normalized;
 		for(var i = 0; i < 4; i++)
 		{
-			point = new Ray2D(transform.position, direction).GetPoint(stopRadius * 0.75f);
+			point = new Ray2D(transform.position, direction).GetPoint(dangerRadius * 0.75f);
 			if(CombatSpawner.Instance.IsOnScreen(point))
 			{
 				break;
