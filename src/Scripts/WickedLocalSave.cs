@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Linq;
 using System.Globalization;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Collections.Generic;
 
@@ -13,6 +14,38 @@ public class WickedLocalSave
     private const string savesFolder = "Saves";
     private const string legacyFolder = "LegacySaves";
     private const string legacyFileName = "campaign1.bin";
+
+    private sealed class LegacySaveBinder : SerializationBinder
+    {
+        public override System.Type BindToType(string assemblyName, string typeName)
+        {
+            System.Type type = System.Type.GetType(typeName + ", " + assemblyName);
+            if (type == null || !IsAllowed(type))
+            {
+                throw new SerializationException("Unexpected type in save file: " + typeName);
+            }
+            return type;
+        }
+
+        private static bool IsAllowed(System.Type type)
+        {
+            if (type.IsArray)
+            {
+                return IsAllowed(type.GetElementType());
+            }
+            if (type.IsGenericType)
+            {
+                System.Type def = type.GetGenericTypeDefinition();
+                bool knownDefinition = def == typeof(Dictionary<,>) || def == typeof(List<>) || def == typeof(KeyValuePair<,>) || def == typeof(HashSet<>)
+                    || (def.Namespace == "System.Collections.Generic" && def.Name.Contains("EqualityComparer"))
+                    || def.Assembly == typeof(WickedLocalSave).Assembly;
+                return knownDefinition && type.GetGenericArguments().All(IsAllowed);
+            }
+            return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) || type == typeof(System.DateTime) || type == typeof(object)
+                || type.Assembly == typeof(WickedLocalSave).Assembly
+                || (type.Namespace == "System.Collections.Generic" && type.Name.Contains("EqualityComparer"));
+        }
+    }
 
     private string GetDirectory()
     {
@@ -116,6 +149,7 @@ public class WickedLocalSave
             return null;
         }
         BinaryFormatter formatter = new BinaryFormatter();
+        formatter.Binder = new LegacySaveBinder();
         FileStream stream = new FileStream(Path.Combine(GetDirectory(), legacyFileName), FileMode.Open);
         try {
             CampaignSaveData data = (CampaignSaveData)formatter.Deserialize(stream);
@@ -175,6 +209,7 @@ public class WickedLocalSave
         foreach (FileInfo file in files)
         {
             BinaryFormatter formatter = new BinaryFormatter();
+            formatter.Binder = new LegacySaveBinder();
             FileStream stream = new FileStream(file.FullName, FileMode.Open);
             try {
                 data = (Dictionary<string, object>)formatter.Deserialize(stream);
