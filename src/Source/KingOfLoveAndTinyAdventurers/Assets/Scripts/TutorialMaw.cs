@@ -10,6 +10,7 @@ public class TutorialMaw : MonoBehaviour
         if(MapGlobalInfo.actualLayer < 3)
         {
             gameObject.SetActive(false);
+            return;
         }
         else
         {
