@@ -7,8 +7,18 @@ public class ShopGoldCounter : MonoBehaviour
 {
     [SerializeField] TMP_Text text;
 
+    private bool started;
+
     void Start()
     {
+        SetText(ShopData.Instance.Gold);
+        ShopData.Instance.OnGoldChange += SetText;
+        started = true;
+    }
+
+    private void OnEnable()
+    {
+        if (!started) return;
         SetText(ShopData.Instance.Gold);
         ShopData.Instance.OnGoldChange += SetText;
     }
