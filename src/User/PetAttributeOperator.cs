@@ -20,7 +20,13 @@ public class PetAttributeOperator : MonoBehaviour, IEnterParty
     public void EnterParty(bool isLoad = false)
     {
         if (!isLoad) ItemManager.Instance.ReceivePartyItems(attributeController, factor);
+        ItemManager.Instance.OnPartyAttributeChange -= OnPartyAttributeChange;
         ItemManager.Instance.OnPartyAttributeChange += OnPartyAttributeChange;
+    }
+
+    private void OnDestroy()
+    {
+        if (ItemManager.Instance != null) ItemManager.Instance.OnPartyAttributeChange -= OnPartyAttributeChange;
     }
 
     private void OnPartyAttributeChange(string key, AttributeValue value, bool removing)
