@@ -40,9 +40,15 @@ public class TooltipAttributeOperator : MonoBehaviour, IEnterParty
         heroData.OnItemChange += OnItemChange;
     }
 
+    private void OnDestroy()
+    {
+        if (ItemManager.Instance != null) ItemManager.Instance.OnPartyAttributeChange -= OnPartyAttributeChange;
+    }
+
     public void EnterParty(bool isLoad = false)
     {
         if (!isLoad) ItemManager.Instance.ReceivePartyItems(entityController);
+        ItemManager.Instance.OnPartyAttributeChange -= OnPartyAttributeChange;
         ItemManager.Instance.OnPartyAttributeChange += OnPartyAttributeChange;
         foreach (var tc in tooltipChildren)
         {
