@@ -46,7 +46,7 @@ public class AoELineEffect : EffectBase
     {
         var transform = activator?.transform ?? owner.transform;
 
-        float distance = flexibleRange ? Vector3.Distance(direction, transform.position) : shape.x;
+        float distance = flexibleRange ? direction.magnitude : shape.x;
 
         var ray = new Ray(transform.position, direction);
 
