@@ -30,28 +30,23 @@ public class SirenTauntDiveEffect : EffectBase {
         if (entityController.OriginalTeam == (int) Team.Allies)
             buffController.ReceiveBuff(hideBuff = new HideBuff { Duration = duration + immortalityExtra, HideVisualsFlag = false}, owner);
 
-        activeHideCoroutine = StartCoroutine(ActivateHide());
+        activeHideCoroutine = StartCoroutine(ActivateHide(entityController, buffController, hideBuff));
     }
 
-    IEnumerator ActivateHide() {
-
-        if(activeHideCoroutine is not null) {
-            StopCoroutine(activeHideCoroutine);
-            if(hideBuff != null) hideBuff.UnhideVisuals();
-        }
+    IEnumerator ActivateHide(EntityController diveTarget, BuffController diveBuffs, HideBuff diveHide) {
 
         yield return new WaitForSeconds(duration);
 
-        if(entityController.OriginalTeam != (int) Team.Allies) yield break;
+        if(diveTarget.OriginalTeam != (int) Team.Allies) yield break;
 
-        if(hideBuff != null) hideBuff.HideVisuals();
+        if(diveHide != null) diveHide.HideVisuals();
 
-        buffController.ReceiveBuff(new DisarmBuff { Duration = immortalityExtra}, null);
+        diveBuffs.ReceiveBuff(new DisarmBuff { Duration = immortalityExtra}, null);
 
         splashFXIn?.TrySkill(out float cd);
 
         if(KingController.Instance)
-            entityController.transform.position = KingController.Instance.transform.position;
+            diveTarget.transform.position = KingController.Instance.transform.position;
 
         yield return new WaitForSeconds(immortalityExtra);
 
