@@ -128,5 +128,6 @@ public class FadeAndDie : MonoBehaviour
     {
         singleActivation = false;
         sequence?.Kill(false);
+        StopAllCoroutines();
     }
 }
