@@ -85,7 +85,7 @@ public class ItemManager : MonoBehaviour
         var ids = _id.Split(" ");
         foreach (string id in ids)
         {
-            var item = itemList[System.Int32.Parse(id)];
+            var item = GetItemByID(System.Int32.Parse(id).ToString());
             List<ItemData> _ = item.Rarity switch
             {
                 "common" => itemListCommon,
