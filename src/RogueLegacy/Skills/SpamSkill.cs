@@ -10,7 +10,7 @@ public class SpamSkill : ProjectileSkill
 
     public override bool TrySkill(out float cooldown)
     {
-        cooldown = AttributeController.CalculateCooldown(CooldownAttribute);
+        cooldown = AttributeController ? AttributeController.CalculateCooldown(CooldownAttribute) : Cooldown;
         var pos = Random.insideUnitCircle * Range + (Vector2)transform.position;
         var dummyProjectile = Instantiate(DummyProjectilePrefab, transform.position, Quaternion.identity);
         dummyProjectile.gameObject.SetActive(true);

@@ -9,7 +9,7 @@ public class VolleyProjectileSkill : ProjectileSkill
 
     public override bool TrySkill(out float cooldown)
     {
-        cooldown = AttributeController.CalculateCooldown(CooldownAttribute);
+        cooldown = AttributeController ? AttributeController.CalculateCooldown(CooldownAttribute) : Cooldown;
 
         EntityController entityController;
         if (!TargetSelectionHelper.GetClosestUnitInRadius(transform.position, Range, out entityController, Entity.Team))
