@@ -8,6 +8,7 @@ public class DamageModifierBuff : BuffBase
     private readonly float duration;
 
     private float timer;
+    private Coroutine maintainer;
 
     BuffController controller;
     BuffIcon icon;
@@ -26,7 +27,7 @@ public class DamageModifierBuff : BuffBase
         attributeController = buffController.GetComponent<AttributeController>();
         attributeController.AddAttributeValue("dmg", new AttributeValue(0, damageFactor));
         controller = buffController;
-        buffController.StartCoroutine(BuffMaintainer());
+        maintainer = buffController.StartCoroutine(BuffMaintainer());
 
         if (Sprite)
         {
@@ -52,6 +53,7 @@ public class DamageModifierBuff : BuffBase
 
     public override void Deactivate()
     {
+        if (maintainer != null) controller.StopCoroutine(maintainer);
         attributeController.RemoveAttributeValue("dmg", new AttributeValue(0, damageFactor));
     }
 

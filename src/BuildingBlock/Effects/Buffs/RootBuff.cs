@@ -6,6 +6,7 @@ public class RootBuff : BuffBase
     public float Duration = 0f;
     public bool HardStop = false;
     private float timer;
+    private Coroutine maintainer;
 
     private BuffController controller;
     private BuffIcon icon;
@@ -21,7 +22,7 @@ public class RootBuff : BuffBase
         controller = buffController;
         movementController = buffController.GetComponent<MovementController>();
         movementController.LockMovement(HardStop);
-        if (Duration > 0) buffController.StartCoroutine(BuffMaintainer());
+        if (Duration > 0) maintainer = buffController.StartCoroutine(BuffMaintainer());
         if (Sprite)
         {
             icon = buffController.RequestBuffIcon(Id);
@@ -39,6 +40,7 @@ public class RootBuff : BuffBase
 
     public override void Deactivate()
     {
+        if (maintainer != null) controller.StopCoroutine(maintainer);
         movementController.UnlockMovement();
     }
 

@@ -7,6 +7,7 @@ public class AttackSpeedModifierBuff : BuffBase
     private readonly float factor;
     private readonly float duration;
     private float timer;
+    private Coroutine maintainer;
     private BuffController controller;
     private AttributeController attributeController;
 
@@ -25,7 +26,7 @@ public class AttackSpeedModifierBuff : BuffBase
         attributeController.AddAttributeValue(AttributeConstants.Cooldown, new AttributeValue(0, factor));
 
         controller = buffController;
-        buffController.StartCoroutine(BuffMaintainer());
+        maintainer = buffController.StartCoroutine(BuffMaintainer());
 
         if (Sprite)
         {
@@ -47,6 +48,7 @@ public class AttackSpeedModifierBuff : BuffBase
 
     public override void Deactivate()
     {
+        if (maintainer != null) controller.StopCoroutine(maintainer);
         attributeController.RemoveAttributeValue(AttributeConstants.Cooldown, new AttributeValue(0, factor));
     }
 
