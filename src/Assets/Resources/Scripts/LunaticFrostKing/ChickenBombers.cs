@@ -87,7 +87,7 @@ public class ChickenBombers : MonoBehaviour
         Vector2 originalPosition = new Vector2(15f, 10f);
         if (Random.value > 0.5f)
         {
-            originalPosition *= Vector2.left;
+            originalPosition.x = -originalPosition.x;
         }
         for (int i = 0; i < 3; i++)
         {
