@@ -238,6 +238,13 @@ namespace Tests
 
             List<string> numbers = Commands.Find("Combat/FloatingTexts").GetComponentsInChildren<TMPro.TMP_Text>().Select(t => t.text).ToList();
             Assert.Equal(new[] { "10!", "1", "5", "5", "5", "5", "5" }, numbers);
+
+            // A hit that may not kill (the Owl's while it flies) takes what the armour leaves of it, and only a hit of
+            // the whole health or more leaves 1.
+            knight.TakeDamage(new DamagePayload(28) { IsLethal = false });
+            Assert.Equal(30f - 20f, knight.GetCurrent(), 3);
+            knight.TakeDamage(new DamagePayload(100) { IsLethal = false });
+            Assert.Equal(1f, knight.GetCurrent(), 3);
             Assert.Empty(Engine.Exceptions);
         }
 
@@ -265,6 +272,17 @@ namespace Tests
             Frames.Run(Frames.ForSeconds(2.5f));
             Assert.Equal(cdr, attributes.GetAttribute("cdr").Mult, 3);
             Assert.DoesNotContain("buffRage", Commands.Show(knight.gameObject));
+
+            // A Block used up before its time, then received again, lasts the new Block's time.
+            Health berserker = Unit("Berserker");
+            BuffController buffs = berserker.GetComponent<BuffController>();
+            buffs.ReceiveBuff(new BlockBuff { Quantity = 1, Duration = 3 });
+            Frames.Run(Frames.ForSeconds(1));
+            berserker.TakeDamage(new DamagePayload(1));
+            Assert.False(buffs.TryGetBuff("Block", out _));
+            buffs.ReceiveBuff(new BlockBuff { Quantity = 99, Duration = 6 });
+            Frames.Run(Frames.ForSeconds(3));
+            Assert.True(buffs.TryGetBuff("Block", out _));
             Assert.Empty(Engine.Exceptions);
         }
 

@@ -256,6 +256,8 @@ namespace Tests
             heroes.CheckUnlockedHeroes();
             Assert.Equal(new[] { "druid", "ranger" }, heroes.possibleHeroes.Where(h => h.Zone != ZoneId.Noone).Select(h => h.ID).OrderBy(i => i));
             Assert.Contains(heroes.lockedHeroes, h => h.ID == "treant");
+            heroes.GenerateRunHeroPool();
+            Assert.DoesNotContain("treant", heroes.RunHeroPool);
 
             AchievementManager.Instance.ApplyProgress("Boss1", 1);
             heroes.CheckUnlockedHeroes();

@@ -1,7 +1,9 @@
 // J3 zones, J22 the map of nodes, J23 mystery and treasure events.
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using BRAVETOR.Levels;
+using Newtonsoft.Json.Linq;
 using Player;
 using TMPro;
 using UnityEngine;
@@ -228,7 +230,7 @@ namespace Tests
         [Fact]
         public void AMysteryNodesChoiceGivesWhatItSaysAndTheMapSurvivesARestart()
         {
-            Game.Fresh();
+            string data = Game.Fresh();
             Boot();
             InteractionNodeData.Instance.forceStartWithInteractions = true;
             OnlyEvent("Campfire");
@@ -252,6 +254,9 @@ namespace Tests
             Boot();
             Run("click Canvas/MainMenu/Continue");
             Assert.Equal("Shop Rework", SceneManager.GetActiveScene().name);
+            // The events left to draw come back too (the shop saves them again): only the Campfire was left.
+            JObject saved = JObject.Parse(File.ReadAllText(Directory.GetFiles(Path.Combine(data, "Saves"), "Save_1_*.king").Max()));
+            Assert.Equal(new[] { "Campfire" }, saved["InteractionNodeData"]["nodesToPick"].Select(n => ((string)n).Trim()));
             Run("click Canvas/Go");
             Assert.Equal(before, MapProgress.Instance.mapStructure.Select(d => (d.ID, d.Layer, d.Visited)).ToList());
             MapNode visited = Nodes().Single(n => n.Visited);
