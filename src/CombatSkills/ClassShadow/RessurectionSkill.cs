@@ -10,6 +10,7 @@ public class RessurectionSkill : BaseSkill
     [SerializeField] List<string> phrases = new List<string>() { "You are not done!", "Emerald Light, guide us!", "Not yet!"};
     float resDelay = 4f;
     private bool resUsed;
+    private bool started;
     static List<(int heroIdentity, HeroDataRework heroData, EntityController entity)> onRespawnQueue = new List<(int heroIdentity, HeroDataRework heroData, EntityController entity)>();
 
     private EntityController entityController;
@@ -30,7 +31,13 @@ public class RessurectionSkill : BaseSkill
     protected override void Start()
     {
         base.Start();
+        started = true;
         CombatSpawner.Instance.OnEndWave += EndWave;
+    }
+
+    void OnEnable()
+    {
+        if (started) CombatSpawner.Instance.OnEndWave += EndWave;
     }
 
     void OnDisable()

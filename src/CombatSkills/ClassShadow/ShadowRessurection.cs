@@ -9,6 +9,7 @@ public class ShadowRessurection : MonoBehaviour
 
     private EntityController entity;
     private AttributeController attributeController;
+    private bool started;
 
     List<EntityController> stageNanas = new List<EntityController>();
 
@@ -23,7 +24,13 @@ public class ShadowRessurection : MonoBehaviour
         if(DifficultyManager.Instance.Difficulty == 2)
             resDelay -= 3f;
         stageNanas = CombatManager.GetInstance().GetStageNanas();
+        started = true;
         DeathTriggerManager.Instance.OnEntityDie += OnEntityDeath;
+    }
+
+    private void OnEnable()
+    {
+        if (started) DeathTriggerManager.Instance.OnEntityDie += OnEntityDeath;
     }
 
     private void OnDisable()

@@ -23,6 +23,14 @@ public class ForestBossAmbientMusic : MonoBehaviour
         init = true;
     }
 
+    private void OnEnable()
+    {
+        if(init)
+        {
+            AudioVolumes.OnAnyChange += AttAudio;
+        }
+    }
+
     private void OnDisable()
     {
         if(init)

@@ -14,6 +14,7 @@ public class WaveTriggerSkill : MonoBehaviour
 
     EntityController entity;
     AttributeController attributeController;
+    private bool started;
 
     private void Awake()
     {
@@ -23,11 +24,17 @@ public class WaveTriggerSkill : MonoBehaviour
 
     private void Start()
     {
+        started = true;
         CombatSpawner.Instance.OnEndWave += TriggerEffects;
         if (castOnStart)
         {
             TriggerEffects();
         }
+    }
+
+    private void OnEnable()
+    {
+        if (started) CombatSpawner.Instance.OnEndWave += TriggerEffects;
     }
 
     void OnDisable()

@@ -13,6 +13,7 @@ public class CastOnHealthDropLego : MonoBehaviour
     private Health health;
     private float breakpointThreshold;
     private float nextStep;
+    private bool started;
 
     void Awake() {
         health = gameObject.GetComponentPlugged<Health>();
@@ -31,6 +32,15 @@ public class CastOnHealthDropLego : MonoBehaviour
         }
         Reset();
 
+        started = true;
+        health.OnChangedEvent += OnChange;
+        if(resetOnWaveEnd) {
+            CombatSpawner.Instance.OnEndWave += Reset;
+        }
+    }
+
+    void OnEnable() {
+        if(!started) { return; }
         health.OnChangedEvent += OnChange;
         if(resetOnWaveEnd) {
             CombatSpawner.Instance.OnEndWave += Reset;

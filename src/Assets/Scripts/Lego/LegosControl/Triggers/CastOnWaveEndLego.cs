@@ -6,13 +6,19 @@ public class CastOnWaveEndLego : MonoBehaviour
     private bool castOnStart;
     [SerializeField]
     private BaseSkill nextSkill;
+    private bool started;
 
     private void Start() {
         if(castOnStart) {
             CastNext();
         }
 
+        started = true;
         CombatSpawner.Instance.OnEndWave += CastNext;
+    }
+
+    private void OnEnable() {
+        if(started) CombatSpawner.Instance.OnEndWave += CastNext;
     }
 
     private void OnDisable() {

@@ -4,10 +4,16 @@ public class CastOnWaveStart : MonoBehaviour
 {
     [SerializeField]
     private BaseSkill nextSkill;
+    private bool started;
 
     void Start()
     {
+        started = true;
         CombatSpawner.Instance.OnStartWave += CastNext;
+    }
+
+    private void OnEnable() {
+        if(started) CombatSpawner.Instance.OnStartWave += CastNext;
     }
 
     private void OnDisable() {

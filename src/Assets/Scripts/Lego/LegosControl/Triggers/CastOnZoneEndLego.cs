@@ -4,10 +4,16 @@ public class CastOnZoneEndLego : MonoBehaviour
 {
     [SerializeField]
     private BaseSkill nextSkill;
+    private bool started;
 
     void Start()
     {
+        started = true;
         CombatSpawner.Instance.OnCombatEnd += CastNext;
+    }
+
+    private void OnEnable() {
+        if(started) CombatSpawner.Instance.OnCombatEnd += CastNext;
     }
 
     private void OnDisable() {

@@ -18,6 +18,7 @@ public class LichEggController : MonoBehaviour
     List<LichPointFollowerSetter> liches = new List<LichPointFollowerSetter>();
 
     int currentKills = 0;
+    private bool started;
 
     private static List<LichEggController> lichEggControllers = new List<LichEggController>();
 
@@ -42,6 +43,7 @@ public class LichEggController : MonoBehaviour
 
     private void Start()
     {
+        started = true;
         DeathTriggerManager.Instance.OnEntityDie += UnitDeath;
         if (entity.partyDataPosition != -1)
         {
@@ -49,6 +51,11 @@ public class LichEggController : MonoBehaviour
         }
 
         StartCoroutine(SummonRoutine());
+    }
+
+    private void OnEnable()
+    {
+        if (started) DeathTriggerManager.Instance.OnEntityDie += UnitDeath;
     }
 
     private void OnDisable()

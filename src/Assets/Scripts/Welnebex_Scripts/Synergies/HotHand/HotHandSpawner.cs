@@ -6,6 +6,7 @@ public class HotHandSpawner : MonoBehaviour
     [SerializeField] private DummyProjectile hotHandPrefab;
     [SerializeField] private EntityController entity;
     public HotHandEffect hotHandEffect;
+    private bool started;
 
 
     public static HotHandSpawner Instance;
@@ -22,8 +23,14 @@ public class HotHandSpawner : MonoBehaviour
     }
     private void Start()
     {
+        started = true;
         CombatSpawner.Instance.OnEndWave += SpawnHotHand;
         SpawnHotHand();
+    }
+
+    private void OnEnable()
+    {
+        if (started) CombatSpawner.Instance.OnEndWave += SpawnHotHand;
     }
 
     private void OnDisable()

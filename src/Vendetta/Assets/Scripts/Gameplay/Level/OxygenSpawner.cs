@@ -10,6 +10,7 @@ public class OxygenSpawner : MonoBehaviour
 
     private float delayTimer;
     private EntityController entityController;
+    private bool started;
 
     private void Awake()
     {
@@ -19,7 +20,13 @@ public class OxygenSpawner : MonoBehaviour
     private void Start()
     {
         Spawn();
+        started = true;
         CombatSpawner.Instance.OnEndWave += Spawn;
+    }
+
+    private void OnEnable()
+    {
+        if (started) CombatSpawner.Instance.OnEndWave += Spawn;
     }
 
     private void OnDisable()

@@ -12,11 +12,18 @@ public class SunClockCast : MonoBehaviour
     private BaseSkill neutralNightSkill;
 
     private SunClockManager sunCLock;
+    private bool started;
 
     private void Start()
     {
         sunCLock = SunClockManager.Instance;
+        started = true;
         sunCLock.OnSunTimeChange += SunCast;
+    }
+
+    private void OnEnable()
+    {
+        if (started) sunCLock.OnSunTimeChange += SunCast;
     }
 
     private void OnDisable()

@@ -4,11 +4,18 @@ public class SunClockDisabler : MonoBehaviour
 {
     [SerializeField]
     private GameObject sunAura;
+    private bool started;
 
     private void Start()
     {
         Change(SunClockManager.Instance.GetSunTime());
+        started = true;
         SunClockManager.Instance.OnSunTimeChange += Change;
+    }
+
+    private void OnEnable()
+    {
+        if (started) SunClockManager.Instance.OnSunTimeChange += Change;
     }
 
     private void OnDisable()

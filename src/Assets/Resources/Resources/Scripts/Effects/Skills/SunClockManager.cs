@@ -28,6 +28,7 @@ public class SunClockManager : MonoBehaviour
     private int originalTeam = -1;
 
     private bool ready = false;
+    private bool started;
 
     private void Awake()
     {
@@ -59,7 +60,16 @@ public class SunClockManager : MonoBehaviour
 
         StartCoroutine(SunCycle());
 
+        started = true;
         if (originalTeam != 1 && !CombatSpawner.Instance.IsElite())
+        {
+            CombatSpawner.Instance.OnEndWave += DestroyOnWaveEnd;
+        }
+    }
+
+    private void OnEnable()
+    {
+        if (started && originalTeam != 1 && !CombatSpawner.Instance.IsElite())
         {
             CombatSpawner.Instance.OnEndWave += DestroyOnWaveEnd;
         }

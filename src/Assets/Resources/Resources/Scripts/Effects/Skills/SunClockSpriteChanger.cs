@@ -24,6 +24,7 @@ public class SunClockSpriteChanger : MonoBehaviour
     private Color neutralColor = Color.white;
 
     private SunClockManager sunCLock;
+    private bool started;
 
     private GraphicsContainer graphicsContainer;
     private AttributeController attributeController;
@@ -38,7 +39,13 @@ public class SunClockSpriteChanger : MonoBehaviour
     {
         sunCLock = SunClockManager.Instance;
         ChangeSprite(sunCLock.GetSunTime());
+        started = true;
         sunCLock.OnSunTimeChange += ChangeSprite;
+    }
+
+    private void OnEnable()
+    {
+        if (started) sunCLock.OnSunTimeChange += ChangeSprite;
     }
 
     private void OnDisable()
