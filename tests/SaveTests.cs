@@ -100,6 +100,11 @@ namespace Tests
                 "ShopData", "PartyData", "BagData", "InteractionNodeData", "MapProgress" }.OrderBy(k => k),
                 JObject.Parse(save).Properties().Select(p => p.Name).OrderBy(k => k));
             Assert.Equal(save, File.ReadAllText(Path.Combine(data, "Steam", "remote", "Save_1")));
+            // An item no longer in the game leaves its slot empty, and the rest of the bag loads.
+            JObject edited = JObject.Parse(save);
+            edited["BagData"]["BagItems"][0] = new JObject { ["ID"] = "9999" };
+            File.WriteAllText(Path.Combine(data, "Saves", LocalSaves(data).Last()), edited.ToString());
+            File.WriteAllText(Path.Combine(data, "Steam", "remote", "Save_1"), edited.ToString());
 
             Restart();
             Assert.True(Commands.Find("Canvas/MainMenu/Continue").GetComponent<Button>().interactable);
