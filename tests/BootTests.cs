@@ -10,7 +10,7 @@ namespace Tests
 {
     public class BootTests
     {
-        // J1, J2: the splash hands over to the core managers, which hand over to the menu once loaded; a new run
+        // The splash hands over to the core managers, which hand over to the menu once loaded; a new run
         // from the menu goes to the first shop.
         [Fact]
         public void BootReachesTheMenuWithTheCoreManagersAndANewRunGoesThroughTheZonesToTheFirstShop()

@@ -1,4 +1,4 @@
-// J27 boss fights and J28 the Dreek zone, through the player: a run set up as the map sets it (the zone chosen, the
+// Boss fights and the Dreek zone, through the player: a run set up as the map sets it (the zone chosen, the
 // party, the node's waves loaded by CombatManager), the combat scene loaded, and the fight played with typed commands
 // (the Health context menu deals the damage); then the rules they rest on.
 using System.Linq;
@@ -96,7 +96,7 @@ namespace Tests
             catch (System.Exception) { return false; }
         }
 
-        // J27: the Forest's boss node starts the Druid; his bar follows the damage dealt, his second form comes at half
+        // The Forest's boss node starts the Druid; his bar follows the damage dealt, his second form comes at half
         // health with the boss music's moment; beating him ends the run as won, completes Forest and unlocks Frost.
         [Fact]
         public void TheBossNodeStartsTheZoneBossAndBeatingItCompletesTheZone()
@@ -214,7 +214,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J27, the Frost: its boss node starts the Owl. It dives onto the lit bonfire and puts it out (another one lights),
+        // The Frost: its boss node starts the Owl. It dives onto the lit bonfire and puts it out (another one lights),
         // and shows its bar; in its frost cocoon a hit from afar barely scratches it. At half health it flies off: the
         // bonfires die, the boss music plays its moment, it turns white, its shadow sweeps the field leaving frost zones,
         // one bonfire comes back and the global blizzard falls there; it snatches a hero into an egg and lands again with
@@ -320,7 +320,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J27, the Dreek gods' own parts: Ares walks at the party and cleaves before him after a charge; Zeus keeps to the
+        // The Dreek gods' own parts: Ares walks at the party and cleaves before him after a charge; Zeus keeps to the
         // arena's edge and jumps across it to the opposite side. From half health Ares calls his hellhounds and Zeus sets
         // a storm cloud over the arena that strikes the party.
         [Fact]
@@ -411,7 +411,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J28: in a Dreek fight the King stands on the red god's side, so every kill scores for Ares: the score and the
+        // In a Dreek fight the King stands on the red god's side, so every kill scores for Ares: the score and the
         // floor's colour move; the fight's end scores the round for red, the shop shows it, and the save keeps it.
         [Fact]
         public void KillsOnTheRedSideScoreTheRoundForAresAndTheSaveKeepsIt()

@@ -54,7 +54,7 @@ namespace Tests
             for (int f = 0; f < Frames.ForSeconds(seconds) && !done(); f++) Frames.Run(1);
         }
 
-        // J24: the stage's waves come from its wave files: the wave counter has a node a wave, and the first wave
+        // The stage's waves come from its wave files: the wave counter has a node a wave, and the first wave
         // ("a: 2 sk" in the middle column) spawns its two skeletons; felling them brings the next wave.
         [Fact]
         public void EnteringAFightSpawnsTheWavesOfItsWaveFile()
@@ -80,7 +80,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J25: the King walks where the stick (or WASD) points and the party keeps its formation around him; when he falls
+        // The King walks where the stick (or WASD) points and the party keeps its formation around him; when he falls
         // the fight is lost.
         [Fact]
         public void TheKingMovesOnTheStickThePartyFollowsAndHisFallLosesTheFight()
@@ -110,7 +110,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J26: heroes and enemies use their skills on their own: hits show as damage numbers and on the HP bars, the
+        // Heroes and enemies use their skills on their own: hits show as damage numbers and on the HP bars, the
         // Knight's guard puts its Block buff up, and each hero's damage is counted for the MVP.
         [Fact]
         public void HeroesAndEnemiesUseTheirSkillsOnTheirOwn()
@@ -129,7 +129,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J20: the party's synergies show in the HUD, and every unit of the party gets the bonus of the tier each synergy
+        // The party's synergies show in the HUD, and every unit of the party gets the bonus of the tier each synergy
         // reached: two Protagonists give each the Protagonist skill, two Tough heroes give each 1 armour; one Rusher, nothing.
         [Fact]
         public void ThePartysSynergiesShowAndGiveTheirBonuses()
@@ -150,7 +150,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J29: the party wins its fight; the end screen shows the fight's gold, the MVP gets a token, and Continue goes
+        // The party wins its fight; the end screen shows the fight's gold, the MVP gets a token, and Continue goes
         // on to the shop with the gold added.
         [Fact]
         public void TheLastWavesEndShowsTheRewardsAndTheRunGoesOnToTheShop()
@@ -177,7 +177,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J30: once the run is won, the end screen offers to go on: the next zone's second act, one loop further, from
+        // Once the run is won, the end screen offers to go on: the next zone's second act, one loop further, from
         // the shop; its enemies carry the loop's stats and heroes may level further.
         [Fact]
         public void AWonRunGoesOnToTheNextLoop()

@@ -1,4 +1,4 @@
-// J34: the seasonal events (EventSetter once per version, the Christmas tree and its gifts, ActivateOnEvent, EventOverlay)
+// The seasonal events (EventSetter once per version, the Christmas tree and its gifts, ActivateOnEvent, EventOverlay)
 // and the fun modes (JustKing: KingSpriteChanger, JKJKBuff, KingDamageReduction), and the debug helpers (Cheat, the
 // [ContextMenu] items, DebugSpash) called as a caller would, through the start.
 using System;
@@ -104,7 +104,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J34 rules: each gift takes up to 15 of the tree's points, its rarity by fives (15: legendary, 5: rare, less:
+        // Each gift takes up to 15 of the tree's points, its rarity by fives (15: legendary, 5: rare, less:
         // common); with no points the three gifts are coal. A gift taken to the bag leaves the tree's list.
         [Fact]
         public void TheTreesGiftsAreAsRichAsItsPointsAndCoalWithoutThem()
@@ -129,7 +129,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J34 rules: EventSetter sets the events once a version: a normal build switches them off on the first start of
+        // EventSetter sets the events once a version: a normal build switches them off on the first start of
         // its version, not on the next starts (an event switched on stays), and again on a new version. The tree's points
         // are kept in the bag's save (BagData.xmasPermanence), the JustKing victory in FunStuff's, across restarts.
         [Fact]
@@ -178,7 +178,7 @@ namespace Tests
             return before - unit.GetCurrent();
         }
 
-        // J34 rules: each hero of the party takes a quarter off the damage the King takes (KingDamageReduction). In the
+        // Each hero of the party takes a quarter off the damage the King takes (KingDamageReduction). In the
         // JustKing mode (a run modifier) the first shop's Go needs no hero, and in the fights the King, alone, takes the
         // damage whole and carries the bag's items (JKJKBuff: their stats).
         [Fact]

@@ -1,4 +1,4 @@
-// J13: the input scheme (InputTypeManager, kept in PlayerPrefs "InputType"), which changes the keys that steer the King
+// The input scheme (InputTypeManager, kept in PlayerPrefs "InputType"), which changes the keys that steer the King
 // (PlayerInputMovement), and the keys and controller path through the UI: the navigation keys move the selection, Enter
 // and Backspace reach the top input state (InputManager, the *InputState classes, the controller cursor).
 using System.Collections.Generic;
@@ -54,7 +54,7 @@ namespace Tests
             return Vector3.Distance(from, KingController.Instance.transform.position);
         }
 
-        // J13: the mouse in use, a fight starts on the scheme chosen in the options, "WASD/Mouse" at first: the arrows move
+        // The mouse in use, a fight starts on the scheme chosen in the options, "WASD/Mouse" at first: the arrows move
         // the King as W does. Switching the scheme in the options steers him at once by its keys: on "Twin Sticks" the
         // arrows only turn him, on "WASD/Arrows Only" (the mouse aims, its buttons move him) W no longer moves him. The
         // scheme is kept.
@@ -81,7 +81,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J13 rules: from the menu to the first shop with keys alone, the selection moves along the navigation links and
+        // From the menu to the first shop with keys alone, the selection moves along the navigation links and
         // Enter presses what is selected; in the shop each input state hands over on its key: Enter on a hero for sale opens
         // its options (the cursor's options change, the party's slots show their direction), Backspace closes them, and an
         // arrow then sends the hero to that slot of the party (up: the front).
@@ -122,7 +122,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J13 rules: a selected option row takes left and right: the input scheme (ButtonOptionSelector) goes round its four
+        // A selected option row takes left and right: the input scheme (ButtonOptionSelector) goes round its four
         // choices both ways; a volume slider (SliderSelector) moves while the key is held and stops when it is released.
         [Fact]
         public void TheSelectedOptionRowsTakeLeftAndRight()
@@ -147,7 +147,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J13: the shop after a fight, with keys alone. The selection starts on the first hero for sale and the arrows move
+        // The shop after a fight, with keys alone. The selection starts on the first hero for sale and the arrows move
         // it to the nearest cell that way on screen. Enter picks a hero and an arrow buys it into that party slot (left);
         // Enter picks an item and B buys it into the bag (Backspace lets go); below the items is the Maw; Enter and an arrow
         // put an item on that slot's hero; X sells the selected party hero to the Maw (its tokens, its item to the bag), then

@@ -1,5 +1,5 @@
-// The main menu (J2), difficulty and run modifiers (J4), audio volumes (J10), display and comfort options (J11),
-// language (J12) and the pause menu (J14), played through the start as a player would, then the rules they rest on.
+// The main menu, difficulty and run modifiers, audio volumes, display and comfort options,
+// language and the pause menu, played through the start as a player would, then the rules they rest on.
 using System;
 using System.IO;
 using System.Linq;
@@ -52,7 +52,7 @@ namespace Tests
         private static bool DreekInitialized()
             => (bool)typeof(DreekProgressController).GetField("initialized", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 
-        // ---- J2: main menu ----
+        // ---- Main menu ----
 
         // With no save, Continue is disabled and its click does nothing; the store button opens the store page; Quit
         // ends the player.
@@ -170,7 +170,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // ---- J4: difficulty and run modifiers ----
+        // ---- Difficulty and run modifiers ----
 
         // The panel's title follows the chosen difficulty, a toggle's marker its modifier; Close keeps the difficulty and
         // both are still there after a restart.
@@ -239,7 +239,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // ---- J10: audio volumes ----
+        // ---- Audio volumes ----
 
         // Each slider sets its volume: the menu's music plays at the music volume, the others are the volumes sounds use
         // (a menu button's hover sound plays at the shop volume).
@@ -281,7 +281,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // ---- J11: display and comfort options ----
+        // ---- Display and comfort options ----
 
         // The options show the chosen frame rate and mark the comfort options; each is kept across a restart.
         [Fact]
@@ -381,7 +381,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // ---- J12: language ----
+        // ---- Language ----
 
         // Choosing Spanish turns the shown texts Spanish at once, in the menu and the options; the choice is kept.
         [Fact]
@@ -408,7 +408,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // ---- J14: pause menu ----
+        // ---- Pause menu ----
 
         // In a fight, the pause key opens the pause menu and stops time, showing the party (the first hero and the King)
         // with their items; pressed again it closes it and the fight goes on.

@@ -1,4 +1,4 @@
-// J5-J9: the hero pool and the item pool (in the first shop), hero unlocks, the item compendium and the achievements,
+// The hero pool and the item pool (in the first shop), hero unlocks, the item compendium and the achievements,
 // played from the menu, then the rules they rest on.
 using System.Collections.Generic;
 using System.IO;
@@ -82,7 +82,7 @@ namespace Tests
         // The sprites of the bag's items (an item's sprite is named by its index).
         private static List<string> Bag() => BagData.Instance.BagItems.Where(i => i).Select(i => i.Sprite.name).ToList();
 
-        // J5: in the first shop the hero pool bans heroes: the shop offers only the others, the ban that would leave fewer
+        // In the first shop the hero pool bans heroes: the shop offers only the others, the ban that would leave fewer
         // than the minimum (4 here) is refused, and the next run's first shop still leaves the banned heroes out.
         [Fact]
         public void BannedHeroesLeaveTheFirstShopAndTheNextRunButTheMinimumStays()
@@ -139,7 +139,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J6: with the Forest beaten a run starts with an epic and a rare item; in the first shop the item pool makes
+        // With the Forest beaten a run starts with an epic and a rare item; in the first shop the item pool makes
         // favourites (a rare and an epic) and bans (a common); closing it rolls the starting items anew, which are then
         // the favourites, and so are the next run's.
         [Fact]
@@ -200,7 +200,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J7: the menu shows three heroes of the pool; a zone shows its heroes on pedestals; a run there unlocks two of
+        // The menu shows three heroes of the pool; a zone shows its heroes on pedestals; a run there unlocks two of
         // them in the first shop's hero pool (the third stays locked), the other zones' heroes are locked; each hero is
         // listed once, however often the pool is opened.
         [Fact]
@@ -270,7 +270,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J8: the menu's Compendium button pauses the game on a grid of every item, the locked ones shown as locked;
+        // The menu's Compendium button pauses the game on a grid of every item, the locked ones shown as locked;
         // completing the challenge that rewards an item shows it in the open grid; Continue closes it.
         [Fact]
         public void TheCompendiumListsTheItemsWithTheLockedOnesMarked()
@@ -300,7 +300,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J9: winning the run's first fight completes "First Steps": its popup shows (a click dismisses it), Steam has
+        // Winning the run's first fight completes "First Steps": its popup shows (a click dismisses it), Steam has
         // it, and after a restart the save still has it and the menu's Challenges list counts it.
         [Fact]
         public void WinningTheFirstFightPopsUpItsAchievementWhichIsSavedAndReachesSteam()

@@ -1,4 +1,4 @@
-// J31: the run saved to Saves/Save_1_<timestamp>.king and the Steam cloud, loaded back in a new process.
+// The run saved to Saves/Save_1_<timestamp>.king and the Steam cloud, loaded back in a new process.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -69,7 +69,7 @@ namespace Tests
 
         private static List<string> Bag() => BagData.Instance.BagItems.Select(i => i ? i.ID : null).ToList();
 
-        // J31: a run played to the shop after its first fight, with an item bought, is saved and quit from the pause
+        // A run played to the shop after its first fight, with an item bought, is saved and quit from the pause
         // menu; after a restart Continue brings back its party, gold, bag, map and achievements. A lost fight resets the
         // run and saves it: after the next restart there is nothing to continue.
         [Fact]
@@ -138,7 +138,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J31: a save from a fight's pause menu keeps the run before that node (the shop's save): after Continue → Go the
+        // A save from a fight's pause menu keeps the run before that node (the shop's save): after Continue → Go the
         // node's layer can be entered again, the node is not visited, and its fight is on the same level.
         [Fact]
         public void ARunSavedDuringAFightGoesOnFromBeforeItsNode()

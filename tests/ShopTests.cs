@@ -1,4 +1,4 @@
-// J15-J19, J21: the first shop, the shop, the party, items and the bag, the shopkeepers and the mythic shrine, played
+// The first shop, the shop, the party, items and the bag, the shopkeepers and the mythic shrine, played
 // through the player's commands on the "Shop Rework First" and "Shop Rework" scenes.
 using System.Collections.Generic;
 using System.Linq;
@@ -105,7 +105,7 @@ namespace Tests
             if (old) Object.Destroy(old.gameObject);
         }
 
-        // J15: the first shop offers three heroes; the one dragged onto a party slot joins the King for 3 gold, the
+        // The first shop offers three heroes; the one dragged onto a party slot joins the King for 3 gold, the
         // others lock, and Go is enabled (until then its hint asks for a hero).
         [Fact]
         public void TheFirstHeroDraggedToThePartyJoinsTheKingAndEnablesGo()
@@ -131,7 +131,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J16: in the shop after a fight: R rerolls (1 gold, then 1 more each time), E locks the stock, a hero is bought
+        // In the shop after a fight: R rerolls (1 gold, then 1 more each time), E locks the stock, a hero is bought
         // by dragging it to the party and sold by dragging it to the Maw (its level in gold and in tokens of each of its
         // synergies), and Shift+right-click on an item buys it and feeds it to the Maw at once.
         [Fact]
@@ -187,7 +187,7 @@ namespace Tests
 
         private static float Stat(HeroDataRework hero, string key) => hero.GetComponent<AttributeController>().GetAttribute(key).Value;
 
-        // J17: a hero bought into an empty slot joins the party, a party hero dragged to another slot swaps places, and
+        // A hero bought into an empty slot joins the party, a party hero dragged to another slot swaps places, and
         // a hero that shares a synergy bought onto a party hero merges into it: 2 gold, its tokens level the hero.
         [Fact]
         public void HeroesArePlacedSwappedAndMergedInTheParty()
@@ -217,7 +217,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J17 rules: 5 tokens a level; a merge takes the consumed hero's tokens of the synergies they share (the others
+        // 5 tokens a level; a merge takes the consumed hero's tokens of the synergies they share (the others
         // stay in the token panel); level 2 opens the hero's item slots 2 and 3; a hero that shares no synergy can't be
         // bought onto an occupied slot; max level 3.
         [Fact]
@@ -262,7 +262,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J18: an item bought onto a hero fills its first free slot; one bought into the bag goes there; bag and hero swap
+        // An item bought onto a hero fills its first free slot; one bought into the bag goes there; bag and hero swap
         // items; a consumable dropped on a hero is used up into its stats; one bought onto an occupied slot sends the old
         // item to the bag; holding the mouse on an item for sale and pressing B buys it into the bag.
         [Fact]
@@ -312,7 +312,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J19: tokens from the Maw go to the shopkeepers: Hold C and click a token sends it to the one shown, the Cooker,
+        // Tokens from the Maw go to the shopkeepers: Hold C and click a token sends it to the one shown, the Cooker,
         // who cooks its synergy's dish; Next shows the Smith, who refines a basic item once given 3 tokens (Forge); Next
         // shows the Merchant, whose curtain a token opens on an item for sale.
         [Fact]
@@ -354,7 +354,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J19 rules: what a shopkeeper takes for its service: the Cooker 1 token a dish (a new dish sends the last one
+        // What a shopkeeper takes for its service: the Cooker 1 token a dish (a new dish sends the last one
         // to the bag); the Smith 3 tokens for a refine, no more, and nothing forged before; the Merchant 1 token, once.
         [Fact]
         public void EachShopkeeperTakesItsTokenCost()
@@ -387,7 +387,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J21: two Mythic heroes open a deity slot: the shrine shows and its overlay opens for the first choice (free);
+        // Two Mythic heroes open a deity slot: the shrine shows and its overlay opens for the first choice (free);
         // a chosen deity is confirmed with Continue and its icon shows; later a token paid to the shrine opens it again.
         [Fact]
         public void TwoMythicHeroesOpenTheShrineWhereATokenBuysANewChoiceOfDeity()
@@ -418,7 +418,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J16 rules: a reroll costs 1 gold, then 1 more each time, and is refused when the gold is short of its cost;
+        // A reroll costs 1 gold, then 1 more each time, and is refused when the gold is short of its cost;
         // so is a hero or an item the gold can't pay for.
         [Fact]
         public void RerollCostGrowsAndWhatTheGoldCantPayForIsRefused()
@@ -447,7 +447,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J16, J31: the shop's state is saved (here by the lock) and comes back after a restart through Continue: gold,
+        // The shop's state is saved (here by the lock) and comes back after a restart through Continue: gold,
         // reroll cost, lock and locked stock, tokens, the party with its levels and items, the bag.
         [Fact]
         public void TheShopSurvivesARestartThroughContinue()
@@ -490,7 +490,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J15 rules: the random pick buys one of the offered heroes into the front slot, and once the first hero is
+        // The random pick buys one of the offered heroes into the front slot, and once the first hero is
         // bought the first shop's other heroes are locked (FirstShopHeroLocker): a second one can't be bought.
         [Fact]
         public void TheRandomPickBuysAnOfferedHeroAndLocksTheOthers()

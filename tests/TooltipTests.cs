@@ -1,4 +1,4 @@
-// J32: tooltips (TooltipManager from every hover handler, its columns and cells, TooltipTextFormatting) and J33: the
+// Tooltips (TooltipManager from every hover handler, its columns and cells, TooltipTextFormatting) and the
 // tutorial hints (TutorialMaw, TutorialInput) and the items' speech balloon, played through the start.
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -59,7 +59,7 @@ namespace Tests
             Run($"drag Canvas/Shop/Heroes/ShopHero[{cell}] {slot}");
         }
 
-        // J32: hovering a hero for sale, an item for sale and one of the party's synergies shows its tooltip: the hero's name,
+        // Hovering a hero for sale, an item for sale and one of the party's synergies shows its tooltip: the hero's name,
         // synergies and skill at its level; the item's name in its rarity's colour, its text and stats; the synergy's tier
         // and what it does. Holding Shift shows the longer text; leaving the object hides the tooltip.
         [Fact]
@@ -93,7 +93,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J32 rules: TooltipTextFormatting colours a hero's text by its level: of "(3/4/5)" the value of its level is
+        // TooltipTextFormatting colours a hero's text by its level: of "(3/4/5)" the value of its level is
         // highlighted and the others faded, so a knight levelled to 2 shows its 4; a "Label:" line takes the info colour.
         // An attribute scaling ({stat-percent/percent}) adds the stat, scaled for the level, and shows its share and icon.
         [Fact]
@@ -115,7 +115,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J32 rules: a mythic deity's tooltip is made of presets (TooltipManager.GenerateColumnSetUp): one column with the
+        // A mythic deity's tooltip is made of presets (TooltipManager.GenerateColumnSetUp): one column with the
         // deity's basic cell and a cell for its skill, each filled from its phrases.
         [Fact]
         public void ADeitysTooltipIsAColumnOfItsPresetCells()
@@ -129,7 +129,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J33: the selling hint by the Maw shows from node 3 while no hero has levelled: not before, it fades once
+        // The selling hint by the Maw shows from node 3 while no hero has levelled: not before, it fades once
         // something is fed to the Maw, and once a hero has levelled it no longer shows.
         [Fact]
         public void TheSellingHintShowsFromNodeThreeUntilAHeroHasLevelled()
@@ -151,7 +151,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J33 rules: the movement hint shows in the run's first fight (map layer 0) until the King first moves, then fades
+        // The movement hint shows in the run's first fight (map layer 0) until the King first moves, then fades
         // away; a later fight (layer 1 on) doesn't show it.
         [Fact]
         public void TheMovementHintShowsUntilTheKingFirstMovesAndNotInLaterFights()
@@ -182,7 +182,7 @@ namespace Tests
             Assert.Equal("Combat", SceneManager.GetActiveScene().name);
         }
 
-        // J33 rules: a run that starts with items (the Forest beaten, here by the UnlockAll cheat) opens its first shop with
+        // A run that starts with items (the Forest beaten, here by the UnlockAll cheat) opens its first shop with
         // the items' speech balloon; each click shows its next line and the last one closes it. A first run has none.
         [Fact]
         public void TheItemsSpeechBalloonTellsItsLinesOneAClickWhenTheRunStartsWithItems()

@@ -1,4 +1,4 @@
-// J3 zones, J22 the map of nodes, J23 mystery and treasure events.
+// Zones, the map of nodes, mystery and treasure events.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -62,7 +62,7 @@ namespace Tests
 
         private const string Options = "BardInteraction(Clone)/Canvas/Options/";
 
-        // J3: a locked zone can't be selected; selecting an unlocked one makes it the run's zone (its stages loaded for
+        // A locked zone can't be selected; selecting an unlocked one makes it the run's zone (its stages loaded for
         // the fights) and shows its tooltip; Play opens the first shop.
         [Fact]
         public void SelectingAZoneShowsItAndPlayStartsARunThere()
@@ -91,7 +91,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J3: a boss win completes its zone and unlocks the next; a boss achievement (047, 048, 049, 066) does the same
+        // A boss win completes its zone and unlocks the next; a boss achievement (047, 048, 049, 066) does the same
         // for its zone; both are kept under "zones" and shown in the menu after a restart.
         [Fact]
         public void ABossWinOrABossAchievementUnlocksTheNextZone()
@@ -125,7 +125,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J22: a new run's Go shows a generated map; only the first layer's nodes can be entered: a click on another
+        // A new run's Go shows a generated map; only the first layer's nodes can be entered: a click on another
         // node does nothing, a click on one of them enters its fight; once the fight is won the node is visited and the
         // nodes it leads to are the next choice.
         [Fact]
@@ -158,7 +158,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J22: act I is 9 layers from its first fights (layer 1) to one mystery node (layer 9); its first three layers
+        // Act I is 9 layers from its first fights (layer 1) to one mystery node (layer 9); its first three layers
         // are fights. Past layer 9 comes act II: a new map of 12 layers (10 to 21) that ends in the boss node.
         [Fact]
         public void ActOneHasNineLayersAndActTwoTwelveEndingInTheBoss()
@@ -186,7 +186,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J22: each node type enters its room: an elite fights its hero's themed waves, the event node fights in the
+        // Each node type enters its room: an elite fights its hero's themed waves, the event node fights in the
         // event's scene, and in act II the treasure opens the chest and the boss node starts the boss fight.
         [Fact]
         public void EachNodeTypeEntersItsRoom()
@@ -224,7 +224,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J23 through J22: a run that starts with events (InteractionNodeData.forceStartWithInteractions) has mystery
+        // A run that starts with events (InteractionNodeData.forceStartWithInteractions) has mystery
         // nodes first; entering one shows the event, and the King's choice gives what its text says. The map and the
         // node visited on it are saved with the choice, and come back after a restart with Continue.
         [Fact]
@@ -265,7 +265,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J23: each loot command of an option does what its text says: gold:, itemid: and goldLoss: (the merchant's
+        // Each loot command of an option does what its text says: gold:, itemid: and goldLoss: (the merchant's
         // ware), token: (added to the party's tokens), heroLevelUp:, heroRemove: (the hero leaves, his items to the bag),
         // duplicate: (a copy of the hero joins at his level); the chest gives its loot when opened.
         [Fact]
@@ -321,7 +321,7 @@ namespace Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        // J23: an option costing more gold than the party holds takes what it has, no more, and still gives its ware;
+        // An option costing more gold than the party holds takes what it has, no more, and still gives its ware;
         // a place without a hero has no option.
         [Fact]
         public void AnOptionBeyondThePartysGoldTakesWhatItHasAndAnEmptyPlaceHasNoOption()
