@@ -8,7 +8,7 @@ public class KingSkillsManager : MonoBehaviour
 
 	private void Awake()
 	{
-		if ((bool)Instance && Instance != this)
+		if (Instance && Instance != this)
 		{
 			UnityEngine.Object.Destroy(base.gameObject);
 		}

@@ -7,7 +7,7 @@ public class ScavangeController : MonoBehaviour
 
 	private void Awake()
 	{
-		if ((bool)Instance)
+		if (Instance)
 		{
 			UnityEngine.Object.Destroy(base.gameObject);
 			return;

@@ -69,7 +69,7 @@ public class ScavangerConverter : MonoBehaviour
 	{
 		DeathTriggerManager.Instance.OnEntityDie += AbsorbStats;
 		CombatSpawner.Instance.OnCombatEnd += SaveStats;
-		if ((bool)attributeController)
+		if (attributeController)
 		{
 			attributeController.OnAttributeChange += OnAttChange;
 		}
@@ -78,7 +78,7 @@ public class ScavangerConverter : MonoBehaviour
 	private void OnDisable()
 	{
 		DeathTriggerManager.Instance.OnEntityDie -= AbsorbStats;
-		if ((bool)attributeController)
+		if (attributeController)
 		{
 			attributeController.OnAttributeChange -= OnAttChange;
 		}

@@ -50,7 +50,7 @@ public class StackingAttributeBuff : BuffBase
 		attributeController = buffController.GetComponent<AttributeController>();
 		attributeController.AddAttributeValue(AttributeKey, ValueStack);
 		accumulated += ValueStack;
-		if ((bool)Sprite)
+		if (Sprite)
 		{
 			icon = buffController.RequestBuffIcon(Id);
 			icon.SetUp(Sprite, true);
@@ -77,7 +77,7 @@ public class StackingAttributeBuff : BuffBase
 		{
 			timer = Time.time + Duration;
 			timerCoroutine = controller.StartCoroutine(Timer());
-			if ((bool)icon)
+			if (icon)
 			{
 				icon.StopBlinking();
 			}
@@ -96,7 +96,7 @@ public class StackingAttributeBuff : BuffBase
 			StackingAttributeBuff stackingAttributeBuff = newInstance as StackingAttributeBuff;
 			accumulated += stackingAttributeBuff.ValueStack;
 			attributeController.AddAttributeValue(AttributeKey, stackingAttributeBuff.ValueStack);
-			if ((bool)icon && (MaxStacks == -1 || MaxStacks > 1))
+			if (icon && (MaxStacks == -1 || MaxStacks > 1))
 			{
 				icon.SetCounter(currentStacks, true);
 			}
@@ -114,7 +114,7 @@ public class StackingAttributeBuff : BuffBase
 		while (timer > Time.time)
 		{
 			yield return new WaitForSeconds(0.2f);
-			if ((bool)icon && timer < Time.time + blinkStart + 0.2f)
+			if (icon && timer < Time.time + blinkStart + 0.2f)
 			{
 				icon.StartBlinking();
 			}
@@ -127,7 +127,7 @@ public class StackingAttributeBuff : BuffBase
 				currentStacks--;
 				accumulated -= ValueStack;
 				attributeController.RemoveAttributeValue(AttributeKey, ValueStack);
-				if ((bool)icon && (MaxStacks == -1 || MaxStacks > 1))
+				if (icon && (MaxStacks == -1 || MaxStacks > 1))
 				{
 					icon.SetCounter(currentStacks, true);
 				}

@@ -29,7 +29,7 @@ public class StackingAttributeEffect : EffectBase
 
 	public override void Activate(EntityController target, EntityController owner, GameObject activator = null)
 	{
-		if ((bool)target && target.TryGetComponent<BuffController>(out var component))
+		if (target && target.TryGetComponent<BuffController>(out var component))
 		{
 			StackingAttributeBuff buff = new StackingAttributeBuff
 			{

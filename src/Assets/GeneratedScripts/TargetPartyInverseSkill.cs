@@ -85,7 +85,7 @@ public class TargetPartyInverseSkill : BaseSkill
 				entityController = list[0].Item3;
 			}
 		}
-		if (partner == 4 || ((bool)!entityController && emptyTargetsKing))
+		if (partner == 4 || (!entityController && emptyTargetsKing))
 		{
 			entityController = KingController.Instance?.GetComponent<EntityController>();
 		}

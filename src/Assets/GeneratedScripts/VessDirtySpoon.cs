@@ -35,7 +35,7 @@ public class VessDirtySpoon : MonoBehaviour
 		CooldownIndicatorBuffPluggin indicator = UnityEngine.Object.Instantiate(cooldownPlugin, component.transform);
 		indicator.SetCooldownReal(Instance ? Instance.externalCooldown : externalCooldown);
 		indicator.gameObject.SetActive(true);
-		if ((bool)Instance)
+		if (Instance)
 		{
 			UnityEngine.Object.Destroy(base.gameObject);
 			return;
@@ -58,7 +58,7 @@ public class VessDirtySpoon : MonoBehaviour
 
 	private void RegisterHero(EntityController entityController)
 	{
-		if ((bool)entityController)
+		if (entityController)
 		{
 			entityController.GetComponent<Health>().OnBeforeDamageDealt += (1, shareDestinyFunction);
 		}

@@ -98,7 +98,7 @@ public class CombatManager : MonoBehaviour
 
 	private void Start()
 	{
-		if ((bool)ZonesManager.Instance)
+		if (ZonesManager.Instance)
 		{
 			ZonesManager.Instance.OnCurrentZoneChange += new Action(ZoneLoad);
 		}
@@ -128,7 +128,7 @@ public class CombatManager : MonoBehaviour
 		StageElite2 = currentZone.StageElite2;
 		StageElite3 = currentZone.StageElite3;
 		StageBoss = currentZone.StageBoss;
-		if ((bool)eventZone)
+		if (eventZone)
 		{
 			StageEvent = eventZone.StageEvent;
 			StageEvent2 = eventZone.StageEvent2;
@@ -382,7 +382,7 @@ public class CombatManager : MonoBehaviour
 					else if (value == "@")
 					{
 						HeroDataRework heroByID = HeroDataManager.Instance.GetHeroByID(themeHero);
-						if ((bool)heroByID)
+						if (heroByID)
 						{
 							health = heroByID.ShadowHeroPrefab;
 						}
@@ -400,7 +400,7 @@ public class CombatManager : MonoBehaviour
 					}
 					match = match.NextMatch();
 				}
-				if ((bool)health)
+				if (health)
 				{
 					for (int k = 0; k < num; k++)
 					{

@@ -13,7 +13,7 @@ public class ColorManager : MonoBehaviour
 
 	public void Awake()
 	{
-		if ((bool)Instance && Instance != this)
+		if (Instance && Instance != this)
 		{
 			Object.Destroy(base.gameObject);
 			return;

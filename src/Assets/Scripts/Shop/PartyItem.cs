@@ -75,7 +75,7 @@ public class PartyItem : MonoBehaviour, ISelectHandler, IEventSystemHandler, IDe
         itemOwner?.SetItemInIndex(ItemDataL, index);
         cellImage.SetItem(ItemDataL);
         cellBorder?.SetBorder(itemData);
-        if ((bool)heroController)
+        if (heroController)
         {
             heroController.CheckIfCanReceiveItems();
             AchievementManager.Instance.TriggerHeroReceivedItem(heroController.HeroDataL, itemData);
@@ -94,7 +94,7 @@ public class PartyItem : MonoBehaviour, ISelectHandler, IEventSystemHandler, IDe
         itemOwner?.SetItemInIndex(null, index);
         cellImage.SetSold();
         cellBorder?.SetSold();
-        if ((bool)heroController)
+        if (heroController)
         {
             heroController.CheckIfCanReceiveItems();
         }
@@ -171,7 +171,7 @@ public class PartyItem : MonoBehaviour, ISelectHandler, IEventSystemHandler, IDe
         IsDragging = false;
         TooltipManager.Instance?.End();
         DraggerContainer.Instance.End();
-        if ((bool)ItemDataL)
+        if (ItemDataL)
         {
             cellImage.DeFade();
         }
@@ -190,7 +190,7 @@ public class PartyItem : MonoBehaviour, ISelectHandler, IEventSystemHandler, IDe
             return false;
         }
         PartyItem component = pointerDrag.GetComponent<PartyItem>();
-        if ((bool)component)
+        if (component)
         {
             ItemData itemDataL = component.ItemDataL;
             if (onlyBasicItems && ((!onlyBasicItems || !itemDataL.IsBasic) || itemDataL.IsConsumable))
@@ -200,7 +200,7 @@ public class PartyItem : MonoBehaviour, ISelectHandler, IEventSystemHandler, IDe
             return SwapItem(component);
         }
         ShopItem component2 = pointerDrag.GetComponent<ShopItem>();
-        if ((bool)component2)
+        if (component2)
         {
             ItemData itemDataL2 = component2.ItemDataL;
             if (onlyBasicItems && ((!onlyBasicItems || !itemDataL2.IsBasic) || itemDataL2.IsConsumable))
@@ -249,7 +249,7 @@ public class PartyItem : MonoBehaviour, ISelectHandler, IEventSystemHandler, IDe
     {
         string texto = ItemDataL.DescriptionText;
         AttributeController attributeController = null;
-        if ((bool)heroController && (bool)heroController.HeroDataL)
+        if (heroController && heroController.HeroDataL)
         {
             attributeController = heroController.HeroDataL.GetComponent<AttributeController>();
         }
@@ -268,28 +268,28 @@ public class PartyItem : MonoBehaviour, ISelectHandler, IEventSystemHandler, IDe
             AudioMenuOpener.Play(SoundType.Anprr);
             return false;
         }
-        if ((((bool)heroController || (bool)partyItem.heroController) && (bool)ItemDataL && ItemDataL.IsConsumable))
+        if (((heroController || partyItem.heroController) && ItemDataL && ItemDataL.IsConsumable))
         {
             AudioMenuOpener.Play(SoundType.Anprr);
             return false;
         }
-        if ((bool)partyItem.ItemDataL && partyItem.ItemDataL.IsConsumable && (bool)heroController)
+        if (partyItem.ItemDataL && partyItem.ItemDataL.IsConsumable && heroController)
         {
             partyItem.ItemDataL.EquipItem(heroController.HeroDataL.gameObject.GetComponentPlugged<EntityController>(), false);
             partyItem.SetSold();
             WickedAudio.Instance.Play("consume");
             return true;
         }
-        if (partyItem.CantReceive && (bool)ItemDataL)
+        if (partyItem.CantReceive && ItemDataL)
         {
             AudioMenuOpener.Play(SoundType.Anprr);
             return false;
         }
-        if ((bool)heroController)
+        if (heroController)
         {
             AchievementManager.Instance.TriggerHeroReceivedItem(heroController.HeroDataL, partyItem.ItemDataL);
         }
-        if ((bool)partyItem.heroController)
+        if (partyItem.heroController)
         {
             AchievementManager.Instance.TriggerHeroReceivedItem(partyItem.heroController.HeroDataL, ItemDataL);
         }
@@ -302,7 +302,7 @@ public class PartyItem : MonoBehaviour, ISelectHandler, IEventSystemHandler, IDe
 
     public bool BuyItem(ShopItem shopItem)
     {
-        if (((bool)ItemDataL && BagData.Instance.FindEmptySlotInBag() == -1) || Locked || CantReceive)
+        if ((ItemDataL && BagData.Instance.FindEmptySlotInBag() == -1) || Locked || CantReceive)
         {
             AudioMenuOpener.Play(SoundType.Anprr);
             return false;
@@ -323,7 +323,7 @@ public class PartyItem : MonoBehaviour, ISelectHandler, IEventSystemHandler, IDe
         }
         BagData.Instance.SendItemToBag(ItemDataL);
         ShopBag shopBag = UnityEngine.Object.FindObjectOfType<ShopBag>();
-        if ((bool)shopBag)
+        if (shopBag)
         {
             shopBag.Refresh();
         }

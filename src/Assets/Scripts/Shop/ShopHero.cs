@@ -62,7 +62,7 @@ public class ShopHero : MonoBehaviour, ISelectHandler, IEventSystemHandler, IDes
 
     public void RefreshImage()
     {
-        if ((bool)HeroDataL)
+        if (HeroDataL)
         {
             cellImage.SetHero(HeroDataL);
         }
@@ -101,12 +101,12 @@ public class ShopHero : MonoBehaviour, ISelectHandler, IEventSystemHandler, IDes
     private void BasePick()
     {
         TutorialMaw tutorialMaw = UnityEngine.Object.FindObjectOfType<TutorialMaw>();
-        if ((bool)tutorialMaw)
+        if (tutorialMaw)
         {
             tutorialMaw.Hide();
         }
         ShopSellPoint shopSellPoint = UnityEngine.Object.FindObjectOfType<ShopSellPoint>();
-        if ((bool)shopSellPoint)
+        if (shopSellPoint)
         {
             shopSellPoint.GetComponent<BounceOnTrigger>().AnimateBounce();
             shopSellPoint.GetComponent<BrightOnTrigger>().AnimateBright();
@@ -130,7 +130,7 @@ public class ShopHero : MonoBehaviour, ISelectHandler, IEventSystemHandler, IDes
         particleTrigger.TriggerRemove();
         TooltipManager.Instance?.End();
         DraggerContainer.Instance.End();
-        if ((bool)HeroDataL)
+        if (HeroDataL)
         {
             cellImage.DeFade();
         }

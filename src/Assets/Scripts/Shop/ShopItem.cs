@@ -93,7 +93,7 @@ public class ShopItem : MonoBehaviour, ISelectHandler, IEventSystemHandler, IDes
     private void BasePick()
     {
         TutorialMaw tutorialMaw = UnityEngine.Object.FindObjectOfType<TutorialMaw>();
-        if ((bool)tutorialMaw)
+        if (tutorialMaw)
         {
             tutorialMaw.Hide();
         }
@@ -122,7 +122,7 @@ public class ShopItem : MonoBehaviour, ISelectHandler, IEventSystemHandler, IDes
         particleTrigger.TriggerRemove();
         TooltipManager.Instance.End();
         DraggerContainer.Instance.End();
-        if ((bool)ItemDataL)
+        if (ItemDataL)
         {
             cellImage.DeFade();
         }

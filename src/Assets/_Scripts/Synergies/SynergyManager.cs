@@ -14,7 +14,7 @@ namespace Synergies {
         public static SynergyManager Instance;
 
         private void Awake() {
-            if ((bool) Instance) {
+            if (Instance) {
                 Destroy(gameObject);
                 return;
             }

@@ -18,7 +18,7 @@ public class InvokeAtTargetEffect : EffectBase
 
     public override void Activate(EntityController target, EntityController owner, GameObject activator = null)
     {
-        if (!(bool)summonedEntityRef) return;
+        if (!summonedEntityRef) return;
         if (!target && !(allowInvokeOnActivator && activator)) return;
 
         var invokePos = target ? target.transform.position : activator.transform.position;
@@ -27,7 +27,7 @@ public class InvokeAtTargetEffect : EffectBase
 
     public void DirectInvoke(Vector3 invokePos, EntityController owner = null, GameObject activator = null)
     {
-        if (!(bool)summonedEntityRef) return;
+        if (!summonedEntityRef) return;
 
         // Clamp summoned entity inside of the screen view, so that it's always clickable
         var clampedPosition = CombatSpawner.Instance.ClampToScreen(invokePos + SummonOffset);

@@ -39,7 +39,7 @@ public class BossSpearRain : BaseSkill
 		int num2 = Mathf.CeilToInt(bounds.y * 2f / distBase);
 		float x = bounds.x * 2f / (float)num;
 		float num3 = bounds.y * 2f / (float)num2;
-		if ((bool)attributeController)
+		if (attributeController)
 		{
 			invokeAtTargetEffect.LoadAttributes(attributeController);
 		}

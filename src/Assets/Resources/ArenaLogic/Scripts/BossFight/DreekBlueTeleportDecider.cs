@@ -21,7 +21,7 @@ public class DreekBlueTeleportDecider : BaseSkill
 	public override bool TrySkill(out float cooldown)
 	{
 		invokeAtTarget.DirectInvoke(edgeMovement.GetOppositePoint(), entityController, base.gameObject);
-		if ((bool)effectBase)
+		if (effectBase)
 		{
 			effectBase.Activate(null, entityController, base.gameObject);
 		}

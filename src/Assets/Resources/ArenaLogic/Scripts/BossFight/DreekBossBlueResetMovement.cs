@@ -7,7 +7,7 @@ public class DreekBossBlueResetMovement : EffectBase
 
 	public override void Activate(EntityController target, EntityController owner, GameObject activator = null)
 	{
-		if ((bool)edgeMovement)
+		if (edgeMovement)
 		{
 			edgeMovement.ResetMovement();
 		}

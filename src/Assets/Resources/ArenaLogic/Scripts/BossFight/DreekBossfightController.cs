@@ -11,7 +11,7 @@ public class DreekBossfightController : MonoBehaviour
 	private void Awake()
 	{
 		Health componentPlugged = base.gameObject.GetComponentPlugged<Health>();
-		if ((bool)Instance)
+		if (Instance)
 		{
 			Instance.RegisterBoss(componentPlugged);
 			UnityEngine.Object.Destroy(base.gameObject);

@@ -40,7 +40,7 @@ public class FillCircleEntity : MonoBehaviour
 		darkFill.fillAmount = 1f;
 		float passedTime = 0f;
 		float delayAux = chargeDelay;
-		if ((bool)attributeController)
+		if (attributeController)
 		{
 			delayAux += attributeController.GetAttribute(delayStatScale).Value;
 		}

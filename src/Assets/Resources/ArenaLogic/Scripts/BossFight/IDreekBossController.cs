@@ -94,7 +94,7 @@ public abstract class IDreekBossController : MonoBehaviour
 			Duration = -1f,
 			HardStop = true
 		});
-		if ((bool)enemyWeaponSprite)
+		if (enemyWeaponSprite)
 		{
 			enemyWeaponSprite.transform.DOMove(base.transform.position, num).OnComplete(delegate
 			{
