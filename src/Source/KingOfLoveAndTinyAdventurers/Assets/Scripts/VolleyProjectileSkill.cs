@@ -20,13 +20,13 @@ public class VolleyProjectileSkill : ProjectileSkill
         var baseRot = Mathf.Atan2(
                           entityController.transform.position.y - transform.position.y,
                           entityController.transform.position.x - transform.position.x)
-                      * 57.29578f -
+                      * Mathf.Rad2Deg -
                       halfCount * angleDelta;
         for (var i = 0; i < totalShots; i++)
         {
             var rot = baseRot + angleDelta * i;
-            var offsetX = 5.0f * Mathf.Cos(rot * 0.017453292f);
-            var offsetY = 5.0f * Mathf.Sin(rot * 0.017453292f);
+            var offsetX = 5.0f * Mathf.Cos(rot * Mathf.Deg2Rad);
+            var offsetY = 5.0f * Mathf.Sin(rot * Mathf.Deg2Rad);
             var points = new Vector2(offsetX + transform.position.x, offsetY + transform.position.y);
             
             Fire(points);    
