@@ -26,13 +26,8 @@ public class ItemPool : MonoBehaviour
     }
     void OnEnable()
     {
-        foreach (ItemCellPool oldCell in cells)
-        {
-            if (oldCell == null) continue;
-            Transform root = oldCell.transform;
-            while (root.parent != null && root.parent != cellsPanel.transform) root = root.parent;
-            Destroy(root.parent == cellsPanel.transform ? root.gameObject : oldCell.gameObject);
-        }
+        foreach (Transform child in cellsPanel.transform)
+            Destroy(child.gameObject);
         cells.Clear();
 
         List<ItemData> itemList = new List<ItemData>();
