@@ -15,7 +15,7 @@ public class WickedLocalSave
     private const string legacyFolder = "LegacySaves";
     private const string legacyFileName = "campaign1.bin";
 
-    private sealed class LegacySaveBinder : SerializationBinder
+    internal sealed class LegacySaveBinder : SerializationBinder
     {
         public override System.Type BindToType(string assemblyName, string typeName)
         {

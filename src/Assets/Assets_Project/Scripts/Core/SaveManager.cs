@@ -103,6 +103,7 @@ public class SaveManager : MonoBehaviour
 
         // We do have a save, let's deserialize it
         BinaryFormatter serializer = new BinaryFormatter();
+        serializer.Binder = new WickedLocalSave.LegacySaveBinder();
         FileStream file = new FileStream(GetPath(), FileMode.Open);
         try
         {

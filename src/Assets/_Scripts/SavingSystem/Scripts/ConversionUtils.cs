@@ -21,7 +21,7 @@ namespace Utils
         {
             using (MemoryStream stream = new MemoryStream(bytes))
             {
-                return new BinaryFormatter().Deserialize(stream);
+                return new BinaryFormatter { Binder = new WickedLocalSave.LegacySaveBinder() }.Deserialize(stream);
             }
         }
     }

@@ -19,7 +19,7 @@ namespace SavingSystem {
             }
 
             using (FileStream stream = File.Open(path, FileMode.Open)) {
-                return (Dictionary<string, object>) new BinaryFormatter().Deserialize(stream);
+                return (Dictionary<string, object>) new BinaryFormatter { Binder = new WickedLocalSave.LegacySaveBinder() }.Deserialize(stream);
             }
         }
 
