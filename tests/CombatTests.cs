@@ -169,6 +169,10 @@ namespace Tests
             Assert.Contains("+3</color>", screen);
             Assert.Contains("Total \"6\"", screen);
             Assert.Equal(1, PartyData.Instance.HeroesRework.Sum(h => h ? h.Tokens : 0));
+            // The King falling after the victory leaves the victory screen alone.
+            KingController.Instance.GetComponent<Health>().Die();
+            Frames.Run(2);
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<EndCombatHudController>());
 
             Commands.Execute("click EndCombatScreen(Clone)/Panel/Continue");
             Frames.Run(12);

@@ -20,11 +20,11 @@ public class EndGameDisplay : MonoBehaviour
 
     public void EndGame()
     {
-        GameObject hudEnd = Instantiate(endLevelScreen, new Vector3(0, 0, 0), Quaternion.identity);
-        EndCombatHudController controller = hudEnd.GetComponent<EndCombatHudController>();
-
         //If the game was won, do not play the defeat screen: Can mean a deffered Defeat screen: such as from the last mafia target
         if (CombatManager.GetInstance().CombatVictory) { return; }
+
+        GameObject hudEnd = Instantiate(endLevelScreen, new Vector3(0, 0, 0), Quaternion.identity);
+        EndCombatHudController controller = hudEnd.GetComponent<EndCombatHudController>();
 
         controller.Setup();
         controller.SetTitleAsDefeat();
