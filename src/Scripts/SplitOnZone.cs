@@ -32,6 +32,9 @@ public class SplitOnZone : EffectBase
 			case ZoneId.Koiland:
 				koiEffects.ForEach(x => x.Activate(target, owner, activator));
 				break;
+			case ZoneId.Dreek:
+				dreekEffects.ForEach(x => x.Activate(target, owner, activator));
+				break;
 			default:
 				elseEffects.ForEach(x => x.Activate(target, owner, activator));
 				break;
