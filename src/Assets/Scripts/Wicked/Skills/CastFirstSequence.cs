@@ -10,13 +10,12 @@ public class CastFirstSequence : BaseSkill
         {
             if (skill.TrySkill(out cooldown))
             {
+                OnSkillActivated?.Invoke();
                 return true;
             }
         }
         
         cooldown = 0;
-
-        OnSkillActivated?.Invoke();
         
         return false;
     }
