@@ -19,7 +19,7 @@ public class ItemShopContainer : MonoBehaviour
         {
             ItemData item = ItemManager.Instance.GetRandomItem();
             var instanced = Instantiate(itemPrefab, transform);
-            instanced.GetComponent<SpriteRenderer>().sprite = item.Sprite;
+            instanced.Initialize(item, GetComponentInParent<UI.ShopWindow>());
             
             itemsInShop.Add(instanced);
         }
