@@ -39,16 +39,20 @@ public class CooldownIndicatorBuffPluggin : MonoBehaviour
 
     public void SetCooldownReal(ICooldown newCooldown) {
         if(newCooldown != null) {
+            if(isActiveAndEnabled) { OnDisable(); }
             cooldownReal = newCooldown;
+            if(isActiveAndEnabled) { OnEnable(); }
         }
     }
 
     void OnEnable() {
+        if(cooldownReal == null) { return; }
         cooldownReal.OnCooldownEnter += OnCooldownEnterAction;
         cooldownReal.OnCooldownReset += OnCooldownResetAction;
     }
 
     void OnDisable() {
+        if(cooldownReal == null) { return; }
         cooldownReal.OnCooldownEnter -= OnCooldownEnterAction;
         cooldownReal.OnCooldownReset -= OnCooldownResetAction;
     }
