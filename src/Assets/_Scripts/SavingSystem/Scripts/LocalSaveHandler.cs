@@ -6,6 +6,7 @@ using UnityEngine;
 namespace SavingSystem {
     internal class LocalSaveHandler : ISaveHandler {
         public void Write(Dictionary<string, object> data, string fileName) {
+            Directory.CreateDirectory(Path.GetDirectoryName(GetFullPath(fileName)));
             using (FileStream stream = File.Open(GetFullPath(fileName), FileMode.Create)) {
                 new BinaryFormatter().Serialize(stream, data);
             }
